@@ -223,7 +223,7 @@ namespace TORDAFEN
 				{
 					if (a.partUsed == 1)
 					{
-						if (this.CurrentMenuType == MenuType.Manual)
+						if (this.CurrentMenuType == MenuType.Drawing)
 						{
 							if (FObject != null && FObject.View == this.CurrentViewType)
 							{

@@ -219,7 +219,7 @@ public partial class StandardForm : Form
 		openFileDialog1.FileName = " ";
 		openFileDialog1.RestoreDirectory = true;
 		string text = "";
-		if (CurrentMenuType == AppType.MeasureBlueprint)
+		if (CurrentMenuType == MenuType.Drawing)
 		{
 			text = rm.GetString("String114", CultureClass.culture)!;
 		}

@@ -15,8 +15,6 @@ namespace TORDAFEN
 {
 	public partial class StandardForm : Form
 	{
-		enum MenuType { Location, Photo };
-		enum SelectType { Rectangle, Polygon };
 
 		/// <summary>
 		/// Select a closed zone with poly as the base area
@@ -592,7 +590,7 @@ namespace TORDAFEN
 				List<Point> pointInParkingImage = null;
 
 				// Variable to keep the Perspective coordinates
-				if (CurrentMenuType == MenuType.Location)
+				if (CurrentMenuType == MenuType.Drawing)
 					pointInPerspective = fo.Points;
 				else if (CurrentMenuType == MenuType.Photo)
 					pointInPerspective = fo.TransformPoints(TMatrix_OrigToPersp, MinX_PerspPicture, MinY_PerspPicture, IsBigPersp, TMatrix_BigToSmallPersp);
@@ -605,7 +603,7 @@ namespace TORDAFEN
 				int pixelsCount = fo.CalculatePixelsCount(pointInPerspective);
 
 				// Obtaining the coordinates of the area
-				if (CurrentMenuType == MenuType.Location)
+				if (CurrentMenuType == MenuType.Drawing)
 					pointInParkingImage = fa.Points;
 				else if (CurrentMenuType == MenuType.Photo)
 					pointInParkingImage = fa.TransformPoints(TMatrix_OrigToPersp, MinX_PerspPicture, MinY_PerspPicture, IsBigPersp, TMatrix_BigToSmallPersp);
@@ -617,7 +615,7 @@ namespace TORDAFEN
                 // side of the building.
                 aR.View = fo.View;
 
-                if (CurrentMenuType == MenuType.Location)
+                if (CurrentMenuType == MenuType.Drawing)
 				{
 					aR.CalculateRealAreaWoPerspectiveCorrection(fo.AreaValue, gArea, pixelsCount, v);
 				}
@@ -726,7 +724,7 @@ namespace TORDAFEN
 		/// <returns></returns>
 		private double getTotalLength(MeasureObject fo, MeasureLineList fll)
 		{
-			if (CurrentMenuType == MenuType.Location)
+			if (CurrentMenuType == MenuType.Drawing)
 				fll.CalculateDistanceWoPerspectiveCorrection(fo);
 			else if (CurrentMenuType == MenuType.Photo)
 				fll.CalculateDistance(fo, TMatrix_OrigToPersp, MinX_PerspPicture, MinY_PerspPicture);

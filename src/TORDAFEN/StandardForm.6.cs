@@ -33,6 +33,13 @@ namespace TORDAFEN
             Rectangle = 1
         }
 
+        //***3, Result type (BuildingPartObject.findResultIndex: 0 areas, else lines)
+        enum MeasureType
+        {
+            Area = 0,
+            Distance = 1
+        }
+
         /// <summary>
         /// Computes the net roof area for one view: the marked area minus the excluded areas,
         /// corrected for roof pitch. The five ref sets (object, area, removed areas, lines,

@@ -9,6 +9,12 @@ namespace TORDAFEN
 {
 	public partial class StandardForm : System.Windows.Forms.Form
 	{
+		// The mouse tools by name, each equal to its FunctionInt number; AR_ ones are AreaRemFunctionInt.
+		private const int FUNCTION_NOTHING = -1, FUNCTION_RECTANGLE_SELECTION = 1, FUNCTION_AREA_SELECTION = 2,
+			FUNCTION_AREA_REMOVING = 3, FUNCTION_INCLINATION_LENGHT = 5, FUNCTION_ROTATE_PICTURE_FREE = 8,
+			FUNCTION_ROTATE_PICTURE_BY_LINE = 9, aMEASURE = 10, FUNCTION_INCLINATION_ANGLE = 11;
+		private const int AR_FUNCTION_POLYGON = 0, AR_FUNCTION_RECTANGLE = 1;
+
 		/// <summary>
 		/// Shared mouse-move handler for every view; the caller passes by ref the picture and
 		/// measurement objects of the active view, so one body serves the single image and all four

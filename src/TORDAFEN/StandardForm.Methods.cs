@@ -11,8 +11,6 @@ using System.Resources;
 using Microsoft.VisualBasic.FileIO;
 using System.Media;
 using PdfiumViewer;
-using SLExpress;
-using SLExpress.SLFunctions;
 using Size = System.Drawing.Size;
 
 namespace TORDAFEN
@@ -410,9 +408,9 @@ namespace TORDAFEN
         private void StandardForm_FormClosing(object sender, FormClosingEventArgs e)
         {
 
-            // An OK result from the save prompt means stay open, so the close is cancelled. Any
-            // other result lets the form close.
-            if (requestUserAttentionForSaving(sender, e) == DialogResult.OK)
+            // 1 means the user cancelled the save prompt, so the form stays open. Any other result
+            // lets the form close.
+            if (requestUserAttentionForSaving(sender, e) == 1)
             {
                 writeLog("--- Close Canceled");
 

@@ -303,6 +303,7 @@ namespace TORDAFEN
         private Control activeControl;
         private Point previousLocation;
         protected MruStripMenu mruMenu;
+        private string mruRegKey = @"Software\TORDAFEN";
         private System.ComponentModel.IContainer components;
         private ToolStrip toolStrip1;
         private ToolStripButton openKSXToolStripButton;
