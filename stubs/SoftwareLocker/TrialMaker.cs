@@ -46,8 +46,8 @@ namespace SoftwareLocker
         /// </summary>
         public RunTypes ShowDialog(string title, string message, string daysLeftLabel, string runsLeftLabel,
             string trialButtonText, string registerButtonText, string systemIdLabel, string keyLabel,
-            string exitButtonText, string expiredMessage, string wrongKeyMessage, string daysUnit,
-            string runsUnit, string contactLabel)
+            string exitButtonText, string expiredMessage, string wrongKeyMessage, string daysSuffix,
+            string runsSuffix, string contactLabel)
         {
             DateTime firstStart;
             int runs;
@@ -68,8 +68,8 @@ namespace SoftwareLocker
                 dialog.ClientSize = new Size(420, 300);
 
                 Label labelMessage = new Label { Text = trialLeft ? message : expiredMessage, Location = new Point(12, 12), Size = new Size(396, 48) };
-                Label labelDays = new Label { Text = daysLeftLabel + " " + Math.Max(daysLeft, 0).ToString() + " " + daysUnit, Location = new Point(12, 64), Size = new Size(396, 20) };
-                Label labelRuns = new Label { Text = runsLeftLabel + " " + Math.Max(runsLeft, 0).ToString() + " " + runsUnit, Location = new Point(12, 88), Size = new Size(396, 20) };
+                Label labelDays = new Label { Text = daysLeftLabel + " " + Math.Max(daysLeft, 0).ToString() + " " + daysSuffix, Location = new Point(12, 64), Size = new Size(396, 20) };
+                Label labelRuns = new Label { Text = runsLeftLabel + " " + Math.Max(runsLeft, 0).ToString() + " " + runsSuffix, Location = new Point(12, 88), Size = new Size(396, 20) };
                 Label labelSystem = new Label { Text = systemIdLabel + " " + identifier, Location = new Point(12, 116), Size = new Size(396, 20) };
                 Label labelKey = new Label { Text = keyLabel, Location = new Point(12, 144), Size = new Size(396, 20) };
                 TextBox textBoxKey = new TextBox { Location = new Point(12, 166), Size = new Size(290, 20) };
