@@ -36,6 +36,14 @@ namespace TORDAFEN.Tests
             parts.Add(part);
         }
 
+        private static StandardForm FormWithSinglePicture()
+        {
+            var form = new StandardForm();
+            ((IList)typeof(StandardForm).GetField("PartList", Any).GetValue(form)).Clear();
+            form.SinglePicture = new Bitmap(200, 100);
+            return form;
+        }
+
         private static string WriteReport(StandardForm form)
         {
             typeof(StandardForm).GetMethod("UpdatePartList", Any).Invoke(form, null);
@@ -58,10 +66,8 @@ namespace TORDAFEN.Tests
         [Fact]
         public void ReportOfOnePictureListsItsResultNamesAndValues()
         {
-            using (var form = new StandardForm())
+            using (StandardForm form = FormWithSinglePicture())
             {
-                ((IList)typeof(StandardForm).GetField("PartList", Any).GetValue(form)).Clear();
-                form.SinglePicture = new Bitmap(200, 100);
                 AddPart(form, ViewType.None, "屋根南面", "外壁");
                 string file = WriteReport(form);
 
@@ -77,10 +83,8 @@ namespace TORDAFEN.Tests
         [Fact]
         public void EachViewWithAPictureGetsItsOwnPage()
         {
-            using (var form = new StandardForm())
+            using (StandardForm form = FormWithSinglePicture())
             {
-                ((IList)typeof(StandardForm).GetField("PartList", Any).GetValue(form)).Clear();
-                form.SinglePicture = new Bitmap(200, 100);
                 form.NorthPicture = new Bitmap(100, 200);
                 AddPart(form, ViewType.None, "正面");
                 AddPart(form, ViewType.North, "北面");
