@@ -5,7 +5,7 @@ namespace TORDAFEN.Tests
 {
     public class DeclarationTests
     {
-        private static DeclarationClass NewStatement()
+        internal static DeclarationClass NewStatement()
         {
             return new DeclarationClass
             {
