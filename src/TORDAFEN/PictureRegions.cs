@@ -83,6 +83,9 @@ namespace TORDAFEN
         // CONSTRUCTORES
         // ------------------------------------------------------------------------------------------
 
+        public PictureRegions() : this(Color.Empty)
+        {
+        }
         public PictureRegions(Color RColor)
         {
             this.RegionColor = RColor;
