@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using Xunit;
+
+namespace TORDAFEN.Tests
+{
+    public class FigureTests
+    {
+        // A 100 x 50 pixel rectangle reference of 2 x 1 m, drawn as the zoom box does: press,
+        // then drag to the opposite corner.
+        private static MeasureObject Reference()
+        {
+            MeasureObject fo = new MeasureObjectRectangle(Color.Green);
+            fo.AddPoint(10, 10);
+            fo.Complete();
+            fo.DeletteRangeOfPoints(1, 3);
+            fo.AddPoint(110, 60);
+            fo.SetDimensions(2, 1);
+            return fo;
+        }
+
+        private static MeasureArea Polygon(params int[] xy)
+        {
+            MeasureArea fa = new MeasureAreaPolygon(Color.Red);
+            for (int i = 0; i < xy.Length; i += 2)
+                fa.AddPoint(xy[i], xy[i + 1]);
+            fa.Complete();
+            return fa;
+        }
+
+        private static MeasureArea RemRectangle(MeasureArea fa, int x1, int y1, int x2, int y2)
+        {
+            MeasureArea r = new MeasureAreaRectangle(Color.Blue);
+            r.AddPointInsideArea(x1, y1, fa);
+            r.DeletteRangeOfPoints(1, 3);
+            r.AddPointInsideArea(x2, y2, fa);
+            r.Complete();
+            return r;
+        }
+
+        // The steps of calcArea without perspective: measured area less the subtracted areas.
+        private static double CalcArea(MeasureObject fo, MeasureArea fa, MeasureRemArea aR)
+        {
+            fo.CalculateRealArea();
+            double gArea = fo.CalculateGreenArea(fo.Points);
+            int pixels = fo.CalculatePixelsCount(fo.Points);
+            fa.CalculateRealArea(fo.AreaValue, gArea, fa.Points);
+            aR.View = fo.View;
+            aR.CalculateRealAreaWoPerspectiveCorrection(fo.AreaValue, gArea, pixels, fo.View);
+            return fa.AreaValue - aR.TotalAreaValue;
+        }
+
+        [Fact]
+        public void PolygonAreaIsScaledByReferenceAndSubtractedAreasLowerIt()
+        {
+            MeasureObject fo = Reference();
+            MeasureArea fa = Polygon(0, 0, 200, 0, 200, 100, 0, 100);
+            MeasureRemArea aR = new MeasureRemArea();
+
+            Assert.Equal(8.0, CalcArea(fo, fa, aR), 6);
+
+            aR.AddArea(RemRectangle(fa, 20, 20, 70, 70));
+            Assert.Equal(7.0, CalcArea(fo, fa, aR), 6);
+        }
+
+        [Fact]
+        public void OverlappingSubtractedAreasAreTakenOffOnce()
+        {
+            MeasureObject fo = Reference();
+            MeasureArea fa = Polygon(0, 0, 200, 0, 200, 100, 0, 100);
+            MeasureRemArea aR = new MeasureRemArea();
+            aR.AddArea(RemRectangle(fa, 20, 20, 70, 70));
+            aR.AddArea(RemRectangle(fa, 45, 20, 95, 70));
+
+            Assert.Equal(6.5, CalcArea(fo, fa, aR), 6);
+        }
+
+        [Fact]
+        public void SubtractedRectangleOutsideTheAreaIsNotStarted()
+        {
+            MeasureArea fa = Polygon(0, 0, 200, 0, 200, 100, 0, 100);
+            MeasureArea r = new MeasureAreaRectangle(Color.Blue);
+            r.AddPointInsideArea(300, 20, fa);
+            Assert.True(r.IsEmpty());
+        }
+
+        [Fact]
+        public void SegmentedLineGivesItsLength()
+        {
+            MeasureLineList fll = new MeasureLineList(Color.Orange);
+            MeasureLine line = new MeasureSegmentedLine(Color.Orange);
+            fll.AddFigure(line);
+            line.AddPoint(0, 0);
+            line.AddPoint(30, 40);
+            line.AddPoint(0, 0);
+            line.AddPoint(50, 0);
+            line.Complete();
+
+            fll.CalculateDistanceWoPerspectiveCorrection(Reference());
+
+            Assert.Equal(2.0, fll.GetLastDistance(), 6);
+        }
+
+        [Fact]
+        public void PointTakenToZoomViewAndBackReturnsToItself()
+        {
+            double[,] toZoom = null, toOrig = null;
+            PictureBox pb = new PictureBox { Width = 400, Height = 300 };
+            Utils.CreateTMatrix(pb, new Rectangle(50, 20, 200, 150), ref toZoom, ref toOrig);
+
+            Point zoom = Utils.TransformPoint_OrigToZoom(new Point(120, 80), toZoom);
+            Assert.Equal(new Point(140, 120), zoom);
+
+            MeasureArea fa = new MeasureAreaPolygon(Color.Red);
+            fa.AddPointFromZoom(zoom.X, zoom.Y, toOrig);
+            Assert.Equal(new Point(120, 80), fa.Points[0]);
+        }
+
+        [Fact]
+        public void PerspectiveTakesReferenceCornersToRectangleOfItsProportions()
+        {
+            MeasureObject fo = new MeasureObjectPolygon4(Color.Green);
+            foreach (Point p in new[] { new Point(100, 100), new Point(300, 130), new Point(280, 260), new Point(90, 240) })
+                fo.AddPoint(p.X, p.Y);
+            fo.SetDimensions(4, 3);
+            double[,] toPersp = null, toOrig = null;
+            int minX = 0, minY = 0, maxX = 0, maxY = 0;
+            Utils.MakePerspectiveMatrix(new Bitmap(400, 300), fo, null, ref toPersp, ref toOrig, ref minX, ref minY, ref maxX, ref maxY);
+
+            List<Point> c = Utils.TransformPointListWithMatrix(fo.Points, toPersp);
+            Assert.Equal(fo.Points[0], c[0]);
+            Assert.InRange(c[1].Y - c[0].Y, -1, 1);
+            Assert.InRange(c[2].X - c[1].X, -1, 1);
+            Assert.InRange(c[3].X - c[0].X, -1, 1);
+            Assert.InRange((c[1].X - c[0].X) / (double)(c[3].Y - c[0].Y), 4 / 3.0 - 0.02, 4 / 3.0 + 0.02);
+            Assert.Equal(fo.Points[2], Utils.TransformPointWithMatrix(c[2], toOrig));
+
+            // A line along two sides of the reference measures Width + Height.
+            MeasureLine line = new MeasurePolyLine(Color.Orange);
+            line.AddPoint(100, 100);
+            line.AddPoint(300, 130);
+            line.AddPoint(280, 260);
+            line.CalculateDistance(fo, toPersp, minX, minY);
+            Assert.InRange(line.GetLastDistance(), 6.95, 7.05);
+        }
+    }
+}
