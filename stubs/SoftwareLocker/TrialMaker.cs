@@ -44,18 +44,19 @@ namespace SoftwareLocker
         /// counts the start; closing the dialog, or a used-up trial, returns the member that
         /// keeps the program from starting.
         /// </summary>
-        public RunTypes ShowDialog(string title, string message, string daysLeftLabel, string runsLeftLabel,
-            string trialButtonText, string registerButtonText, string systemIdLabel, string keyLabel,
-            string exitButtonText, string expiredMessage, string wrongKeyMessage, string daysSuffix,
-            string runsSuffix, string contactLabel)
+        public RunTypes ShowDialog(string title, string message, string systemIdLabel, string daysLeftLabel,
+            string runsLeftLabel, string keyLabel, string registerButtonText, string trialButtonText,
+            string exitButtonText, string wrongKeyMessage, string daysExpiredMessage, string runsExpiredMessage,
+            string runsExpiredMessage2, string registeredMessage)
         {
             DateTime firstStart;
             int runs;
             ReadHideFile(out firstStart, out runs);
-            int daysLeft = trialDays - (int)(DateTime.Now - firstStart).TotalDays;
-            int runsLeft = trialRunTimes - runs;
             // A clock set back before the first start does not give the trial back.
-            bool trialLeft = daysLeft > 0 && runsLeft > 0 && DateTime.Now >= firstStart;
+            int daysLeft = DateTime.Now < firstStart ? 0 : trialDays - (int)(DateTime.Now - firstStart).TotalDays;
+            int runsLeft = trialRunTimes - runs;
+            bool trialLeft = daysLeft > 0 && runsLeft > 0;
+            string state = trialLeft ? message : (daysLeft <= 0 ? daysExpiredMessage : runsExpiredMessage);
 
             RunTypes result = RunTypes.Applicationの使用限度数が超えているので起動しない;
             using (Form dialog = new Form())
@@ -67,17 +68,18 @@ namespace SoftwareLocker
                 dialog.MinimizeBox = false;
                 dialog.ClientSize = new Size(420, 300);
 
-                Label labelMessage = new Label { Text = trialLeft ? message : expiredMessage, Location = new Point(12, 12), Size = new Size(396, 48) };
-                Label labelDays = new Label { Text = daysLeftLabel + " " + Math.Max(daysLeft, 0).ToString() + " " + daysSuffix, Location = new Point(12, 64), Size = new Size(396, 20) };
-                Label labelRuns = new Label { Text = runsLeftLabel + " " + Math.Max(runsLeft, 0).ToString() + " " + runsSuffix, Location = new Point(12, 88), Size = new Size(396, 20) };
-                Label labelSystem = new Label { Text = systemIdLabel + " " + identifier, Location = new Point(12, 116), Size = new Size(396, 20) };
+                Label labelMessage = new Label { Text = state, Location = new Point(12, 12), Size = new Size(396, 48) };
+                Label labelDays = new Label { Text = daysLeftLabel + ": " + Math.Max(daysLeft, 0).ToString(), Location = new Point(12, 64), Size = new Size(396, 20) };
+                Label labelRuns = new Label { Text = runsLeftLabel + ": " + Math.Max(runsLeft, 0).ToString(), Location = new Point(12, 88), Size = new Size(396, 20) };
+                Label labelSystem = new Label { Text = systemIdLabel + ": " + identifier, Location = new Point(12, 116), Size = new Size(396, 20) };
                 Label labelKey = new Label { Text = keyLabel, Location = new Point(12, 144), Size = new Size(396, 20) };
                 TextBox textBoxKey = new TextBox { Location = new Point(12, 166), Size = new Size(290, 20) };
                 Button buttonRegister = new Button { Text = registerButtonText, Location = new Point(310, 164), Size = new Size(98, 24) };
-                Label labelContact = new Label { Text = contactLabel + " " + text, Location = new Point(12, 196), Size = new Size(396, 48) };
+                Label labelContact = new Label { Text = text, Location = new Point(12, 196), Size = new Size(396, 48) };
                 Button buttonTrial = new Button { Text = trialButtonText, Location = new Point(200, 260), Size = new Size(100, 28), Enabled = trialLeft };
                 Button buttonExit = new Button { Text = exitButtonText, Location = new Point(308, 260), Size = new Size(100, 28) };
 
+                // No key is made or accepted: every key is refused.
                 buttonRegister.Click += delegate
                 {
                     MessageBox.Show(dialog, wrongKeyMessage, title, MessageBoxButtons.OK, MessageBoxIcon.Error);
