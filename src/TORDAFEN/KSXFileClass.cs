@@ -47,7 +47,8 @@ namespace TORDAFEN
 
                     img.Save(ms, ImageFormat.Jpeg);
 
-                    writeStream.Write(ms.ToArray(), 0, (int)ms.Length);
+                    byte[] jpeg = AddViewTag(ms.ToArray(), img);
+                    writeStream.Write(jpeg, 0, jpeg.Length);
 
                     ms.Close();
                     ms.Dispose();
@@ -135,13 +136,111 @@ namespace TORDAFEN
                 // Bitmap to stay open for the Bitmap's lifetime.
                 MemoryStream m = new MemoryStream(buff, reList[i], readSize);
 
-                images.Add(new Bitmap(m));
+                Bitmap image = new Bitmap(m);
+                SetViewTag(image, buff, reList[i], readSize);
+                images.Add(image);
 
             }
 
 
             return images;
 
+        }
+
+        // The view tag (EXIF 40091) that names each picture's view. Mono's GDI+ keeps no property
+        // items on in-memory bitmaps and neither writes nor reads EXIF in JPEG files, so the tag
+        // is written and read here as a one-entry EXIF segment when GDI+ has not done it.
+        const int ViewTagId = 40091;
+
+        /// <summary>
+        /// Returns a copy of the image that can hold property items (one backed by a PNG stream).
+        /// </summary>
+        public static Image TaggableImage(Image img)
+        {
+            MemoryStream ms = new MemoryStream();
+            img.Save(ms, ImageFormat.Png);
+            return new Bitmap(ms);
+        }
+
+        static byte[] AddViewTag(byte[] jpeg, Image img)
+        {
+            if (Array.IndexOf(img.PropertyIdList, ViewTagId) < 0 || ReadViewTag(jpeg, 0, jpeg.Length) != null)
+                return jpeg;
+            byte[] value = img.GetPropertyItem(ViewTagId).Value;
+            // TIFF header, IFD0 with the one entry, no next IFD, then the value at offset 26.
+            MemoryStream tiff = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(tiff);
+            w.Write(new byte[] { (byte)'I', (byte)'I', 42, 0 });
+            w.Write(8);
+            w.Write((short)1);
+            w.Write((ushort)ViewTagId);
+            w.Write((short)2);
+            w.Write(value.Length);
+            w.Write(26);
+            w.Write(0);
+            w.Write(value);
+            byte[] exif = Encoding.ASCII.GetBytes("Exif\0\0");
+            int length = 2 + exif.Length + (int)tiff.Length;
+            MemoryStream result = new MemoryStream();
+            result.Write(jpeg, 0, 2);
+            result.Write(new byte[] { 0xff, 0xe1, (byte)(length >> 8), (byte)length }, 0, 4);
+            result.Write(exif, 0, exif.Length);
+            result.Write(tiff.ToArray(), 0, (int)tiff.Length);
+            result.Write(jpeg, 2, jpeg.Length - 2);
+            return result.ToArray();
+        }
+
+        static void SetViewTag(Bitmap image, byte[] buff, int start, int size)
+        {
+            byte[] value = ReadViewTag(buff, start, size);
+            if (value == null || Array.IndexOf(image.PropertyIdList, ViewTagId) >= 0)
+                return;
+            PropertyItem item = (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
+            item.Id = ViewTagId;
+            item.Type = 2;
+            item.Len = value.Length;
+            item.Value = value;
+            image.SetPropertyItem(item);
+        }
+
+        /// <summary>
+        /// The value of the view tag in the JPEG's EXIF segment, or null.
+        /// </summary>
+        static byte[] ReadViewTag(byte[] buff, int start, int size)
+        {
+            int end = start + size;
+            int pos = start + 2;
+            while (pos + 4 <= end && buff[pos] == 0xff && buff[pos + 1] != 0xda)
+            {
+                int length = (buff[pos + 2] << 8) | buff[pos + 3];
+                int t = pos + 10;
+                if (buff[pos + 1] == 0xe1 && SearchBytes(buff, "Exif", pos + 4, pos + 8) == pos + 4 && t + 8 <= end)
+                {
+                    bool little = buff[t] == (byte)'I';
+                    Func<int, int, int> read = (at, n) =>
+                    {
+                        int v = 0;
+                        for (int k = 0; k < n; k++)
+                            v |= buff[t + at + k] << (8 * (little ? k : n - 1 - k));
+                        return v;
+                    };
+                    int ifd = read(4, 4);
+                    int count = read(ifd, 2);
+                    for (int e = 0; e < count && t + ifd + 14 + 12 * e <= end; e++)
+                    {
+                        int entry = ifd + 2 + 12 * e;
+                        if (read(entry, 2) != ViewTagId)
+                            continue;
+                        int n = read(entry + 4, 4);
+                        int offset = n <= 4 ? entry + 8 : read(entry + 8, 4);
+                        byte[] value = new byte[n];
+                        Array.Copy(buff, t + offset, value, 0, n);
+                        return value;
+                    }
+                }
+                pos += 2 + length;
+            }
+            return null;
         }
 
         /// <summary>

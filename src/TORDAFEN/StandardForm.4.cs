@@ -131,7 +131,7 @@ namespace TORDAFEN {
 
 
                 if (this.SinglePicture != null) {
-                    imageFiles.Add(this.SinglePicture);
+                    imageFiles.Add(KSXFileClass.TaggableImage(this.SinglePicture));
 
                     // PropertyItem has no public constructor, so an uninitialized instance is
                     // created and then filled in. The tag id and type 2 (ASCII) must match what
@@ -164,7 +164,7 @@ namespace TORDAFEN {
                 }
 
                 if (this.NorthPicture != null) {
-                    imageFiles.Add(this.NorthPicture);
+                    imageFiles.Add(KSXFileClass.TaggableImage(this.NorthPicture));
 
                     // This does the same tagging as the single picture, using the header line
                     // "NorthPicture". Each view tags its own bitmap, so the tag travels with the
@@ -190,7 +190,7 @@ namespace TORDAFEN {
                 }
 
                 if (this.SouthPicture != null) {
-                    imageFiles.Add(this.SouthPicture);
+                    imageFiles.Add(KSXFileClass.TaggableImage(this.SouthPicture));
 
                     PropertyItem myPropertyItem = (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
                     myPropertyItem.Id = 40091;
@@ -214,7 +214,7 @@ namespace TORDAFEN {
                 }
 
                 if (this.EastPicture != null) {
-                    imageFiles.Add(this.EastPicture);
+                    imageFiles.Add(KSXFileClass.TaggableImage(this.EastPicture));
 
                     PropertyItem myPropertyItem = (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
                     myPropertyItem.Id = 40091;
@@ -236,7 +236,7 @@ namespace TORDAFEN {
                 }
 
                 if (this.WestPicture != null) {
-                    imageFiles.Add(this.WestPicture);
+                    imageFiles.Add(KSXFileClass.TaggableImage(this.WestPicture));
 
                     PropertyItem myPropertyItem = (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
                     myPropertyItem.Id = 40091;

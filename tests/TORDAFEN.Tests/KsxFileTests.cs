@@ -35,6 +35,18 @@ namespace TORDAFEN.Tests
             return new List<BuildingPartObject> { wall, eaves };
         }
 
+        private static Image Tagged(string text)
+        {
+            Image image = KSXFileClass.TaggableImage(new Bitmap(40, 30));
+            var item = (System.Drawing.Imaging.PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(System.Drawing.Imaging.PropertyItem));
+            item.Id = 40091;
+            item.Type = 2;
+            item.Value = System.Text.Encoding.ASCII.GetBytes(text);
+            item.Len = item.Value.Length;
+            image.SetPropertyItem(item);
+            return image;
+        }
+
         [Fact]
         public void SavedProjectOpensWithSamePartsFiguresValuesAndStatement()
         {
@@ -42,7 +54,9 @@ namespace TORDAFEN.Tests
             DeclarationClass statement = DeclarationTests.NewStatement();
             statement.Items.Add(new WorkDeclarationClass("塗装", "A社", 12.5, "m2", 2000));
             List<BuildingPartObject> saved = Project();
-            KSXFileClass.SaveKSX(ksx, new List<Image> { new Bitmap(40, 30) }, saved, ResultsCsvTests.NewReport(), statement);
+            // Each picture carries its view and reference object in tag 40091, as the save handler writes it.
+            var pictures = new List<Image> { Tagged("SinglePicture\nRef"), Tagged("NorthPicture\n") };
+            KSXFileClass.SaveKSX(ksx, pictures, saved, ResultsCsvTests.NewReport(), statement);
 
             List<Image> images = null;
             List<BuildingPartObject> parts = null;
@@ -51,7 +65,9 @@ namespace TORDAFEN.Tests
             KSXFileClass.LoadKSX(ksx, ref images, ref parts, ref report, ref read);
             File.Delete(ksx);
 
-            Assert.Equal(new Size(40, 30), Assert.Single(images).Size);
+            Assert.Equal(new Size(40, 30), images[0].Size);
+            Assert.Equal(new[] { "SinglePicture\nRef", "NorthPicture\n" },
+                images.ConvertAll(i => System.Text.Encoding.ASCII.GetString(i.GetPropertyItem(40091).Value)));
             Assert.Equal(new[] { "外壁", "軒" }, parts.ConvertAll(p => p.partName));
             MeasureArea area = parts[0].targetAreaList[0];
             Assert.IsType<MeasureAreaPolygon>(area);
