@@ -1132,6 +1132,7 @@ namespace TORDAFEN
             this.partsColorDataGridView1.AllowUserToResizeRows = false;
             this.partsColorDataGridView1.ColumnHeadersVisible = false;
             this.partsColorDataGridView1.RowHeadersVisible = false;
+            this.partsColorDataGridView1.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.partsColorDataGridView1.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.partsColorDataGridView1.Location = new System.Drawing.Point(5, 22);
             this.partsColorDataGridView1.Size = new System.Drawing.Size(310, 170);
@@ -1160,7 +1161,7 @@ namespace TORDAFEN
             // 
             this.addNewPartButton.Location = new System.Drawing.Point(5, 196);
             this.addNewPartButton.Size = new System.Drawing.Size(100, 25);
-            this.addNewPartButton.Text = "+";
+            this.addNewPartButton.Text = "部位の追加";
             this.addNewPartButton.Name = "addNewPartButton";
             this.addNewPartButton.Click += new System.EventHandler(this.addNewPartButton_Click);
             // 
@@ -1168,6 +1169,7 @@ namespace TORDAFEN
             // 
             this.buttonUsed.Location = new System.Drawing.Point(110, 196);
             this.buttonUsed.Size = new System.Drawing.Size(100, 25);
+            this.buttonUsed.Text = "部位の設定";
             this.buttonUsed.Name = "buttonUsed";
             this.buttonUsed.Click += new System.EventHandler(this.buttonUsed_Click);
             // 
@@ -1532,7 +1534,7 @@ namespace TORDAFEN
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(1264, 860);
+            this.ClientSize = new System.Drawing.Size(1000, 720);
             this.Controls.Add(this.panelWork);
             this.Controls.Add(this.panelResults);
             this.Controls.Add(this.toolStrip1);
