@@ -1,0 +1,67 @@
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace TORDAFEN.Tests
+{
+    // Each dialog is shown modeless and driven through its controls, as a user would.
+    public class DialogTests
+    {
+        private static T Control<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        // Clicks the button and closes the message box the click opens; returns whether one
+        // opened.
+        private static bool ClickExpectingMessage(Button button)
+        {
+            bool shown = false;
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (f.GetType().Name.Contains("MessageBox"))
+                    {
+                        shown = true;
+                        timer.Stop();
+                        f.Close();
+                    }
+                }
+            };
+            timer.Start();
+            button.PerformClick();
+            timer.Stop();
+            return shown;
+        }
+
+        [Fact]
+        public void RoofDialogReturnsNameAndAngleOfChosenRow()
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add("name");
+            table.Columns.Add("angle");
+            table.Rows.Add("3寸", "16.7");
+            table.Rows.Add("4寸", "21.8");
+            CalcRoofSettingDialog dialog = new CalcRoofSettingDialog(table);
+            dialog.Show();
+            Control<ListBox>(dialog, "angleListBox").SelectedIndex = 1;
+            Control<Button>(dialog, "okButton").PerformClick();
+
+            Assert.Equal(DialogResult.OK, dialog.DialogResult);
+            Assert.Equal("4寸", dialog.selectedAngleName);
+            Assert.Equal(21.8, dialog.selectedAngleValue);
+        }
+
+        [Fact]
+        public void AddPartRefusesEmptyName()
+        {
+            AddPartForm dialog = new AddPartForm();
+            dialog.Show();
+            Assert.True(ClickExpectingMessage(Control<Button>(dialog, "okButton")));
+            Assert.Equal(DialogResult.None, dialog.DialogResult);
+        }
+    }
+}
