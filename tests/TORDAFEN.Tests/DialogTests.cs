@@ -1,4 +1,5 @@
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -56,12 +57,23 @@ namespace TORDAFEN.Tests
         }
 
         [Fact]
-        public void AddPartRefusesEmptyName()
+        public void DimensionFormRefusesEmptyWidthAndSetsTwoByThreeOnFigure()
         {
-            AddPartForm dialog = new AddPartForm();
+            MeasureObject figure = new MeasureObjectRectangle(Color.Green);
+            DimensionForm dialog = new DimensionForm { Fig = figure };
             dialog.Show();
-            Assert.True(ClickExpectingMessage(Control<Button>(dialog, "okButton")));
+            Button ok = Control<Button>(dialog, "okButton");
+            Control<TextBox>(dialog, "heightTextBox").Text = "3";
+            Assert.True(ClickExpectingMessage(ok));
             Assert.Equal(DialogResult.None, dialog.DialogResult);
+            Assert.False(figure.HasDimentions);
+
+            Control<TextBox>(dialog, "widthTextBox").Text = "2";
+            ok.PerformClick();
+            Assert.Equal(DialogResult.OK, dialog.DialogResult);
+            Assert.True(figure.HasDimentions);
+            Assert.Equal(2f, figure.Width);
+            Assert.Equal(3f, figure.Height);
         }
     }
 }
