@@ -75,5 +75,25 @@ namespace TORDAFEN.Tests
             Assert.Equal(2f, figure.Width);
             Assert.Equal(3f, figure.Height);
         }
+
+        [Fact]
+        public void DeclarationOkHandsBackRowsWithAmountOfQuantityTimesUnitPrice()
+        {
+            DeclarationClass statement = new DeclarationClass { TotalHeader = "合計" };
+            statement.Items.Add(new WorkDeclarationClass("塗装", "A社", 1, "m2", 100));
+            DeclarationForm dialog = new DeclarationForm("工事明細書", new MeasureResultFile(), new MeasureResultListClass(), statement, "", 0, new SettingsClass());
+            dialog.Show();
+            DataGridView grid = Control<DataGridView>(dialog, "declarationDataGridView");
+            grid.Rows[0].Cells[2].Value = "12.5";
+            grid.Rows[0].Cells[4].Value = "2000";
+            Assert.Equal(25000.0, grid.Rows[0].Cells[5].Value);
+            Control<Button>(dialog, "okButton").PerformClick();
+
+            Assert.Equal(DialogResult.OK, dialog.DialogResult);
+            WorkDeclarationClass item = Assert.Single(dialog.DeclarationList.Items);
+            Assert.Equal("塗装", item.Name);
+            Assert.Equal(12.5, item.Area);
+            Assert.Equal(25000, item.GetPrice());
+        }
     }
 }
