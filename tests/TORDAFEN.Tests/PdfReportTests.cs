@@ -38,6 +38,7 @@ namespace TORDAFEN.Tests
 
         private static StandardForm FormWithSinglePicture()
         {
+            MainWindowFixture.WaitForANewSecond();
             var form = new StandardForm();
             ((IList)typeof(StandardForm).GetField("PartList", Any).GetValue(form)).Clear();
             form.SinglePicture = new Bitmap(200, 100);

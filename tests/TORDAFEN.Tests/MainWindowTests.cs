@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace TORDAFEN.Tests
+{
+    /// <summary>
+    /// Starts the program through Program.Main, answers the trial dialog with "use trial" as a
+    /// user would, and keeps the main window open for the tests; it is closed at the end.
+    /// </summary>
+    public class MainWindowFixture : IDisposable
+    {
+        public const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        public StandardForm Form;
+        // The file that the next open-file dialog of the main window is answered with.
+        public string FileToOpen;
+        private readonly Thread thread;
+
+        public MainWindowFixture()
+        {
+            WaitForANewSecond();
+            var shown = new ManualResetEvent(false);
+            thread = new Thread(() =>
+            {
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += delegate { Answer(shown); };
+                timer.Start();
+                typeof(StandardForm).Assembly.GetType("TORDAFEN.Program").GetMethod("Main", Any).Invoke(null, null);
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Assert.True(shown.WaitOne(60000), "the main window did not open");
+        }
+
+        // Each main window opens a log file named by the second it starts in, and keeps it open.
+        public static void WaitForANewSecond()
+        {
+            int second = DateTime.Now.Second;
+            while (DateTime.Now.Second == second)
+            {
+                Thread.Sleep(20);
+            }
+        }
+
+        public object Field(string name)
+        {
+            return typeof(StandardForm).GetField(name, Any).GetValue(Form);
+        }
+
+        private void Answer(ManualResetEvent shown)
+        {
+            if (Form != null && FileToOpen != null)
+            {
+                // The file dialog's own form, file name box and Open button (Mono's FileDialog).
+                var dialog = (OpenFileDialog)Field("openFileDialog1");
+                var dialogForm = (Form)typeof(CommonDialog).GetField("form", Any).GetValue(dialog);
+                if (dialogForm.Visible)
+                {
+                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dialog)).Text = FileToOpen;
+                    FileToOpen = null;
+                    ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dialog)).PerformClick();
+                }
+                return;
+            }
+            foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (open is StandardForm && open.Visible)
+                {
+                    Form = (StandardForm)open;
+                    shown.Set();
+                }
+                else if (open.GetType() == typeof(Form) && open.AcceptButton is Button useTrial)
+                {
+                    useTrial.PerformClick();
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            if (Form != null)
+            {
+                Form.Invoke(new Action(Form.Close));
+            }
+            thread.Join(30000);
+        }
+    }
+
+    public class MainWindowTests : IClassFixture<MainWindowFixture>
+    {
+        private readonly MainWindowFixture main;
+
+        public MainWindowTests(MainWindowFixture main)
+        {
+            this.main = main;
+        }
+
+        // The methods that the component's events call, from its event list.
+        private static List<string> HandlerNames(Component component)
+        {
+            var names = new List<string>();
+            var events = (EventHandlerList)typeof(Component).GetProperty("Events", MainWindowFixture.Any).GetValue(component);
+            for (Type type = component.GetType(); type != null; type = type.BaseType)
+            {
+                foreach (FieldInfo key in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (key.FieldType == typeof(object) && events[key.GetValue(null)] != null)
+                    {
+                        names.AddRange(events[key.GetValue(null)].GetInvocationList().Select(d => d.Method.Name));
+                    }
+                }
+            }
+            return names;
+        }
+
+        [Fact]
+        public void EveryMenuItemAndButtonIsJoinedToItsHandler()
+        {
+            // A handler is named after its control, control_Event; these four pairs differ in name.
+            var pairs = new List<Tuple<string, string>>
+            {
+                Tuple.Create("saveResultsToolStripMenuItem", "saveTestResultsToolStripMenuItem_Click"),
+                Tuple.Create("selectDistanceToolStripMenuButton", "selectDistanceToolStripButton_Click"),
+                Tuple.Create("savePerspPictureWithPointsToolStripMenuItem", "testSavePerspPictureWithPointsToolStripMenuItem_Click"),
+                Tuple.Create("hScrollBar1", "HandleScroll"),
+                Tuple.Create("vScrollBar1", "HandleScroll"),
+            };
+            foreach (MethodInfo method in typeof(StandardForm).GetMethods(MainWindowFixture.Any))
+            {
+                int cut = method.Name.LastIndexOf('_');
+                if (cut > 0 && method.GetParameters().Length == 2 && typeof(StandardForm).GetField(method.Name.Substring(0, cut), MainWindowFixture.Any) != null)
+                {
+                    pairs.Add(Tuple.Create(method.Name.Substring(0, cut), method.Name));
+                }
+            }
+            main.Form.Invoke(new Action(() =>
+            {
+                foreach (var pair in pairs)
+                {
+                    Assert.Contains(pair.Item2, HandlerNames((Component)main.Field(pair.Item1)));
+                }
+                foreach (string formEvent in new[] { "Load", "KeyDown", "KeyUp", "FormClosing", "FormClosed" })
+                {
+                    Assert.Contains("StandardForm_" + formEvent, HandlerNames(main.Form));
+                }
+                Assert.True(main.Form.KeyPreview);
+                // Every menu item and button stands in a menu, a toolbar or a context menu.
+                foreach (FieldInfo field in typeof(StandardForm).GetFields(MainWindowFixture.Any).Where(f => typeof(ToolStripItem).IsAssignableFrom(f.FieldType)))
+                {
+                    Assert.True(((ToolStripItem)field.GetValue(main.Form)).Owner != null, field.Name + " is in no menu");
+                }
+            }));
+        }
+
+        [Fact]
+        public void OpeningAPictureFromTheFileMenuShowsItInTheZoomView()
+        {
+            // Left half red, right half blue.
+            string file = Path.Combine(Path.GetTempPath(), "TORDAFEN-zoom-test.png");
+            using (var picture = new Bitmap(400, 300))
+            using (Graphics g = Graphics.FromImage(picture))
+            {
+                g.FillRectangle(Brushes.Red, 0, 0, 200, 300);
+                g.FillRectangle(Brushes.Blue, 200, 0, 200, 300);
+                picture.Save(file, ImageFormat.Png);
+            }
+            main.FileToOpen = file;
+            main.Form.Invoke(new Action(() => ((ToolStripMenuItem)main.Field("openPictureToolStripMenuItem")).PerformClick()));
+            File.Delete(file);
+
+            main.Form.Invoke(new Action(() =>
+            {
+                var zoom = (PictureBox)main.Field("pictureBoxZoom");
+                Assert.True(((Panel)main.Field("panelZoom")).Visible);
+                var shown = (Bitmap)zoom.Image;
+                // The picture is fitted around the middle of the zoom view.
+                Point middle = new Point(shown.Width / 2, shown.Height / 2);
+                Assert.Equal(Color.Red.ToArgb(), shown.GetPixel(middle.X - 10, middle.Y).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), shown.GetPixel(middle.X + 10, middle.Y).ToArgb());
+                Assert.EndsWith("%", ((ToolStripStatusLabel)main.Field("zoomVisualPercentToolStripStatusLabel")).Text.Trim());
+            }));
+        }
+    }
+}
