@@ -35,6 +35,7 @@ namespace TORDAFEN.Tests
                 timer.Start();
                 typeof(StandardForm).Assembly.GetType("TORDAFEN.Program").GetMethod("Main", Any).Invoke(null, null);
             });
+            thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             Assert.True(shown.WaitOne(60000), "the main window did not open");
