@@ -26,6 +26,8 @@ namespace TORDAFEN.Tests
 
         public MainWindowFixture()
         {
+            // Mono's file dialog opens on the desktop folder and stops with a message without it.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             WaitForANewSecond();
             var shown = new ManualResetEvent(false);
             thread = new Thread(() =>
@@ -95,7 +97,14 @@ namespace TORDAFEN.Tests
         }
     }
 
-    public class MainWindowTests : IClassFixture<MainWindowFixture>
+    // One program, started once behind the trial dialog, serves every test of the main window.
+    [CollectionDefinition("MainWindow")]
+    public class MainWindowCollection : ICollectionFixture<MainWindowFixture>
+    {
+    }
+
+    [Collection("MainWindow")]
+    public class MainWindowTests
     {
         private readonly MainWindowFixture main;
 

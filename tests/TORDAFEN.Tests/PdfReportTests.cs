@@ -9,8 +9,16 @@ using Xunit;
 
 namespace TORDAFEN.Tests
 {
+    [Collection("MainWindow")]
     public class PdfReportTests
     {
+        private readonly MainWindowFixture main;
+
+        public PdfReportTests(MainWindowFixture main)
+        {
+            this.main = main;
+        }
+
         private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         // One part (its index in PartList is its id) holding one area per name in the given view.
@@ -36,20 +44,27 @@ namespace TORDAFEN.Tests
             parts.Add(part);
         }
 
-        private static StandardForm FormWithSinglePicture()
+        // The window that Program.Main opened, with one picture and no parts.
+        private StandardForm FormWithSinglePicture()
         {
-            MainWindowFixture.WaitForANewSecond();
-            var form = new StandardForm();
-            ((IList)typeof(StandardForm).GetField("PartList", Any).GetValue(form)).Clear();
-            form.SinglePicture = new Bitmap(200, 100);
+            StandardForm form = main.Form;
+            form.Invoke(new Action(() =>
+            {
+                ((IList)typeof(StandardForm).GetField("PartList", Any).GetValue(form)).Clear();
+                form.SinglePicture = new Bitmap(200, 100);
+                form.NorthPicture = null;
+            }));
             return form;
         }
 
         private static string WriteReport(StandardForm form)
         {
-            typeof(StandardForm).GetMethod("UpdatePartList", Any).Invoke(form, null);
             string file = Path.GetTempFileName();
-            typeof(StandardForm).GetMethod("saveDetailedPDFJet", Any).Invoke(form, new object[] { file });
+            form.Invoke(new Action(() =>
+            {
+                typeof(StandardForm).GetMethod("UpdatePartList", Any).Invoke(form, null);
+                typeof(StandardForm).GetMethod("saveDetailedPDFJet", Any).Invoke(form, new object[] { file });
+            }));
             return file;
         }
 
@@ -67,9 +82,9 @@ namespace TORDAFEN.Tests
         [Fact]
         public void ReportOfOnePictureListsItsResultNamesAndValues()
         {
-            using (StandardForm form = FormWithSinglePicture())
+            StandardForm form = FormWithSinglePicture();
             {
-                AddPart(form, ViewType.None, "屋根南面", "外壁");
+                form.Invoke(new Action(() => AddPart(form, ViewType.None, "屋根南面", "外壁")));
                 string file = WriteReport(form);
 
                 string text = Run("pdftotext", "\"" + file + "\" -");
@@ -84,11 +99,14 @@ namespace TORDAFEN.Tests
         [Fact]
         public void EachViewWithAPictureGetsItsOwnPage()
         {
-            using (StandardForm form = FormWithSinglePicture())
+            StandardForm form = FormWithSinglePicture();
             {
-                form.NorthPicture = new Bitmap(100, 200);
-                AddPart(form, ViewType.None, "正面");
-                AddPart(form, ViewType.North, "北面");
+                form.Invoke(new Action(() =>
+                {
+                    form.NorthPicture = new Bitmap(100, 200);
+                    AddPart(form, ViewType.None, "正面");
+                    AddPart(form, ViewType.North, "北面");
+                }));
                 string file = WriteReport(form);
 
                 string first = Run("pdftotext", "-f 1 -l 1 \"" + file + "\" -");
