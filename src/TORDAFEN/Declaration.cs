@@ -54,6 +54,8 @@ namespace TORDAFEN
         public void ReadFromCSV(string fileName)
         {
             string s="";
+            // The statement read replaces the one held, so opening a project does not append to it.
+            Items.Clear();
             StreamReader fs = new StreamReader(fileName,System.Text.Encoding.UTF8);
             //工事明細書を検索
             while ((s= fs.ReadLine()) != null && (s != this.DeclarationHeader)) { };

@@ -1280,16 +1280,19 @@ namespace TORDAFEN
             // 
             this.dataGridViewTextBoxColumn1.Width = 170;
             this.dataGridViewTextBoxColumn1.Name = "dataGridViewTextBoxColumn1";
+            this.dataGridViewTextBoxColumn1.HeaderText = "名称";
             // 
             // areaResult
             // 
             this.areaResult.Width = 110;
             this.areaResult.Name = "areaResult";
+            this.areaResult.HeaderText = "計測結果";
             // 
             // dataGridViewTextBoxColumn2
             // 
             this.dataGridViewTextBoxColumn2.Width = 25;
             this.dataGridViewTextBoxColumn2.Name = "dataGridViewTextBoxColumn2";
+            this.dataGridViewTextBoxColumn2.HeaderText = "色";
             // 
             // partID
             // 
