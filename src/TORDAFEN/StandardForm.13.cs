@@ -807,8 +807,8 @@ namespace TORDAFEN
 
                 // The raw pixel points are removed so that only the merged, sorted points are
                 // added back.
-                FObject.DeletteRangeOfPoints(0, 4);
-                FArea.DeletteRangeOfPoints(0, 4);
+                FObject.DeletteRangeOfPoints(0, FObject.Points.Count);
+                FArea.DeletteRangeOfPoints(0, FArea.Points.Count);
 
                 for (int i = 0; i < ListP.Count; i++)
                 {
@@ -1055,7 +1055,7 @@ namespace TORDAFEN
                     }
                 }
 
-                Pic.Save(Application.StartupPath+ @"\PerspPicture.jpg", ImageFormat.Jpeg);
+                Pic.Save(Path.Combine(Application.StartupPath, "PerspPicture.jpg"), ImageFormat.Jpeg);
                 Pic.Dispose();
 
                 Cursor = Cursors.Default;

@@ -353,7 +353,7 @@ namespace TORDAFEN {
             captionPersImageLabel.SetBounds(panelPerspective.Location.X, panelPerspective.Location.Y - captionPersImageLabel.Height - 5, captionPersImageLabel.Width, captionPersImageLabel.Height, BoundsSpecified.Location);
             captionPersImageLabel.Visible = true;
             while (pictureBoxPerspective.Width > panelPerspective.ClientSize.Width || pictureBoxPerspective.Height > panelPerspective.ClientSize.Height) {
-                ZoomOut_Persp();
+                if (!ZoomOut_Persp()) break;
             }
         }
         /// <summary>
