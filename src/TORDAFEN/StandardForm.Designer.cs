@@ -2278,7 +2278,7 @@ namespace TORDAFEN
                             setCursor(System.Windows.Forms.Cursors.Default);
 
                             // y aqui mostramos un menu con la opcion crop
-                            cutContextMenuStrip.Show(new Point(e.X, e.Y));
+                            cutContextMenuStrip.Show(pictureBoxImage, new Point(e.X, e.Y));
                         }
                     }
                     break;
