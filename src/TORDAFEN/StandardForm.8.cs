@@ -125,7 +125,7 @@ namespace TORDAFEN
 							if (!fo.IsChangePosOfPoint)
 							{
 								// Change the cursor when is near of one point
-								Point asControl = pictureBoxImage.PointToClient(Cursor.Position);
+								Point asControl = pictureBoxZoom.PointToClient(Cursor.Position);
 								if (fo.IsMouseNearOfPointFromZoom(asControl, NearRadius, TMatrix_ZoomToOrigPoints))
 								{
 									setCursor(Cursors.Hand);
@@ -195,7 +195,7 @@ namespace TORDAFEN
 							if (!fa.IsChangePosOfPoint)
 							{
 								// Change the cursor when is near of one point
-								Point asControl = pictureBoxImage.PointToClient(Cursor.Position);
+								Point asControl = pictureBoxZoom.PointToClient(Cursor.Position);
 								if (fa.IsMouseNearOfPointFromZoom(asControl, NearRadius, TMatrix_ZoomToOrigPoints))
 								{
 									setCursor(Cursors.Hand);
