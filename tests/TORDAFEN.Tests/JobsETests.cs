@@ -10,13 +10,25 @@ namespace TORDAFEN.Tests
 {
     // Saving, opening, reports, statement, help and exit, run from the main window's menus.
     [Collection("MainWindow")]
-    public class JobsETests
+    public class JobsETests : IDisposable
     {
         private readonly MainWindowFixture main;
+        private readonly List<BuildingPartObject> partsBefore;
 
         public JobsETests(MainWindowFixture main)
         {
             this.main = main;
+            partsBefore = new List<BuildingPartObject>((List<BuildingPartObject>)main.Field("PartList"));
+        }
+
+        // The window gets its parts and grids back, so later tests meet none of these results.
+        public void Dispose()
+        {
+            main.Form.Invoke(new Action(() =>
+            {
+                Set("PartList", partsBefore);
+                typeof(StandardForm).GetMethod("UpdatePartList", MainWindowFixture.Any).Invoke(main.Form, null);
+            }));
         }
 
         private void Set(string name, object value)
