@@ -490,7 +490,7 @@ namespace TORDAFEN
 			bw1.RunWorkerAsync();
 			// ShowDialog blocks until the completion handler hides the form. That handler runs on
 			// the UI thread because the worker was started from it.
-			this.m_fmProgress.ShowDialog(this);
+			this.m_fmProgress.ShowDialog();
 			this.m_fmProgress = null;
 		}
 		

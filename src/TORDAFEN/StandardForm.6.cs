@@ -49,7 +49,7 @@ namespace TORDAFEN
         private void calcRoofArea(ref MeasureObject fo, ref MeasureArea fa, ref MeasureRemArea aR, ref MeasureLineList fll, ref PictureRegions r, ViewType v)
         {
             CalcRoofSettingDialog cr = new CalcRoofSettingDialog(roofAngleDataSet.Tables[0]);
-            if (cr.ShowDialog(this) == DialogResult.OK)
+            if (cr.ShowDialog() == DialogResult.OK)
             {
                 double angle = cr.selectedAngleValue;
                 double sideViewKeisu = 0;
@@ -192,7 +192,7 @@ namespace TORDAFEN
         private void calcRoofDistance(ref MeasureObject fo, ref MeasureArea fa, ref MeasureRemArea aR, ref MeasureLineList fll, ref PictureRegions r, ViewType v)
         {
             CalcRoofSettingDialog cr = new CalcRoofSettingDialog(roofAngleDataSet.Tables[0]);
-            if (cr.ShowDialog(this) == DialogResult.OK)
+            if (cr.ShowDialog() == DialogResult.OK)
             {
                 double rResult = 0;
                 try

@@ -210,7 +210,7 @@ namespace TORDAFEN
 							DimensionForm DF = new DimensionForm();
 							DF.Fig = fo;
 							DF.DesktopLocation = Utils.DimentionFormLocation_Zoom(panelZoom, pictureBoxZoom, fo, DF.Width, DF.Height, TMatrix_OrigToZoomPoints);
-							DialogResult dialog = DF.ShowDialog(this);
+							DialogResult dialog = DF.ShowDialog();
 							switch (dialog)
 							{
 								case DialogResult.OK:

@@ -517,7 +517,7 @@ namespace TORDAFEN
 							dimForm.DesktopLocation = Utils.DimentionFormLocation_Zoom(this.panelZoom, this.pictureBoxZoom, (MeasureFigure)fo, dimForm.Width, dimForm.Height, TMatrix_OrigToZoomPoints);
 							// A modal dialog asks for the real dimensions. On Cancel the figure is
 							// discarded and the tool is reset to FUNCTION_NOTHING.
-							DialogResult res = dimForm.ShowDialog(this);
+							DialogResult res = dimForm.ShowDialog();
 							switch (res)
 							{
 								case DialogResult.OK:
