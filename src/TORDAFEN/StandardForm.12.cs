@@ -488,7 +488,7 @@ namespace TORDAFEN
 			IntPtr Handle1 = this.m_fmProgress.Handle;
 			this.m_fmProgress.Begin(0, 100, rm.GetString("String071", CultureClass.culture) + "...", rm.GetString("String072", CultureClass.culture));
 			bw1.RunWorkerAsync();
-			// ShowDialog blocks until the completion handler hides the form. That handler runs on
+			// ShowDialog blocks until the completion handler closes the form. That handler runs on
 			// the UI thread because the worker was started from it.
 			this.m_fmProgress.ShowDialog();
 			this.m_fmProgress = null;
@@ -523,7 +523,7 @@ namespace TORDAFEN
             this.Activate();
 			if (this.m_fmProgress != null)
 			{
-				m_fmProgress.Hide();
+				m_fmProgress.Close();
 				this.m_fmProgress = null;
 			}
             // An error is only reported in a message box. Execution then continues, so the later
