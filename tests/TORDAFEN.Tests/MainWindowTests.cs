@@ -32,6 +32,12 @@ namespace TORDAFEN.Tests
             var shown = new ManualResetEvent(false);
             thread = new Thread(() =>
             {
+                // Mono posts every WindowsFormsSynchronizationContext callback, such as a worker's
+                // completion, to one control made on the first thread that used the class, which
+                // may be an earlier test's; the program's thread takes it over.
+                var post = new Control();
+                post.CreateControl();
+                typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", Any)?.SetValue(null, post);
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += delegate { Answer(shown); };
                 timer.Start();
