@@ -97,7 +97,8 @@ namespace TORDAFEN.Tests
         {
             if (Form != null)
             {
-                Form.Invoke(new Action(Form.Close));
+                // Without waiting on the window: a save question left unanswered cannot stop the run.
+                Form.BeginInvoke(new Action(Form.Close));
             }
             thread.Join(30000);
         }
