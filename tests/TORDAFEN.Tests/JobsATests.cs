@@ -19,11 +19,6 @@ namespace TORDAFEN.Tests
             this.main = main;
         }
 
-        private T Field<T>(string name)
-        {
-            return (T)main.Field(name);
-        }
-
         private object Call(string method, params object[] arguments)
         {
             return typeof(StandardForm).GetMethods(MainWindowFixture.Any).Single(m => m.Name == method && m.GetParameters().Length == arguments.Length).Invoke(main.Form, arguments);
@@ -70,11 +65,6 @@ namespace TORDAFEN.Tests
             }));
         }
 
-        private void Click(string item)
-        {
-            ((ToolStripItem)main.Field(item)).PerformClick();
-        }
-
         // A 400 x 300 white picture with a red block from (50, 50) to (150, 150).
         private void OpenPicture()
         {
@@ -87,7 +77,7 @@ namespace TORDAFEN.Tests
                 picture.Save(file, ImageFormat.Png);
             }
             main.FileToOpen = file;
-            Ui(() => Click("openPictureToolStripMenuItem"));
+            Ui(() => main.Menu("openPictureToolStripMenuItem"));
             File.Delete(file);
         }
 
@@ -102,7 +92,7 @@ namespace TORDAFEN.Tests
         // Gives the four-elevation dialog a picture for each named box ("N", "E", ...) and OK.
         private void LoadElevations(params Tuple<string, Color>[] views)
         {
-            Ui(() => Click("openNSEWPictureToolStripMenuItem"), open =>
+            Ui(() => main.Menu("openNSEWPictureToolStripMenuItem"), open =>
             {
                 if (!(open is createNSEWForm))
                     return false;
@@ -127,10 +117,10 @@ namespace TORDAFEN.Tests
             LoadElevations(Tuple.Create("N", Color.Orange), Tuple.Create("E", Color.Red));
             Ui(() =>
             {
-                Assert.True(Same(Color.Orange, Field<Bitmap>("NorthPicture").GetPixel(5, 5)));
-                Assert.True(Same(Color.Red, Field<Bitmap>("EastPicture").GetPixel(5, 5)));
+                Assert.True(Same(Color.Orange, main.Field<Bitmap>("NorthPicture").GetPixel(5, 5)));
+                Assert.True(Same(Color.Red, main.Field<Bitmap>("EastPicture").GetPixel(5, 5)));
                 Assert.Equal("All", main.Field("CurrentViewType").ToString());
-                Bitmap all = Field<Bitmap>("ActualPicture");
+                Bitmap all = main.Field<Bitmap>("ActualPicture");
                 Assert.True(Same(Color.Red, all.GetPixel(5, 5)));
                 Assert.True(Same(Color.Orange, all.GetPixel(all.Width - 5, all.Height - 5)));
             });
@@ -149,8 +139,8 @@ namespace TORDAFEN.Tests
             {
                 Ui(() =>
                 {
-                    Click(view.Item1);
-                    Assert.True(Same(view.Item2, Field<Bitmap>("ActualPicture").GetPixel(5, 5)), view.Item1);
+                    main.Menu(view.Item1);
+                    Assert.True(Same(view.Item2, main.Field<Bitmap>("ActualPicture").GetPixel(5, 5)), view.Item1);
                 });
             }
         }
@@ -161,37 +151,37 @@ namespace TORDAFEN.Tests
             OpenPicture();
             Ui(() =>
             {
-                Click("selectCutToolStripMenuItem");
-                var box = Field<PictureBox>("pictureBoxImage");
+                main.Menu("selectCutToolStripMenuItem");
+                var box = main.Field<PictureBox>("pictureBoxImage");
                 Raise(box, "OnMouseDown", Mouse(50, 50));
                 Raise(box, "OnMouseMove", Mouse(150, 150));
                 Raise(box, "OnMouseUp", Mouse(150, 150));
-                Assert.True(Field<ContextMenuStrip>("cutContextMenuStrip").Visible);
-                Click("cutNToolStripMenuItem");
-                Bitmap north = Field<Bitmap>("NorthPicture");
+                Assert.True(main.Field<ContextMenuStrip>("cutContextMenuStrip").Visible);
+                main.Menu("cutNToolStripMenuItem");
+                Bitmap north = main.Field<Bitmap>("NorthPicture");
                 Assert.InRange(north.Width, 99, 101);
                 Assert.InRange(north.Height, 99, 101);
                 Assert.True(Same(Color.Red, north.GetPixel(50, 50)));
-                Assert.True(Field<ToolStripButton>("toolStripButtonN").Enabled);
+                Assert.True(main.Field<ToolStripButton>("toolStripButtonN").Enabled);
             });
         }
 
         [Fact]
         public void PhotoModeClearsThePicturesAndDrawingModeComesBack()
         {
-            Ui(() => Click("changeDrawingToolStripMenuItem"));
+            Ui(() => main.Menu("changeDrawingToolStripMenuItem"));
             OpenPicture();
             Ui(() =>
             {
-                string drawingCaption = Field<ToolStripItem>("changeToolStripButton").Text;
-                Click("changePhotoToolStripMenuItem");
+                string drawingCaption = main.Field<ToolStripItem>("changeToolStripButton").Text;
+                main.Menu("changePhotoToolStripMenuItem");
                 Assert.Equal("Photo", main.Field("CurrentMenuType").ToString());
                 Assert.Null(main.Field("SinglePicture"));
-                Assert.Null(Field<PictureBox>("pictureBoxZoom").Image);
-                Assert.NotEqual(drawingCaption, Field<ToolStripItem>("changeToolStripButton").Text);
-                Click("changeDrawingToolStripMenuItem");
+                Assert.Null(main.Field<PictureBox>("pictureBoxZoom").Image);
+                Assert.NotEqual(drawingCaption, main.Field<ToolStripItem>("changeToolStripButton").Text);
+                main.Menu("changeDrawingToolStripMenuItem");
                 Assert.Equal("Drawing", main.Field("CurrentMenuType").ToString());
-                Assert.Equal(drawingCaption, Field<ToolStripItem>("changeToolStripButton").Text);
+                Assert.Equal(drawingCaption, main.Field<ToolStripItem>("changeToolStripButton").Text);
             });
         }
 
@@ -201,16 +191,16 @@ namespace TORDAFEN.Tests
             OpenPicture();
             Ui(() =>
             {
-                var label = Field<ToolStripStatusLabel>("zoomVisualPercentToolStripStatusLabel");
-                int fitted = Field<Size>("ZoomImageSize").Width;
+                var label = main.Field<ToolStripStatusLabel>("zoomVisualPercentToolStripStatusLabel");
+                int fitted = main.Field<Size>("ZoomImageSize").Width;
                 string fittedPercent = label.Text;
                 Raise(main.Form, "OnMouseWheel", Mouse(10, 10, 120));
                 Raise(main.Form, "OnMouseWheel", Mouse(10, 10, 120));
-                Assert.True(Field<Size>("ZoomImageSize").Width > fitted);
+                Assert.True(main.Field<Size>("ZoomImageSize").Width > fitted);
                 Assert.NotEqual(fittedPercent, label.Text);
                 Raise(main.Form, "OnKeyUp", new KeyEventArgs(Keys.OemMinus));
                 Raise(main.Form, "OnKeyUp", new KeyEventArgs(Keys.OemMinus));
-                Assert.Equal(fitted, Field<Size>("ZoomImageSize").Width);
+                Assert.Equal(fitted, main.Field<Size>("ZoomImageSize").Width);
                 Assert.Equal(fittedPercent, label.Text);
             });
         }
@@ -223,14 +213,14 @@ namespace TORDAFEN.Tests
             {
                 for (int step = 0; step < 20; step++)
                     Raise(main.Form, "OnMouseWheel", Mouse(10, 10, 120));
-                var bar = Field<HScrollBar>("hScrollBar1");
-                int left = Field<Rectangle>("ZoomRect_OrigImage").X;
+                var bar = main.Field<HScrollBar>("hScrollBar1");
+                int left = main.Field<Rectangle>("ZoomRect_OrigImage").X;
                 bar.Value = bar.Maximum - bar.LargeChange;
                 Raise(bar, "OnScroll", new ScrollEventArgs(ScrollEventType.EndScroll, bar.Value));
-                int right = Field<Rectangle>("ZoomRect_OrigImage").X;
+                int right = main.Field<Rectangle>("ZoomRect_OrigImage").X;
                 Assert.True(right > left);
                 Raise(main.Form, "OnKeyUp", new KeyEventArgs(Keys.Left));
-                Assert.True(Field<Rectangle>("ZoomRect_OrigImage").X < right);
+                Assert.True(main.Field<Rectangle>("ZoomRect_OrigImage").X < right);
             });
         }
 
@@ -241,12 +231,12 @@ namespace TORDAFEN.Tests
             {
                 foreach (var pair in new[] { Tuple.Create("showResultsToolStripMenuItem", "panelResults"), Tuple.Create("showToolbarToolStripMenuItem", "toolStrip1") })
                 {
-                    var item = Field<ToolStripMenuItem>(pair.Item1);
+                    var item = main.Field<ToolStripMenuItem>(pair.Item1);
                     item.PerformClick();
-                    Assert.False(Field<Control>(pair.Item2).Visible);
+                    Assert.False(main.Field<Control>(pair.Item2).Visible);
                     Assert.False(item.Checked);
                     item.PerformClick();
-                    Assert.True(Field<Control>(pair.Item2).Visible);
+                    Assert.True(main.Field<Control>(pair.Item2).Visible);
                     Assert.True(item.Checked);
                 }
             });
@@ -255,15 +245,15 @@ namespace TORDAFEN.Tests
         [Fact]
         public void ReferenceObjectInPhotoModeShowsThePerspectivePictureAndTheViewMenuHidesIt()
         {
-            Ui(() => Click("changePhotoToolStripMenuItem"));
+            Ui(() => main.Menu("changePhotoToolStripMenuItem"));
             OpenPicture();
             Ui(() =>
             {
-                Click("selectScaleWithPolygon4ToolStripMenuItem");
-                var box = Field<PictureBox>("pictureBoxZoom");
+                main.Menu("selectScaleWithPolygon4ToolStripMenuItem");
+                var box = main.Field<PictureBox>("pictureBoxZoom");
                 foreach (Point corner in new[] { new Point(50, 50), new Point(150, 50), new Point(150, 150), new Point(50, 150) })
                 {
-                    Point zoom = Utils.TransformPoint_OrigToZoom(corner, Field<double[,]>("TMatrix_OrigToZoomPoints"));
+                    Point zoom = Utils.TransformPoint_OrigToZoom(corner, main.Field<double[,]>("TMatrix_OrigToZoomPoints"));
                     Raise(box, "OnMouseClick", Mouse(zoom.X, zoom.Y));
                 }
             }, open =>
@@ -277,14 +267,14 @@ namespace TORDAFEN.Tests
             });
             Ui(() =>
             {
-                Assert.True(Field<Panel>("panelPerspective").Visible);
-                Assert.NotNull(Field<PictureBox>("pictureBoxPerspective").Image);
-                Assert.Equal("4", Field<TextBox>("textBoxBaseW").Text);
-                Click("showPerspectiveToolStripMenuItem");
-                Assert.False(Field<Panel>("panelPerspective").Visible);
-                Click("showPerspectiveToolStripMenuItem");
-                Assert.True(Field<Panel>("panelPerspective").Visible);
-                Click("changeDrawingToolStripMenuItem");
+                Assert.True(main.Field<Panel>("panelPerspective").Visible);
+                Assert.NotNull(main.Field<PictureBox>("pictureBoxPerspective").Image);
+                Assert.Equal("4", main.Field<TextBox>("textBoxBaseW").Text);
+                main.Menu("showPerspectiveToolStripMenuItem");
+                Assert.False(main.Field<Panel>("panelPerspective").Visible);
+                main.Menu("showPerspectiveToolStripMenuItem");
+                Assert.True(main.Field<Panel>("panelPerspective").Visible);
+                main.Menu("changeDrawingToolStripMenuItem");
             });
         }
 
@@ -295,17 +285,17 @@ namespace TORDAFEN.Tests
             {
                 // The code leaves the language item disabled, so its handler is called directly.
                 Call("languageToolStripMenuItem_Click", null, EventArgs.Empty);
-                Assert.Equal("&File", Field<ToolStripMenuItem>("fileToolStripMenuItem").Text);
-                Assert.Equal("日本語", Field<ToolStripMenuItem>("languageToolStripMenuItem").Text);
+                Assert.Equal("&File", main.Field<ToolStripMenuItem>("fileToolStripMenuItem").Text);
+                Assert.Equal("日本語", main.Field<ToolStripMenuItem>("languageToolStripMenuItem").Text);
                 Call("languageToolStripMenuItem_Click", null, EventArgs.Empty);
-                Assert.Equal("ファイル(&F)", Field<ToolStripMenuItem>("fileToolStripMenuItem").Text);
+                Assert.Equal("ファイル(&F)", main.Field<ToolStripMenuItem>("fileToolStripMenuItem").Text);
             });
         }
 
         [Fact]
         public void RotationTurnsTheSinglePictureClockwiseHalfwayAndCounterClockwise()
         {
-            Ui(() => Click("changeDrawingToolStripMenuItem"));
+            Ui(() => main.Menu("changeDrawingToolStripMenuItem"));
             OpenPicture();
             // Where the red block's middle (100, 100) lands after each turn.
             var turns = new[]
@@ -318,8 +308,8 @@ namespace TORDAFEN.Tests
             {
                 Ui(() =>
                 {
-                    Click(turn.Item1);
-                    Bitmap single = Field<Bitmap>("SinglePicture");
+                    main.Menu(turn.Item1);
+                    Bitmap single = main.Field<Bitmap>("SinglePicture");
                     Assert.Equal(turn.Item2, single.Size);
                     Assert.True(Same(Color.Red, single.GetPixel(turn.Item3.X, turn.Item3.Y)), turn.Item1);
                 });

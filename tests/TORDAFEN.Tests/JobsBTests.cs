@@ -19,16 +19,6 @@ namespace TORDAFEN.Tests
             this.main = main;
         }
 
-        private T Field<T>(string name)
-        {
-            return (T)main.Field(name);
-        }
-
-        private static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true).Single();
-        }
-
         // Runs the action in the window and answers the dialogs it opens: the reference size with
         // width x height, the area result with the name "J19", a message box with the button
         // labelled yesOrNo.
@@ -43,14 +33,14 @@ namespace TORDAFEN.Tests
                     {
                         if (f is DimensionForm)
                         {
-                            Find<TextBox>(f, "widthTextBox").Text = width;
-                            Find<TextBox>(f, "heightTextBox").Text = height;
-                            Find<Button>(f, "okButton").PerformClick();
+                            MainWindowFixture.Find<TextBox>(f, "widthTextBox").Text = width;
+                            MainWindowFixture.Find<TextBox>(f, "heightTextBox").Text = height;
+                            MainWindowFixture.Find<Button>(f, "okButton").PerformClick();
                         }
                         else if (f is ResultForm)
                         {
-                            Find<TextBox>(f, "areaNameTextBox").Text = "J19";
-                            Find<Button>(f, "addDataButton").PerformClick();
+                            MainWindowFixture.Find<TextBox>(f, "areaNameTextBox").Text = "J19";
+                            MainWindowFixture.Find<Button>(f, "addDataButton").PerformClick();
                         }
                         else if (f.GetType().Name.Contains("MessageBox"))
                         {
@@ -70,11 +60,6 @@ namespace TORDAFEN.Tests
             }));
         }
 
-        private void Menu(string item)
-        {
-            Field<ToolStripItem>(item).PerformClick();
-        }
-
         // White 1200x900 picture with a 300x200 red rectangle at (100,100).
         private void OpenPicture()
         {
@@ -87,34 +72,15 @@ namespace TORDAFEN.Tests
                 picture.Save(file, ImageFormat.Png);
             }
             main.FileToOpen = file;
-            Act(() => Menu("openPictureToolStripMenuItem"));
+            Act(() => main.Menu("openPictureToolStripMenuItem"));
+            // The pointer starts away from any figure of an earlier test.
+            typeof(StandardForm).GetField("IsCursorNearOfPoints", MainWindowFixture.Any).SetValue(main.Form, false);
             File.Delete(file);
-        }
-
-        // Sends a mouse event to the zoom view at a point of the original picture.
-        private void Mouse(string name, int x, int y, MouseButtons button = MouseButtons.Left)
-        {
-            Point z = Utils.TransformPoint_OrigToZoom(new Point(x, y), Field<double[,]>("TMatrix_OrigToZoomPoints"));
-            typeof(Control).GetMethod("On" + name, MainWindowFixture.Any).Invoke(main.Field("pictureBoxZoom"), new object[] { new MouseEventArgs(button, 1, z.X, z.Y, 0) });
-        }
-
-        private void Click(int x, int y)
-        {
-            Mouse("MouseDown", x, y);
-            Mouse("MouseClick", x, y);
-            Mouse("MouseUp", x, y);
-        }
-
-        private void Drag(int x1, int y1, int x2, int y2)
-        {
-            Mouse("MouseDown", x1, y1);
-            Mouse("MouseMove", x2, y2);
-            Mouse("MouseUp", x2, y2);
         }
 
         private string ResultValue(string name)
         {
-            return Field<DataGridView>("resultDataGridView").Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == name).Cells[1].Value.ToString();
+            return main.Field<DataGridView>("resultDataGridView").Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == name).Cells[1].Value.ToString();
         }
 
         [Fact]
@@ -123,17 +89,15 @@ namespace TORDAFEN.Tests
             OpenPicture();
             main.Form.Invoke(new Action(() =>
             {
-                Menu("rotateFreeToolStripMenuItem");
-                var zoom = Field<PictureBox>("pictureBoxZoom");
-                Point centre = Field<Point>("RefPointToRotate");
-                Cursor.Position = zoom.PointToScreen(Field<Point>("NewPointToRotate"));
-                Mouse("MouseMove", 0, 0);
-                Mouse("MouseDown", 0, 0);
-                Cursor.Position = zoom.PointToScreen(new Point(centre.X, centre.Y + 50));
-                Mouse("MouseMove", 0, 0);
-                Mouse("MouseUp", 0, 0);
-                Menu("rotateFreeToolStripMenuItem");
-                Assert.Equal(new Size(900, 1200), Field<Bitmap>("SinglePicture").Size);
+                main.Menu("rotateFreeToolStripMenuItem");
+                Point centre = main.Field<Point>("RefPointToRotate");
+                Point handle = main.Field<Point>("NewPointToRotate");
+                main.Mouse("MouseMove", handle);
+                main.Mouse("MouseDown", handle);
+                main.Mouse("MouseMove", new Point(centre.X, centre.Y + 50));
+                main.Mouse("MouseUp", new Point(centre.X, centre.Y + 50));
+                main.Menu("rotateFreeToolStripMenuItem");
+                Assert.Equal(new Size(900, 1200), main.Field<Bitmap>("SinglePicture").Size);
             }));
         }
 
@@ -143,43 +107,42 @@ namespace TORDAFEN.Tests
             OpenPicture();
             main.Form.Invoke(new Action(() =>
             {
-                Menu("rotateByLineToolStripMenuItem");
-                Click(600, 100);
-                Click(600, 500);
-                Click(600, 500);
-                Size size = Field<Bitmap>("SinglePicture").Size;
+                main.Menu("rotateByLineToolStripMenuItem");
+                main.Click(600, 100);
+                main.Click(600, 500, MouseButtons.Right);
+                Size size = main.Field<Bitmap>("SinglePicture").Size;
                 Assert.InRange(size.Width, 898, 910);
                 Assert.InRange(size.Height, 1195, 1202);
-                Assert.Equal(-1, Field<int>("FunctionInt"));
+                Assert.Equal(-1, main.Field<int>("FunctionInt"));
             }));
         }
 
         [Fact]
         public void FourReferencePointsInPhotoModeSetTheScaleAndShowTheStraightenedPicture()
         {
-            Act(() => Menu("changePhotoToolStripMenuItem"));
+            Act(() => main.Menu("changePhotoToolStripMenuItem"));
             try
             {
                 OpenPicture();
                 Act(() =>
                 {
-                    Menu("selectScaleWithPolygon4ToolStripMenuItem");
-                    Click(100, 100);
-                    Click(400, 100);
-                    Click(400, 300);
-                    Click(100, 300);
+                    main.Menu("selectScaleWithPolygon4ToolStripMenuItem");
+                    main.Click(100, 100);
+                    main.Click(400, 100);
+                    main.Click(400, 300);
+                    main.Click(100, 300);
                 });
                 main.Form.Invoke(new Action(() =>
                 {
-                    Assert.Equal("3", Field<TextBox>("textBoxBaseW").Text);
-                    Assert.Equal("2", Field<TextBox>("textBoxBaseH").Text);
-                    Assert.True(Field<Panel>("panelPerspective").Visible);
-                    Assert.NotNull(Field<Bitmap>("PerspPicture"));
+                    Assert.Equal("3", main.Field<TextBox>("textBoxBaseW").Text);
+                    Assert.Equal("2", main.Field<TextBox>("textBoxBaseH").Text);
+                    Assert.True(main.Field<Panel>("panelPerspective").Visible);
+                    Assert.NotNull(main.Field<Bitmap>("PerspPicture"));
                 }));
             }
             finally
             {
-                Act(() => Menu("changeDrawingToolStripMenuItem"));
+                Act(() => main.Menu("changeDrawingToolStripMenuItem"));
             }
         }
 
@@ -189,18 +152,18 @@ namespace TORDAFEN.Tests
             OpenPicture();
             Act(() =>
             {
-                Menu("selectScaleWithRectangleToolStripMenuItem");
-                Drag(100, 100, 400, 300);
-                Menu("selectMeasuringAreaWithRectangleToolStripMenuItem");
-                Drag(500, 400, 900, 800);
-                Menu("calculateAreaToolStripMenuItem");
+                main.Menu("selectScaleWithRectangleToolStripMenuItem");
+                main.Drag(100, 100, 400, 300);
+                main.Menu("selectMeasuringAreaWithRectangleToolStripMenuItem");
+                main.Drag(500, 400, 900, 800);
+                main.Menu("calculateAreaToolStripMenuItem");
             });
             main.Form.Invoke(new Action(() => Assert.StartsWith("16.00", ResultValue("J19"))));
 
-            Act(() => Field<Button>("scaleChange").PerformClick(), "6", "4", "Yes");
+            Act(() => main.Field<Button>("scaleChange").PerformClick(), "6", "4", "Yes");
             main.Form.Invoke(new Action(() =>
             {
-                Assert.Equal("6", Field<TextBox>("textBoxBaseW").Text);
+                Assert.Equal("6", main.Field<TextBox>("textBoxBaseW").Text);
                 Assert.StartsWith("64.00", ResultValue("J19"));
             }));
         }

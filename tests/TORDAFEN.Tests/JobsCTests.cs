@@ -38,51 +38,41 @@ namespace TORDAFEN.Tests
             Ui(() => typeof(StandardForm).GetMethod("requestUserAttentionForSaving", MainWindowFixture.Any).Invoke(main.Form, new object[] { null, null }));
         }
 
-        private T Field<T>(string name)
-        {
-            return (T)main.Field(name);
-        }
-
-        private static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true).Single();
-        }
-
         private void Answer(Form f)
         {
             if (f is DimensionForm)
             {
-                Find<TextBox>(f, "widthTextBox").Text = "2";
-                Find<TextBox>(f, "heightTextBox").Text = "1";
-                Find<Button>(f, "okButton").PerformClick();
+                MainWindowFixture.Find<TextBox>(f, "widthTextBox").Text = "2";
+                MainWindowFixture.Find<TextBox>(f, "heightTextBox").Text = "1";
+                MainWindowFixture.Find<Button>(f, "okButton").PerformClick();
             }
             else if (f is ResultForm && !refusing)
             {
-                Find<ComboBox>(f, "partNameComboBox").SelectedIndex = resultPart;
-                resultPartName = Find<ComboBox>(f, "partNameComboBox").Text;
+                MainWindowFixture.Find<ComboBox>(f, "partNameComboBox").SelectedIndex = resultPart;
+                resultPartName = MainWindowFixture.Find<ComboBox>(f, "partNameComboBox").Text;
                 // An empty name is refused with a message first.
                 refusing = true;
                 Timer message = Answering();
-                Find<Button>(f, "addDataButton").PerformClick();
+                MainWindowFixture.Find<Button>(f, "addDataButton").PerformClick();
                 message.Stop();
                 refusing = false;
-                Find<TextBox>(f, "areaNameTextBox").Text = resultName;
+                MainWindowFixture.Find<TextBox>(f, "areaNameTextBox").Text = resultName;
                 if (removalName != null)
                 {
-                    Find<CheckBox>(f, "checkShowRemovedArea").Checked = true;
-                    Find<TextBox>(f, "removedAreaNameTextBox").Text = removalName;
+                    MainWindowFixture.Find<CheckBox>(f, "checkShowRemovedArea").Checked = true;
+                    MainWindowFixture.Find<TextBox>(f, "removedAreaNameTextBox").Text = removalName;
                 }
-                Find<Button>(f, "addDataButton").PerformClick();
+                MainWindowFixture.Find<Button>(f, "addDataButton").PerformClick();
             }
             else if (f is roofTopSideSelectDrawing)
             {
-                Find<Button>(f, roofFromSide ? "sideButton" : "topButton").PerformClick();
+                MainWindowFixture.Find<Button>(f, roofFromSide ? "sideButton" : "topButton").PerformClick();
             }
             else if (f is CalcRoofSettingDialog)
             {
-                ListBox angles = Find<ListBox>(f, "angleListBox");
+                ListBox angles = MainWindowFixture.Find<ListBox>(f, "angleListBox");
                 angles.SelectedIndex = angles.Items.Count - 1;
-                Find<Button>(f, "okButton").PerformClick();
+                MainWindowFixture.Find<Button>(f, "okButton").PerformClick();
             }
             else if (f.GetType().Name.Contains("MessageBox"))
             {
@@ -127,48 +117,17 @@ namespace TORDAFEN.Tests
             }));
         }
 
-        private void Menu(string item)
-        {
-            Field<ToolStripItem>(item).PerformClick();
-        }
-
-        // The mouse event at a point of the original picture, with the pointer there.
-        private void Mouse(string name, int x, int y, MouseButtons button = MouseButtons.Left)
-        {
-            var zoom = Field<PictureBox>("pictureBoxZoom");
-            Point z = Utils.TransformPoint_OrigToZoom(new Point(x, y), Field<double[,]>("TMatrix_OrigToZoomPoints"));
-            Cursor.Position = zoom.PointToScreen(z);
-            typeof(Control).GetMethod("On" + name, MainWindowFixture.Any).Invoke(zoom, new object[] { new MouseEventArgs(button, 1, z.X, z.Y, 0) });
-        }
-
-        private void Click(int x, int y, MouseButtons button = MouseButtons.Left)
-        {
-            Mouse("MouseMove", x, y);
-            Mouse("MouseDown", x, y, button);
-            Mouse("MouseClick", x, y, button);
-            Mouse("MouseUp", x, y, button);
-        }
-
-        private void Drag(int x1, int y1, int x2, int y2)
-        {
-            Mouse("MouseMove", x1 - 20, y1 - 20);
-            Mouse("MouseDown", x1, y1);
-            Mouse("MouseMove", x2, y2);
-            Mouse("MouseUp", x2, y2);
-            Mouse("MouseMove", x2 + 20, y2 + 20);
-        }
-
         private void Polygon(string item, params int[] xy)
         {
             if (item != null)
             {
-                Menu(item);
+                main.Menu(item);
             }
             for (int i = 0; i < xy.Length; i += 2)
             {
-                Click(xy[i], xy[i + 1]);
+                main.Click(xy[i], xy[i + 1]);
             }
-            Click(xy[xy.Length - 2], xy[xy.Length - 1], MouseButtons.Right);
+            main.Click(xy[xy.Length - 2], xy[xy.Length - 1], MouseButtons.Right);
         }
 
         // A white 1200 x 900 picture: a red reference at (100,100) 200 x 100, a blue wall at
@@ -187,28 +146,28 @@ namespace TORDAFEN.Tests
                 g.FillRectangle(Brushes.Green, 700, 400, 200, 100);
                 picture.Save(file, ImageFormat.Png);
             }
-            Ui(() => Menu(mode));
+            Ui(() => main.Menu(mode));
             main.FileToOpen = file;
             Ui(() =>
             {
-                Menu("openPictureToolStripMenuItem");
+                main.Menu("openPictureToolStripMenuItem");
                 // The pointer starts away from any figure of an earlier test.
                 typeof(StandardForm).GetField("IsCursorNearOfPoints", MainWindowFixture.Any).SetValue(main.Form, false);
-                Menu("selectScaleWithRectangleToolStripMenuItem");
-                Drag(100, 100, 300, 200);
+                main.Menu("selectScaleWithRectangleToolStripMenuItem");
+                main.Drag(100, 100, 300, 200);
             });
             File.Delete(file);
         }
 
         private void WallArea()
         {
-            Menu("selectMeasuringAreaWithRectangleToolStripMenuItem");
-            Drag(400, 300, 1000, 800);
+            main.Menu("selectMeasuringAreaWithRectangleToolStripMenuItem");
+            main.Drag(400, 300, 1000, 800);
         }
 
         private DataGridViewRow Row(string name)
         {
-            return Field<DataGridView>("resultDataGridView").Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == name);
+            return main.Field<DataGridView>("resultDataGridView").Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == name);
         }
 
         private double Value(string name)
@@ -223,12 +182,12 @@ namespace TORDAFEN.Tests
             Ui(() =>
             {
                 Polygon("selectMeasuringAreaWithPolygonToolStripMenuItem", 400, 300, 1000, 300, 1000, 800);
-                var area = Field<MeasureArea>("FArea");
+                var area = main.Field<MeasureArea>("FArea");
                 Assert.IsType<MeasureAreaPolygon>(area);
                 Assert.True(area.Completed);
                 Assert.Equal(3, area.Points.Count);
-                Assert.True(Field<ToolStripItem>("calculateAreaToolStripMenuItem").Enabled);
-                Assert.True(Field<ToolStripItem>("selectRemovingAreaWithPolygonToolStripMenuItem").Enabled);
+                Assert.True(main.Field<ToolStripItem>("calculateAreaToolStripMenuItem").Enabled);
+                Assert.True(main.Field<ToolStripItem>("selectRemovingAreaWithPolygonToolStripMenuItem").Enabled);
             });
         }
 
@@ -241,12 +200,12 @@ namespace TORDAFEN.Tests
             Ui(() =>
             {
                 WallArea();
-                Menu("selectRemovingAreaWithRectangleToolStripMenuItem");
-                Drag(500, 400, 600, 600);
+                main.Menu("selectRemovingAreaWithRectangleToolStripMenuItem");
+                main.Drag(500, 400, 600, 600);
                 // The first corner lies outside the wall and is not taken.
                 Polygon("selectRemovingAreaWithPolygonToolStripMenuItem", 1100, 850, 700, 400, 900, 400, 900, 500, 700, 500);
-                Assert.Equal(4, Field<MeasureRemArea>("FAreaRem").AreaList[1].Points.Count);
-                Menu("calculateAreaToolStripMenuItem");
+                Assert.Equal(4, main.Field<MeasureRemArea>("FAreaRem").AreaList[1].Points.Count);
+                main.Menu("calculateAreaToolStripMenuItem");
             });
             main.Form.Invoke(new Action(() =>
             {
@@ -266,18 +225,18 @@ namespace TORDAFEN.Tests
                 Ui(() =>
                 {
                     WallArea();
-                    Menu("toolsSegmentationToolStripMenuItem");
+                    main.Menu("toolsSegmentationToolStripMenuItem");
                     // The window is usable again once the segmentation has ended.
                     Assert.True(main.Form.Enabled);
-                    Menu("selectRemovingAreaWithRegionToolStripMenuItem");
-                    Click(550, 500);
-                    Menu("calculateAreaToolStripMenuItem");
+                    main.Menu("selectRemovingAreaWithRegionToolStripMenuItem");
+                    main.Click(550, 500);
+                    main.Menu("calculateAreaToolStripMenuItem");
                 });
                 main.Form.Invoke(new Action(() => Assert.InRange(Value("J24"), 27.9, 28.1)));
             }
             finally
             {
-                Ui(() => Menu("changeDrawingToolStripMenuItem"));
+                Ui(() => main.Menu("changeDrawingToolStripMenuItem"));
             }
         }
 
@@ -290,13 +249,13 @@ namespace TORDAFEN.Tests
             Ui(() =>
             {
                 WallArea();
-                Menu("calculateAreaToolStripMenuItem");
+                main.Menu("calculateAreaToolStripMenuItem");
             });
             main.Form.Invoke(new Action(() =>
             {
                 Assert.Equal(30.0, Value("J25"), 2);
-                Assert.Equal(Field<List<BuildingPartObject>>("PartList").Single(p => p.partName == resultPartName).partID.ToString(), Row("J25").Cells[3].Value.ToString());
-                Assert.Contains(Field<System.Resources.ResourceManager>("rm").GetString("String097", CultureClass.culture), messages);
+                Assert.Equal(main.Field<List<BuildingPartObject>>("PartList").Single(p => p.partName == resultPartName).partID.ToString(), Row("J25").Cells[3].Value.ToString());
+                Assert.Contains(main.Field<System.Resources.ResourceManager>("rm").GetString("String097", CultureClass.culture), messages);
             }));
         }
 
@@ -308,7 +267,7 @@ namespace TORDAFEN.Tests
             Ui(() =>
             {
                 WallArea();
-                Menu("calculateRoofAreaToolStripMenuItem");
+                main.Menu("calculateRoofAreaToolStripMenuItem");
             });
             main.Form.Invoke(new Action(() =>
             {
@@ -326,11 +285,11 @@ namespace TORDAFEN.Tests
             Ui(() =>
             {
                 Polygon("selectDistanceWithPolygonToolStripMenuItem", 400, 300, 1000, 300, 1000, 800);
-                MeasureLine line = Field<MeasureLineList>("FLineList").GetLastFigure();
+                MeasureLine line = main.Field<MeasureLineList>("FLineList").GetLastFigure();
                 Assert.IsType<MeasurePolyLine>(line);
                 Assert.True(line.Completed);
                 Assert.Equal(3, line.Points.Count);
-                Assert.True(Field<ToolStripItem>("calculateDistanceToolStripMenuItem").Enabled);
+                Assert.True(main.Field<ToolStripItem>("calculateDistanceToolStripMenuItem").Enabled);
             });
         }
 
@@ -343,7 +302,7 @@ namespace TORDAFEN.Tests
             {
                 Polygon("selectDistanceWithLinesToolStripMenuItem", 400, 300, 1000, 300);
                 Polygon(null, 1100, 300, 1100, 800);
-                Menu("calculateDistanceToolStripMenuItem");
+                main.Menu("calculateDistanceToolStripMenuItem");
             });
             main.Form.Invoke(new Action(() =>
             {
@@ -361,7 +320,7 @@ namespace TORDAFEN.Tests
             Ui(() =>
             {
                 Polygon("selectDistanceWithPolygonToolStripMenuItem", 400, 300, 1000, 300, 1000, 800);
-                Menu("calculateRoofDistanceToolStripMenuItem");
+                main.Menu("calculateRoofDistanceToolStripMenuItem");
             });
             main.Form.Invoke(new Action(() => Assert.Equal(6 + 5 * Math.Sqrt(2), Value("J29_D0"), 2)));
         }
@@ -373,19 +332,19 @@ namespace TORDAFEN.Tests
             resultName = "J30";
             Ui(() =>
             {
-                Menu("selectMeasuringAreaWithPolygonToolStripMenuItem");
-                Click(400, 300);
-                Click(1000, 300);
-                Click(600, 700);
+                main.Menu("selectMeasuringAreaWithPolygonToolStripMenuItem");
+                main.Click(400, 300);
+                main.Click(1000, 300);
+                main.Click(600, 700);
                 typeof(Control).GetMethod("OnKeyUp", MainWindowFixture.Any).Invoke(main.Form, new object[] { new KeyEventArgs(Keys.Escape) });
-                Click(1000, 800);
-                Click(1000, 800, MouseButtons.Right);
-                Mouse("MouseMove", 1000, 300);
-                Mouse("MouseDown", 1000, 300);
-                Mouse("MouseMove", 900, 300);
-                Mouse("MouseUp", 900, 300);
-                Mouse("MouseMove", 700, 600);
-                Menu("calculateAreaToolStripMenuItem");
+                main.Click(1000, 800);
+                main.Click(1000, 800, MouseButtons.Right);
+                main.Mouse("MouseMove", 1000, 300);
+                main.Mouse("MouseDown", 1000, 300);
+                main.Mouse("MouseMove", 900, 300);
+                main.Mouse("MouseUp", 900, 300);
+                main.Mouse("MouseMove", 700, 600);
+                main.Menu("calculateAreaToolStripMenuItem");
             });
             // The triangle (400,300) (900,300) (1000,800): 500 x 500 / 2 pixels.
             main.Form.Invoke(new Action(() => Assert.Equal(12.5, Value("J30"), 2)));

@@ -131,11 +131,6 @@ namespace TORDAFEN.Tests
             Assert.True(Math.Abs(expected.R - actual.R) + Math.Abs(expected.G - actual.G) + Math.Abs(expected.B - actual.B) < 30, actual.ToString());
         }
 
-        private static T Control<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true).Single();
-        }
-
         // One used part holding one area of the given value in the single view.
         private void OnePart(string areaName, double value)
         {
@@ -280,11 +275,11 @@ namespace TORDAFEN.Tests
             main.Form.Invoke(new Action(() => OnePart("壁1", 6)));
             Click("newDeclarationToolStripMenuItem", Dialog<DeclarationForm>(form =>
             {
-                ListBox results = Control<ListBox>(form, "measuredListBox");
+                ListBox results = MainWindowFixture.Find<ListBox>(form, "measuredListBox");
                 listed.AddRange(results.Items.Cast<object>().Select(i => i.ToString()));
                 results.SelectedIndex = 0;
                 typeof(Control).GetMethod("OnDoubleClick", MainWindowFixture.Any).Invoke(results, new object[] { EventArgs.Empty });
-                Control<Button>(form, "okButton").PerformClick();
+                MainWindowFixture.Find<Button>(form, "okButton").PerformClick();
             }));
             Assert.Contains("6.00", Assert.Single(listed));
             WorkDeclarationClass row = Assert.Single(main.Form.DeclarationList.Items);
@@ -310,9 +305,9 @@ namespace TORDAFEN.Tests
             string name = null, version = null;
             Click("helpAboutToolStripMenuItem", Dialog<AboutTordafen>(about =>
             {
-                name = Control<Label>(about, "nameLabel").Text;
-                version = Control<Label>(about, "versionLabel").Text;
-                Control<Button>(about, "okButton").PerformClick();
+                name = MainWindowFixture.Find<Label>(about, "nameLabel").Text;
+                version = MainWindowFixture.Find<Label>(about, "versionLabel").Text;
+                MainWindowFixture.Find<Button>(about, "okButton").PerformClick();
             }));
             Assert.Equal("TORDAFEN", name);
             Assert.Equal("Ver. " + typeof(StandardForm).Assembly.GetName().Version, version);

@@ -64,6 +64,52 @@ namespace TORDAFEN.Tests
             return typeof(StandardForm).GetField(name, Any).GetValue(Form);
         }
 
+        public T Field<T>(string name)
+        {
+            return (T)Field(name);
+        }
+
+        public static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        public void Menu(string item)
+        {
+            Field<ToolStripItem>(item).PerformClick();
+        }
+
+        // The mouse event at a point of the original picture, sent to the zoom view with the pointer there.
+        public void Mouse(string name, int x, int y, MouseButtons button = MouseButtons.Left)
+        {
+            Mouse(name, Utils.TransformPoint_OrigToZoom(new Point(x, y), Field<double[,]>("TMatrix_OrigToZoomPoints")), button);
+        }
+
+        // The same at a point of the zoom view.
+        public void Mouse(string name, Point z, MouseButtons button = MouseButtons.Left)
+        {
+            var zoom = Field<PictureBox>("pictureBoxZoom");
+            Cursor.Position = zoom.PointToScreen(z);
+            typeof(Control).GetMethod("On" + name, Any).Invoke(zoom, new object[] { new MouseEventArgs(button, 1, z.X, z.Y, 0) });
+        }
+
+        public void Click(int x, int y, MouseButtons button = MouseButtons.Left)
+        {
+            Mouse("MouseMove", x, y);
+            Mouse("MouseDown", x, y, button);
+            Mouse("MouseClick", x, y, button);
+            Mouse("MouseUp", x, y, button);
+        }
+
+        public void Drag(int x1, int y1, int x2, int y2)
+        {
+            Mouse("MouseMove", x1 - 20, y1 - 20);
+            Mouse("MouseDown", x1, y1);
+            Mouse("MouseMove", x2, y2);
+            Mouse("MouseUp", x2, y2);
+            Mouse("MouseMove", x2 + 20, y2 + 20);
+        }
+
         private void Answer(ManualResetEvent shown)
         {
             if (Form != null && FileToOpen != null)
