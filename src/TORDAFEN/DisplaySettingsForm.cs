@@ -102,7 +102,7 @@ namespace TORDAFEN
             displayStatusDataGridView.Rows.Add(partDataList.Count);
             for (int i = 0; i < partDataList.Count; i++)
             {
-                displayStatusDataGridView.Rows[i].Cells[0].Value = partDataList[i].isUsed;
+                displayStatusDataGridView.Rows[i].Cells[0].Value = Convert.ToBoolean(partDataList[i].isUsed);
                 displayStatusDataGridView.Rows[i].Cells[1].Value = partDataList[i].partName;
                 
                 displayStatusDataGridView.Rows[i].Cells[3].Value = rm.GetString("String102", CultureClass.culture);
@@ -116,7 +116,7 @@ namespace TORDAFEN
         /// </summary>
         private void setDataToDataGrid(int index, int isUsed, String partName, Color partColor)
         {
-            displayStatusDataGridView.Rows[index].Cells[0].Value = isUsed;
+            displayStatusDataGridView.Rows[index].Cells[0].Value = Convert.ToBoolean(isUsed);
             displayStatusDataGridView.Rows[index].Cells[1].Value = partName;
             displayStatusDataGridView.Rows[index].Cells[2].Style.BackColor = partColor;
             displayStatusDataGridView.Rows[index].Cells[2].Style.SelectionBackColor = partColor;
@@ -429,7 +429,7 @@ namespace TORDAFEN
                 // Copies the checkbox column back into partDataList by row index, so the grid rows
                 // and partDataList must stay the same length and order; a cell whose value is null
                 // here would throw.
-                partDataList[i].isUsed = int.Parse(displayStatusDataGridView.Rows[i].Cells[0].Value.ToString());
+                partDataList[i].isUsed = Convert.ToInt32(displayStatusDataGridView.Rows[i].Cells[0].Value);
             }
 
             partNameList.Clear();

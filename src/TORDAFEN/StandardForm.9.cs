@@ -456,6 +456,7 @@ namespace TORDAFEN
                     selectedMeasureIndex = -2;
 
                     setTabButtonMenuEnabled(false);
+                    pictureBoxZoom.Invalidate();
                     writeLog(" --resultDataGridView_CellClick clear end");
                     return;
                 }
@@ -564,7 +565,7 @@ namespace TORDAFEN
         {
             // Checkbox cells otherwise commit only when the cell loses focus. Committing here
             // makes CellValueChanged fire right on the click.
-            if (partsColorDataGridView1.IsCurrentCellDirty)
+            if (partsColorDataGridView1.IsCurrentCellInEditMode)
             {
                 partsColorDataGridView1.CommitEdit(DataGridViewDataErrorContexts.Commit);
             }

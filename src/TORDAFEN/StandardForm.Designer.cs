@@ -1140,6 +1140,7 @@ namespace TORDAFEN
             this.partsColorDataGridView1.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.partsColorDataGridView1_CellClick);
             this.partsColorDataGridView1.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.partsColorDataGridView1_CellValueChanged);
             this.partsColorDataGridView1.CurrentCellDirtyStateChanged += new System.EventHandler(this.partsColorDataGridView1_CurrentCellDirtyStateChanged);
+            this.partsColorDataGridView1.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.partsColorDataGridView1_CurrentCellDirtyStateChanged);
             // 
             // isDisplay
             // 
