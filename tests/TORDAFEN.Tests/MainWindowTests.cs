@@ -86,7 +86,7 @@ namespace TORDAFEN.Tests
                     Form = (StandardForm)open;
                     shown.Set();
                 }
-                else if (open.GetType() == typeof(Form) && open.AcceptButton is Button useTrial)
+                else if (Form == null && open.GetType() == typeof(Form) && open.AcceptButton is Button useTrial)
                 {
                     useTrial.PerformClick();
                 }

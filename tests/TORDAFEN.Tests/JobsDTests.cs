@@ -1,0 +1,412 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace TORDAFEN.Tests
+{
+    // The results table and the building parts, used from the main window as a user would.
+    [Collection("MainWindow")]
+    public class JobsDTests : IDisposable
+    {
+        private readonly MainWindowFixture main;
+        private readonly List<BuildingPartObject> partsBefore;
+        private string resultName;
+        // How other dialogs are answered, and the button chosen in messages.
+        private Action<Form> dialog;
+        private string reply = "No";
+        private readonly List<string> messages = new List<string>();
+
+        public JobsDTests(MainWindowFixture main)
+        {
+            this.main = main;
+            partsBefore = Field<List<BuildingPartObject>>("PartList").Select(p => new BuildingPartObject
+            {
+                partName = p.partName, partColor = p.partColor, partID = p.partID, partUsed = p.partUsed
+            }).ToList();
+        }
+
+        // Unsaved results and parts are dropped ("No" to saving) and the parts put back, so closing
+        // the window asks nothing and later tests meet the same parts.
+        public void Dispose()
+        {
+            reply = "No";
+            Ui(() => typeof(StandardForm).GetMethod("requestUserAttentionForSaving", MainWindowFixture.Any).Invoke(main.Form, new object[] { null, null }));
+            main.Form.Invoke(new Action(() =>
+            {
+                Set("PartList", partsBefore);
+                typeof(StandardForm).GetMethod("UpdatePartList", MainWindowFixture.Any).Invoke(main.Form, null);
+                Set("NeedSaveResults", false);
+                Set("NeedSaveInitialPart", false);
+            }));
+        }
+
+        private T Field<T>(string name)
+        {
+            return (T)main.Field(name);
+        }
+
+        private void Set(string name, object value)
+        {
+            typeof(StandardForm).GetField(name, MainWindowFixture.Any).SetValue(main.Form, value);
+        }
+
+        private string Text(string id)
+        {
+            return Field<System.Resources.ResourceManager>("rm").GetString(id, CultureClass.culture);
+        }
+
+        private static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        private void Answer(Form f)
+        {
+            if (f is DimensionForm)
+            {
+                Find<TextBox>(f, "widthTextBox").Text = "2";
+                Find<TextBox>(f, "heightTextBox").Text = "1";
+                Find<Button>(f, "okButton").PerformClick();
+            }
+            else if (f is ResultForm)
+            {
+                Find<TextBox>(f, "areaNameTextBox").Text = resultName;
+                Find<Button>(f, "addDataButton").PerformClick();
+            }
+            else if (f.GetType().Name.Contains("MessageBox"))
+            {
+                messages.Add((string)f.GetType().GetField("msgbox_text", MainWindowFixture.Any).GetValue(f));
+                List<Button> buttons = f.Controls.OfType<Button>().ToList();
+                (buttons.FirstOrDefault(b => b.Text.Contains(reply)) ?? buttons.First()).PerformClick();
+            }
+            else
+            {
+                dialog(f);
+            }
+        }
+
+        // Runs the steps in the window; a timer answers each dialog they open, a message first.
+        private void Ui(Action steps)
+        {
+            Exception failed = null;
+            main.Form.Invoke(new Action(() =>
+            {
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += delegate
+                {
+                    List<Form> open = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f != main.Form).ToList();
+                    List<Form> shown = open.Where(f => f.GetType().Name.Contains("MessageBox")).ToList();
+                    try
+                    {
+                        (shown.Count > 0 ? shown : open).ForEach(Answer);
+                    }
+                    catch (Exception e)
+                    {
+                        // A failed answer closes the dialogs, so the window is not left waiting.
+                        failed = failed ?? e;
+                        open.ForEach(f => f.Close());
+                    }
+                };
+                timer.Start();
+                try
+                {
+                    steps();
+                }
+                finally
+                {
+                    timer.Stop();
+                }
+            }));
+            if (failed != null)
+            {
+                throw new Exception("A dialog was not answered", failed);
+            }
+        }
+
+        private void Menu(string item)
+        {
+            Field<ToolStripItem>(item).PerformClick();
+        }
+
+        private void Mouse(string name, int x, int y)
+        {
+            var zoom = Field<PictureBox>("pictureBoxZoom");
+            Point z = Utils.TransformPoint_OrigToZoom(new Point(x, y), Field<double[,]>("TMatrix_OrigToZoomPoints"));
+            Cursor.Position = zoom.PointToScreen(z);
+            typeof(Control).GetMethod("On" + name, MainWindowFixture.Any).Invoke(zoom, new object[] { new MouseEventArgs(MouseButtons.Left, 1, z.X, z.Y, 0) });
+        }
+
+        private void Drag(int x1, int y1, int x2, int y2)
+        {
+            Mouse("MouseMove", x1 - 20, y1 - 20);
+            Mouse("MouseDown", x1, y1);
+            Mouse("MouseMove", x2, y2);
+            Mouse("MouseUp", x2, y2);
+            Mouse("MouseMove", x2 + 20, y2 + 20);
+        }
+
+        // A click in the middle of a cell of a dialog's grid or of the window's grid so named.
+        private void Grid(object grid, int row, int column, MouseButtons button = MouseButtons.Left)
+        {
+            var g = grid as DataGridView ?? Field<DataGridView>((string)grid);
+            Rectangle r = g.GetCellDisplayRectangle(column, row, false);
+            var e = new MouseEventArgs(button, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            foreach (string name in new[] { "OnMouseDown", "OnMouseClick", "OnMouseUp" })
+            {
+                typeof(Control).GetMethod(name, MainWindowFixture.Any).Invoke(g, new object[] { e });
+            }
+        }
+
+        // A picture with a 200 x 100 pixel reference of 2 m x 1 m and a wall (400,300)-(1000,800),
+        // registered as a result under the part that the result dialog offers.
+        private void MeasuredWall(string name, Action beforeCalculating = null)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "TORDAFEN-jobs-d.png");
+            using (var picture = new Bitmap(1200, 900))
+            using (Graphics g = Graphics.FromImage(picture))
+            {
+                g.Clear(Color.White);
+                g.FillRectangle(Brushes.Red, 100, 100, 200, 100);
+                g.FillRectangle(Brushes.Blue, 400, 300, 600, 500);
+                picture.Save(file, ImageFormat.Png);
+            }
+            Ui(() => Menu("changeDrawingToolStripMenuItem"));
+            main.FileToOpen = file;
+            resultName = name;
+            Ui(() =>
+            {
+                Menu("openPictureToolStripMenuItem");
+                typeof(StandardForm).GetField("IsCursorNearOfPoints", MainWindowFixture.Any).SetValue(main.Form, false);
+                Menu("selectScaleWithRectangleToolStripMenuItem");
+                Drag(100, 100, 300, 200);
+                Menu("selectMeasuringAreaWithRectangleToolStripMenuItem");
+                Drag(400, 300, 1000, 800);
+                beforeCalculating?.Invoke();
+                Menu("calculateAreaToolStripMenuItem");
+                // The result just registered is the selected row: a click deselects it.
+                Grid("resultDataGridView", Row(name), 0);
+            });
+            File.Delete(file);
+        }
+
+        private int Row(string name)
+        {
+            return Field<DataGridView>("resultDataGridView").Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == name).Index;
+        }
+
+        private BuildingPartObject Part(int index)
+        {
+            return Field<List<BuildingPartObject>>("PartList")[index];
+        }
+
+        // The colour on the screen at a point of the picture, once the window has repainted.
+        private Color Screen(int x, int y)
+        {
+            Application.DoEvents();
+            var zoom = Field<PictureBox>("pictureBoxZoom");
+            Point p = zoom.PointToScreen(Utils.TransformPoint_OrigToZoom(new Point(x, y), Field<double[,]>("TMatrix_OrigToZoomPoints")));
+            using (var shot = new Bitmap(1, 1))
+            using (Graphics g = Graphics.FromImage(shot))
+            {
+                g.CopyFromScreen(p, Point.Empty, new Size(1, 1));
+                return shot.GetPixel(0, 0);
+            }
+        }
+
+        // The part file that a test writes is put back as it was.
+        private static void KeepingFile(string file, Action steps)
+        {
+            byte[] kept = File.Exists(file) ? File.ReadAllBytes(file) : null;
+            try
+            {
+                steps();
+            }
+            finally
+            {
+                if (kept != null)
+                {
+                    File.WriteAllBytes(file, kept);
+                }
+                else
+                {
+                    File.Delete(file);
+                }
+            }
+        }
+
+        [Fact]
+        public void J31SelectedResultIsHighlightedAndClickingItAgainClearsTheHighlight()
+        {
+            MeasuredWall("J31");
+            Ui(() =>
+            {
+                Color plain = Screen(450, 350);
+                Grid("resultDataGridView", Row("J31"), 0);
+                Assert.NotEqual(plain, Screen(450, 350));
+                Assert.True(Field<DataGridView>("partsColorDataGridView1").Rows[1].Selected);
+                Assert.True(Field<Button>("changePartButton1").Enabled);
+                Assert.Equal(Field<List<BuildingPartObject>>("PartList").Count(p => p.partUsed == 1), Field<ComboBox>("changePartComboBox1").Items.Count);
+                Grid("resultDataGridView", Row("J31"), 0);
+                Assert.Equal(plain, Screen(450, 350));
+                Assert.False(Field<Button>("changePartButton1").Enabled);
+            });
+        }
+
+        [Fact]
+        public void J32ResultMovedToAnotherPartTakesItsColour()
+        {
+            MeasuredWall("J32");
+            Ui(() =>
+            {
+                Grid("resultDataGridView", Row("J32"), 0);
+                Field<ComboBox>("changePartComboBox1").SelectedIndex = 1;
+                Field<Button>("changePartButton1").PerformClick();
+                DataGridViewRow row = Field<DataGridView>("resultDataGridView").Rows[Row("J32")];
+                Assert.Empty(Part(1).targetAreaList);
+                Assert.Equal(Part(2).partColor, Assert.Single(Part(2).targetAreaList).AreaColor);
+                Assert.Equal("2", row.Cells[3].Value);
+                Assert.Equal(Part(2).partName, row.Cells[0].ToolTipText);
+                Assert.True(Field<bool>("NeedSaveResults"));
+            });
+        }
+
+        [Fact]
+        public void J33ResultDeletedAfterOk()
+        {
+            MeasuredWall("J33");
+            reply = "OK";
+            Ui(() =>
+            {
+                Grid("resultDataGridView", Row("J33"), 0);
+                Field<Button>("deleteResultButton").PerformClick();
+                Assert.Equal(new[] { Text("String111") }, messages);
+                Assert.Empty(Field<DataGridView>("resultDataGridView").Rows);
+                Assert.Empty(Part(1).targetAreaList);
+            });
+        }
+
+        [Fact]
+        public void J34ResultRenamedFromTheContextMenu()
+        {
+            MeasuredWall("J34");
+            // The input box: a plain form with the name in its text box.
+            dialog = f =>
+            {
+                f.Controls.OfType<TextBox>().Single().Text = "J34b";
+                f.AcceptButton.PerformClick();
+            };
+            Ui(() =>
+            {
+                Grid("resultDataGridView", Row("J34"), 0, MouseButtons.Right);
+                Assert.True(Field<ContextMenuStrip>("modifyContextMenuStrip").Visible);
+                Menu("modifyResultName");
+                Assert.Equal("J34b", Part(1).targetAreaList[0].AreaName);
+                Row("J34b");
+            });
+        }
+
+        [Fact]
+        public void J35RemeasureShowsTheResultAndStartsANewArea()
+        {
+            MeasuredWall("J35");
+            Ui(() =>
+            {
+                Grid("resultDataGridView", Row("J35"), 0, MouseButtons.Right);
+                Menu("modifyMeasuredArea");
+                Assert.True(Part(1).targetAreaList[0].isDisplay);
+                Assert.Empty(Field<MeasureArea>("FArea").Points);
+                Assert.True(Field<ToolStripItem>("selectRemovingAreaWithRectangleToolStripMenuItem").Enabled);
+                // A new area is drawn at once, with the tool used before.
+                Drag(500, 400, 600, 600);
+                Assert.True(Field<MeasureArea>("FArea").Completed);
+            });
+        }
+
+        [Fact]
+        public void J36PartClickedInTheGridTakesTheResultAndItsTickShowsIt()
+        {
+            MeasuredWall("J36", () => Grid("partsColorDataGridView1", 2, 1));
+            Ui(() =>
+            {
+                Assert.Equal("J36", Assert.Single(Part(2).targetAreaList).AreaName);
+                Color hidden = Screen(450, 350);
+                Grid("partsColorDataGridView1", 2, 0);
+                Assert.True(Part(2).targetAreaList[0].isDisplay);
+                Assert.NotEqual(hidden, Screen(450, 350));
+                Grid("partsColorDataGridView1", 2, 0);
+                Assert.False(Part(2).targetAreaList[0].isDisplay);
+                Assert.Equal(hidden, Screen(450, 350));
+            });
+        }
+
+        [Fact]
+        public void J37NewPartIsAddedToTheGridAndTheList()
+        {
+            dialog = f =>
+            {
+                Find<TextBox>(f, "nameTextBox").Text = "J37";
+                Find<Button>(f, "okButton").PerformClick();
+            };
+            Ui(() => Field<Button>("addNewPartButton").PerformClick());
+            main.Form.Invoke(new Action(() =>
+            {
+                List<BuildingPartObject> parts = Field<List<BuildingPartObject>>("PartList");
+                Assert.Equal("J37", parts.Last().partName);
+                Assert.Equal(parts.Count - 1, parts.Last().partID);
+                Assert.Equal("J37", Field<DataGridView>("partsColorDataGridView1").Rows[parts.Count - 1].Cells[1].Value);
+                Assert.True(Field<bool>("NeedSaveInitialPart"));
+            }));
+        }
+
+        [Fact]
+        public void J38SettingsRenameAndUntickAPartAndWriteThePartFile()
+        {
+            // The dialog writes the part file next to the program, here the test host.
+            string file = Path.Combine(Application.StartupPath, Text("String115"));
+            dialog = f =>
+            {
+                var grid = Find<DataGridView>(f, "displayStatusDataGridView");
+                Grid(grid, 1, 3);
+                Find<TextBox>(f, "textBoxPartName").Text = "J38";
+                Find<Button>(f, "buttonAccept").PerformClick();
+                Grid(grid, 2, 0);
+                Find<Button>(f, "buttonOK").Focus();
+                Find<Button>(f, "buttonOK").PerformClick();
+            };
+            KeepingFile(file, () =>
+            {
+                Ui(() => Field<Button>("buttonUsed").PerformClick());
+                main.Form.Invoke(new Action(() =>
+                {
+                    DataGridView grid = Field<DataGridView>("partsColorDataGridView1");
+                    Assert.Equal("J38", grid.Rows[1].Cells[1].Value);
+                    Assert.Equal(0, Part(2).partUsed);
+                    Assert.False(grid.Rows[2].Visible);
+                }));
+                string[] lines = File.ReadAllLines(file);
+                Assert.Contains("J38,149,38,45,1", lines);
+                Assert.Contains(partsBefore[2].partName + ",126,31,50,0", lines);
+            });
+        }
+
+        [Fact]
+        public void J39PartListIsSavedAsTheDefaultPartFile()
+        {
+            string file = Path.Combine(Environment.CurrentDirectory, Text("String115"));
+            KeepingFile(file, () =>
+            {
+                File.WriteAllText(file, "");
+                Ui(() => Field<Button>("saveInitialPartButton").PerformClick());
+                var read = new List<BuildingPartObject>();
+                KSXFileClass.readInitialPart(file, ref read);
+                Assert.Equal(partsBefore.Select(p => p.partName + p.partColor + p.partUsed), read.Select(p => p.partName + p.partColor + p.partUsed));
+                Assert.Equal(new[] { Text("String117") }, messages);
+            });
+        }
+    }
+}
