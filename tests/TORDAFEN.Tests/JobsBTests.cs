@@ -74,7 +74,7 @@ namespace TORDAFEN.Tests
             main.FileToOpen = file;
             Act(() => main.Menu("openPictureToolStripMenuItem"));
             // The pointer starts away from any figure of an earlier test.
-            typeof(StandardForm).GetField("IsCursorNearOfPoints", MainWindowFixture.Any).SetValue(main.Form, false);
+            main.Set("IsCursorNearOfPoints", false);
             File.Delete(file);
         }
 

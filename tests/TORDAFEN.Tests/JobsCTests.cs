@@ -152,7 +152,7 @@ namespace TORDAFEN.Tests
             {
                 main.Menu("openPictureToolStripMenuItem");
                 // The pointer starts away from any figure of an earlier test.
-                typeof(StandardForm).GetField("IsCursorNearOfPoints", MainWindowFixture.Any).SetValue(main.Form, false);
+                main.Set("IsCursorNearOfPoints", false);
                 main.Menu("selectScaleWithRectangleToolStripMenuItem");
                 main.Drag(100, 100, 300, 200);
             });

@@ -24,7 +24,7 @@ namespace TORDAFEN.Tests
         public JobsDTests(MainWindowFixture main)
         {
             this.main = main;
-            partsBefore = Field<List<BuildingPartObject>>("PartList").Select(p => new BuildingPartObject
+            partsBefore = main.Field<List<BuildingPartObject>>("PartList").Select(p => new BuildingPartObject
             {
                 partName = p.partName, partColor = p.partColor, partID = p.partID, partUsed = p.partUsed
             }).ToList();
@@ -38,45 +38,30 @@ namespace TORDAFEN.Tests
             Ui(() => typeof(StandardForm).GetMethod("requestUserAttentionForSaving", MainWindowFixture.Any).Invoke(main.Form, new object[] { null, null }));
             main.Form.Invoke(new Action(() =>
             {
-                Set("PartList", partsBefore);
+                main.Set("PartList", partsBefore);
                 typeof(StandardForm).GetMethod("UpdatePartList", MainWindowFixture.Any).Invoke(main.Form, null);
-                Set("NeedSaveResults", false);
-                Set("NeedSaveInitialPart", false);
+                main.Set("NeedSaveResults", false);
+                main.Set("NeedSaveInitialPart", false);
             }));
-        }
-
-        private T Field<T>(string name)
-        {
-            return (T)main.Field(name);
-        }
-
-        private void Set(string name, object value)
-        {
-            typeof(StandardForm).GetField(name, MainWindowFixture.Any).SetValue(main.Form, value);
         }
 
         private string Text(string id)
         {
-            return Field<System.Resources.ResourceManager>("rm").GetString(id, CultureClass.culture);
-        }
-
-        private static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true).Single();
+            return main.Field<System.Resources.ResourceManager>("rm").GetString(id, CultureClass.culture);
         }
 
         private void Answer(Form f)
         {
             if (f is DimensionForm)
             {
-                Find<TextBox>(f, "widthTextBox").Text = "2";
-                Find<TextBox>(f, "heightTextBox").Text = "1";
-                Find<Button>(f, "okButton").PerformClick();
+                MainWindowFixture.Find<TextBox>(f, "widthTextBox").Text = "2";
+                MainWindowFixture.Find<TextBox>(f, "heightTextBox").Text = "1";
+                MainWindowFixture.Find<Button>(f, "okButton").PerformClick();
             }
             else if (f is ResultForm)
             {
-                Find<TextBox>(f, "areaNameTextBox").Text = resultName;
-                Find<Button>(f, "addDataButton").PerformClick();
+                MainWindowFixture.Find<TextBox>(f, "areaNameTextBox").Text = resultName;
+                MainWindowFixture.Find<Button>(f, "addDataButton").PerformClick();
             }
             else if (f.GetType().Name.Contains("MessageBox"))
             {
@@ -128,32 +113,10 @@ namespace TORDAFEN.Tests
             }
         }
 
-        private void Menu(string item)
-        {
-            Field<ToolStripItem>(item).PerformClick();
-        }
-
-        private void Mouse(string name, int x, int y)
-        {
-            var zoom = Field<PictureBox>("pictureBoxZoom");
-            Point z = Utils.TransformPoint_OrigToZoom(new Point(x, y), Field<double[,]>("TMatrix_OrigToZoomPoints"));
-            Cursor.Position = zoom.PointToScreen(z);
-            typeof(Control).GetMethod("On" + name, MainWindowFixture.Any).Invoke(zoom, new object[] { new MouseEventArgs(MouseButtons.Left, 1, z.X, z.Y, 0) });
-        }
-
-        private void Drag(int x1, int y1, int x2, int y2)
-        {
-            Mouse("MouseMove", x1 - 20, y1 - 20);
-            Mouse("MouseDown", x1, y1);
-            Mouse("MouseMove", x2, y2);
-            Mouse("MouseUp", x2, y2);
-            Mouse("MouseMove", x2 + 20, y2 + 20);
-        }
-
         // A click in the middle of a cell of a dialog's grid or of the window's grid so named.
         private void Grid(object grid, int row, int column, MouseButtons button = MouseButtons.Left)
         {
-            var g = grid as DataGridView ?? Field<DataGridView>((string)grid);
+            var g = grid as DataGridView ?? main.Field<DataGridView>((string)grid);
             Rectangle r = g.GetCellDisplayRectangle(column, row, false);
             var e = new MouseEventArgs(button, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
             foreach (string name in new[] { "OnMouseDown", "OnMouseClick", "OnMouseUp" })
@@ -175,19 +138,19 @@ namespace TORDAFEN.Tests
                 g.FillRectangle(Brushes.Blue, 400, 300, 600, 500);
                 picture.Save(file, ImageFormat.Png);
             }
-            Ui(() => Menu("changeDrawingToolStripMenuItem"));
+            Ui(() => main.Menu("changeDrawingToolStripMenuItem"));
             main.FileToOpen = file;
             resultName = name;
             Ui(() =>
             {
-                Menu("openPictureToolStripMenuItem");
-                typeof(StandardForm).GetField("IsCursorNearOfPoints", MainWindowFixture.Any).SetValue(main.Form, false);
-                Menu("selectScaleWithRectangleToolStripMenuItem");
-                Drag(100, 100, 300, 200);
-                Menu("selectMeasuringAreaWithRectangleToolStripMenuItem");
-                Drag(400, 300, 1000, 800);
+                main.Menu("openPictureToolStripMenuItem");
+                main.Set("IsCursorNearOfPoints", false);
+                main.Menu("selectScaleWithRectangleToolStripMenuItem");
+                main.Drag(100, 100, 300, 200);
+                main.Menu("selectMeasuringAreaWithRectangleToolStripMenuItem");
+                main.Drag(400, 300, 1000, 800);
                 beforeCalculating?.Invoke();
-                Menu("calculateAreaToolStripMenuItem");
+                main.Menu("calculateAreaToolStripMenuItem");
                 // The result just registered is the selected row: a click deselects it.
                 Grid("resultDataGridView", Row(name), 0);
             });
@@ -196,20 +159,20 @@ namespace TORDAFEN.Tests
 
         private int Row(string name)
         {
-            return Field<DataGridView>("resultDataGridView").Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == name).Index;
+            return main.Field<DataGridView>("resultDataGridView").Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == name).Index;
         }
 
         private BuildingPartObject Part(int index)
         {
-            return Field<List<BuildingPartObject>>("PartList")[index];
+            return main.Field<List<BuildingPartObject>>("PartList")[index];
         }
 
         // The colour on the screen at a point of the picture, once the window has repainted.
         private Color Screen(int x, int y)
         {
             Application.DoEvents();
-            var zoom = Field<PictureBox>("pictureBoxZoom");
-            Point p = zoom.PointToScreen(Utils.TransformPoint_OrigToZoom(new Point(x, y), Field<double[,]>("TMatrix_OrigToZoomPoints")));
+            var zoom = main.Field<PictureBox>("pictureBoxZoom");
+            Point p = zoom.PointToScreen(Utils.TransformPoint_OrigToZoom(new Point(x, y), main.Field<double[,]>("TMatrix_OrigToZoomPoints")));
             using (var shot = new Bitmap(1, 1))
             using (Graphics g = Graphics.FromImage(shot))
             {
@@ -248,12 +211,12 @@ namespace TORDAFEN.Tests
                 Color plain = Screen(450, 350);
                 Grid("resultDataGridView", Row("J31"), 0);
                 Assert.NotEqual(plain, Screen(450, 350));
-                Assert.True(Field<DataGridView>("partsColorDataGridView1").Rows[1].Selected);
-                Assert.True(Field<Button>("changePartButton1").Enabled);
-                Assert.Equal(Field<List<BuildingPartObject>>("PartList").Count(p => p.partUsed == 1), Field<ComboBox>("changePartComboBox1").Items.Count);
+                Assert.True(main.Field<DataGridView>("partsColorDataGridView1").Rows[1].Selected);
+                Assert.True(main.Field<Button>("changePartButton1").Enabled);
+                Assert.Equal(main.Field<List<BuildingPartObject>>("PartList").Count(p => p.partUsed == 1), main.Field<ComboBox>("changePartComboBox1").Items.Count);
                 Grid("resultDataGridView", Row("J31"), 0);
                 Assert.Equal(plain, Screen(450, 350));
-                Assert.False(Field<Button>("changePartButton1").Enabled);
+                Assert.False(main.Field<Button>("changePartButton1").Enabled);
             });
         }
 
@@ -264,14 +227,14 @@ namespace TORDAFEN.Tests
             Ui(() =>
             {
                 Grid("resultDataGridView", Row("J32"), 0);
-                Field<ComboBox>("changePartComboBox1").SelectedIndex = 1;
-                Field<Button>("changePartButton1").PerformClick();
-                DataGridViewRow row = Field<DataGridView>("resultDataGridView").Rows[Row("J32")];
+                main.Field<ComboBox>("changePartComboBox1").SelectedIndex = 1;
+                main.Field<Button>("changePartButton1").PerformClick();
+                DataGridViewRow row = main.Field<DataGridView>("resultDataGridView").Rows[Row("J32")];
                 Assert.Empty(Part(1).targetAreaList);
                 Assert.Equal(Part(2).partColor, Assert.Single(Part(2).targetAreaList).AreaColor);
                 Assert.Equal("2", row.Cells[3].Value);
                 Assert.Equal(Part(2).partName, row.Cells[0].ToolTipText);
-                Assert.True(Field<bool>("NeedSaveResults"));
+                Assert.True(main.Field<bool>("NeedSaveResults"));
             });
         }
 
@@ -283,9 +246,9 @@ namespace TORDAFEN.Tests
             Ui(() =>
             {
                 Grid("resultDataGridView", Row("J33"), 0);
-                Field<Button>("deleteResultButton").PerformClick();
+                main.Field<Button>("deleteResultButton").PerformClick();
                 Assert.Equal(new[] { Text("String111") }, messages);
-                Assert.Empty(Field<DataGridView>("resultDataGridView").Rows);
+                Assert.Empty(main.Field<DataGridView>("resultDataGridView").Rows);
                 Assert.Empty(Part(1).targetAreaList);
             });
         }
@@ -303,8 +266,8 @@ namespace TORDAFEN.Tests
             Ui(() =>
             {
                 Grid("resultDataGridView", Row("J34"), 0, MouseButtons.Right);
-                Assert.True(Field<ContextMenuStrip>("modifyContextMenuStrip").Visible);
-                Menu("modifyResultName");
+                Assert.True(main.Field<ContextMenuStrip>("modifyContextMenuStrip").Visible);
+                main.Menu("modifyResultName");
                 Assert.Equal("J34b", Part(1).targetAreaList[0].AreaName);
                 Row("J34b");
             });
@@ -317,13 +280,13 @@ namespace TORDAFEN.Tests
             Ui(() =>
             {
                 Grid("resultDataGridView", Row("J35"), 0, MouseButtons.Right);
-                Menu("modifyMeasuredArea");
+                main.Menu("modifyMeasuredArea");
                 Assert.True(Part(1).targetAreaList[0].isDisplay);
-                Assert.Empty(Field<MeasureArea>("FArea").Points);
-                Assert.True(Field<ToolStripItem>("selectRemovingAreaWithRectangleToolStripMenuItem").Enabled);
+                Assert.Empty(main.Field<MeasureArea>("FArea").Points);
+                Assert.True(main.Field<ToolStripItem>("selectRemovingAreaWithRectangleToolStripMenuItem").Enabled);
                 // A new area is drawn at once, with the tool used before.
-                Drag(500, 400, 600, 600);
-                Assert.True(Field<MeasureArea>("FArea").Completed);
+                main.Drag(500, 400, 600, 600);
+                Assert.True(main.Field<MeasureArea>("FArea").Completed);
             });
         }
 
@@ -349,17 +312,17 @@ namespace TORDAFEN.Tests
         {
             dialog = f =>
             {
-                Find<TextBox>(f, "nameTextBox").Text = "J37";
-                Find<Button>(f, "okButton").PerformClick();
+                MainWindowFixture.Find<TextBox>(f, "nameTextBox").Text = "J37";
+                MainWindowFixture.Find<Button>(f, "okButton").PerformClick();
             };
-            Ui(() => Field<Button>("addNewPartButton").PerformClick());
+            Ui(() => main.Field<Button>("addNewPartButton").PerformClick());
             main.Form.Invoke(new Action(() =>
             {
-                List<BuildingPartObject> parts = Field<List<BuildingPartObject>>("PartList");
+                List<BuildingPartObject> parts = main.Field<List<BuildingPartObject>>("PartList");
                 Assert.Equal("J37", parts.Last().partName);
                 Assert.Equal(parts.Count - 1, parts.Last().partID);
-                Assert.Equal("J37", Field<DataGridView>("partsColorDataGridView1").Rows[parts.Count - 1].Cells[1].Value);
-                Assert.True(Field<bool>("NeedSaveInitialPart"));
+                Assert.Equal("J37", main.Field<DataGridView>("partsColorDataGridView1").Rows[parts.Count - 1].Cells[1].Value);
+                Assert.True(main.Field<bool>("NeedSaveInitialPart"));
             }));
         }
 
@@ -370,20 +333,20 @@ namespace TORDAFEN.Tests
             string file = Path.Combine(Application.StartupPath, Text("String115"));
             dialog = f =>
             {
-                var grid = Find<DataGridView>(f, "displayStatusDataGridView");
+                var grid = MainWindowFixture.Find<DataGridView>(f, "displayStatusDataGridView");
                 Grid(grid, 1, 3);
-                Find<TextBox>(f, "textBoxPartName").Text = "J38";
-                Find<Button>(f, "buttonAccept").PerformClick();
+                MainWindowFixture.Find<TextBox>(f, "textBoxPartName").Text = "J38";
+                MainWindowFixture.Find<Button>(f, "buttonAccept").PerformClick();
                 Grid(grid, 2, 0);
-                Find<Button>(f, "buttonOK").Focus();
-                Find<Button>(f, "buttonOK").PerformClick();
+                MainWindowFixture.Find<Button>(f, "buttonOK").Focus();
+                MainWindowFixture.Find<Button>(f, "buttonOK").PerformClick();
             };
             KeepingFile(file, () =>
             {
-                Ui(() => Field<Button>("buttonUsed").PerformClick());
+                Ui(() => main.Field<Button>("buttonUsed").PerformClick());
                 main.Form.Invoke(new Action(() =>
                 {
-                    DataGridView grid = Field<DataGridView>("partsColorDataGridView1");
+                    DataGridView grid = main.Field<DataGridView>("partsColorDataGridView1");
                     Assert.Equal("J38", grid.Rows[1].Cells[1].Value);
                     Assert.Equal(0, Part(2).partUsed);
                     Assert.False(grid.Rows[2].Visible);
@@ -401,7 +364,7 @@ namespace TORDAFEN.Tests
             KeepingFile(file, () =>
             {
                 File.WriteAllText(file, "");
-                Ui(() => Field<Button>("saveInitialPartButton").PerformClick());
+                Ui(() => main.Field<Button>("saveInitialPartButton").PerformClick());
                 var read = new List<BuildingPartObject>();
                 KSXFileClass.readInitialPart(file, ref read);
                 Assert.Equal(partsBefore.Select(p => p.partName + p.partColor + p.partUsed), read.Select(p => p.partName + p.partColor + p.partUsed));

@@ -26,14 +26,9 @@ namespace TORDAFEN.Tests
         {
             main.Form.Invoke(new Action(() =>
             {
-                Set("PartList", partsBefore);
+                main.Set("PartList", partsBefore);
                 typeof(StandardForm).GetMethod("UpdatePartList", MainWindowFixture.Any).Invoke(main.Form, null);
             }));
-        }
-
-        private void Set(string name, object value)
-        {
-            typeof(StandardForm).GetField(name, MainWindowFixture.Any).SetValue(main.Form, value);
         }
 
         private static string TempFile(string extension)
@@ -172,7 +167,7 @@ namespace TORDAFEN.Tests
                 main.Form.SinglePicture = Filled(Color.Red);
                 main.Form.NorthPicture = Filled(Color.Blue);
                 main.Form.FObject = Reference();
-                Set("FObjectN", null);
+                main.Set("FObjectN", null);
                 OnePart("壁1", 6);
                 main.Form.DeclarationList = DeclarationTests.NewStatement();
                 main.Form.DeclarationList.Items.Add(new WorkDeclarationClass("塗装", "A社", 6, "m2", 1500));
@@ -242,7 +237,7 @@ namespace TORDAFEN.Tests
             {
                 main.Form.ActualPicture = Filled(Color.White);
                 main.Form.FObject = Reference();
-                Set("CurrentViewType", ViewType.None);
+                main.Set("CurrentViewType", ViewType.None);
                 ((List<BuildingPartObject>)main.Field("PartList")).Clear();
             }));
             Click("saveImageToolStripMenuItem", FileName("saveFileDialog1", bmp, 0));
@@ -316,7 +311,7 @@ namespace TORDAFEN.Tests
         [Fact]
         public void ExitWithUnsavedResultsCanBeCancelled()
         {
-            Set("NeedSaveResults", true);
+            main.Set("NeedSaveResults", true);
             try
             {
                 Click("exitToolStripMenuItem", Message("Cancel"));
@@ -325,7 +320,7 @@ namespace TORDAFEN.Tests
             }
             finally
             {
-                Set("NeedSaveResults", false);
+                main.Set("NeedSaveResults", false);
             }
         }
     }

@@ -160,7 +160,7 @@ namespace TORDAFEN.Tests
         {
             string folder = Folder();
             LoadMarkedPicture(Path.Combine(folder, "a.bmp"));
-            typeof(StandardForm).GetField("PictureFileName", MainWindowFixture.Any).SetValue(main.Form, Path.Combine(folder, "zoom"));
+            main.Set("PictureFileName", Path.Combine(folder, "zoom"));
             int before = main.Form.Measurements.ResultList.Count;
 
             ClickAnswering("testZoomToolStripMenuItem");
@@ -177,7 +177,7 @@ namespace TORDAFEN.Tests
         {
             string saved = Path.Combine(Application.StartupPath, "PerspPicture.jpg");
             File.Delete(saved);
-            typeof(StandardForm).GetField("PerspPicture", MainWindowFixture.Any).SetValue(main.Form, null);
+            main.Set("PerspPicture", null);
             ClickAnswering("savePerspPictureWithPointsToolStripMenuItem");
             Assert.Equal("PerspPicture not exist", message);
             Assert.False(File.Exists(saved));

@@ -69,6 +69,11 @@ namespace TORDAFEN.Tests
             return (T)Field(name);
         }
 
+        public void Set(string name, object value)
+        {
+            typeof(StandardForm).GetField(name, Any).SetValue(Form, value);
+        }
+
         public static T Find<T>(Form form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true).Single();
