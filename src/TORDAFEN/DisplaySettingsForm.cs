@@ -427,8 +427,7 @@ namespace TORDAFEN
             for (int i = 0; i < displayStatusDataGridView.Rows.Count; i++)
             {
                 // Copies the checkbox column back into partDataList by row index, so the grid rows
-                // and partDataList must stay the same length and order; a cell whose value is null
-                // here would throw.
+                // and partDataList must stay the same length and order.
                 partDataList[i].isUsed = Convert.ToInt32(displayStatusDataGridView.Rows[i].Cells[0].Value);
             }
 
