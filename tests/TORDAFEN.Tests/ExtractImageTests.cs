@@ -10,7 +10,7 @@ namespace TORDAFEN.Tests
     public class ExtractImageTests
     {
         // One 100 x 100 pt page with a black rectangle from (10, 10) to (50, 40), PDF y upwards.
-        private const string OnePagePdf = "%PDF-1.4\n1 0 obj<</Type/Catalog/Pages 2 0 R>>endobj\n"
+        internal const string OnePagePdf = "%PDF-1.4\n1 0 obj<</Type/Catalog/Pages 2 0 R>>endobj\n"
             + "2 0 obj<</Type/Pages/Kids[3 0 R]/Count 1>>endobj\n"
             + "3 0 obj<</Type/Page/Parent 2 0 R/MediaBox[0 0 100 100]/Contents 4 0 R>>endobj\n"
             + "4 0 obj<</Length 16>>stream\n10 10 40 30 re f\nendstream endobj\ntrailer<</Root 1 0 R>>\n%%EOF\n";

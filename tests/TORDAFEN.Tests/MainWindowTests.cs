@@ -256,5 +256,53 @@ namespace TORDAFEN.Tests
                 Assert.EndsWith("%", ((ToolStripStatusLabel)main.Field("zoomVisualPercentToolStripStatusLabel")).Text.Trim());
             }));
         }
+
+        [Fact]
+        public void PdfPageChosenInThePromptBecomesThePictureAndAPageOutsideIsRefused()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "TORDAFEN-page-test.pdf");
+            File.WriteAllText(file, ExtractImageTests.OnePagePdf);
+            var rm = main.Field<System.Resources.ResourceManager>("rm");
+            var messages = new List<string>();
+            foreach (string page in new[] { "2", "1" })
+            {
+                main.FileToOpen = file;
+                main.Form.Invoke(new Action(() =>
+                {
+                    using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+                    {
+                        timer.Tick += delegate
+                        {
+                            foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f != main.Form).ToList())
+                            {
+                                if (open.GetType().Name.Contains("MessageBox"))
+                                {
+                                    messages.Add((string)open.GetType().GetField("msgbox_text", MainWindowFixture.Any).GetValue(open));
+                                    open.Controls.OfType<Button>().First().PerformClick();
+                                }
+                                else if (open.Text == rm.GetString("String201", CultureClass.culture))
+                                {
+                                    open.Controls.OfType<TextBox>().Single().Text = page;
+                                    ((Button)open.AcceptButton).PerformClick();
+                                }
+                            }
+                        };
+                        timer.Start();
+                        main.Menu("openPictureToolStripMenuItem");
+                    }
+                }));
+            }
+            File.Delete(file);
+
+            Assert.Equal(new[] { rm.GetString("String199", CultureClass.culture) }, messages);
+            main.Form.Invoke(new Action(() =>
+            {
+                // The page is square, its black rectangle in the lower left.
+                Bitmap shown = main.Field<Bitmap>("ActualPicture");
+                Assert.Equal(shown.Width, shown.Height);
+                Assert.True(shown.GetPixel(shown.Width * 30 / 100, shown.Height * 75 / 100).GetBrightness() < 0.2);
+                Assert.True(shown.GetPixel(shown.Width * 70 / 100, shown.Height * 25 / 100).GetBrightness() > 0.8);
+            }));
+        }
     }
 }
