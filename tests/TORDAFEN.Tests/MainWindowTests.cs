@@ -20,7 +20,7 @@ namespace TORDAFEN.Tests
     {
         public const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
         public StandardForm Form;
-        // The file that the next open-file dialog of the main window is answered with.
+        // The file that the next open or save dialog of the main window is answered with.
         public string FileToOpen;
         private readonly Thread thread;
 
@@ -119,14 +119,16 @@ namespace TORDAFEN.Tests
         {
             if (Form != null && FileToOpen != null)
             {
-                // The file dialog's own form, file name box and Open button (Mono's FileDialog).
-                var dialog = (OpenFileDialog)Field("openFileDialog1");
-                var dialogForm = (Form)typeof(CommonDialog).GetField("form", Any).GetValue(dialog);
-                if (dialogForm.Visible)
+                // The file dialog's own form, file name box and Open or Save button (Mono's FileDialog).
+                foreach (FileDialog dialog in new[] { Field<FileDialog>("openFileDialog1"), Field<FileDialog>("saveFileDialog1") })
                 {
-                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dialog)).Text = FileToOpen;
-                    FileToOpen = null;
-                    ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dialog)).PerformClick();
+                    if (((Form)typeof(CommonDialog).GetField("form", Any).GetValue(dialog)).Visible)
+                    {
+                        ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Any).GetValue(dialog)).Text = FileToOpen;
+                        FileToOpen = null;
+                        ((Button)typeof(FileDialog).GetField("openSaveButton", Any).GetValue(dialog)).PerformClick();
+                        return;
+                    }
                 }
                 return;
             }

@@ -57,13 +57,15 @@ namespace TORDAFEN.Tests
             return form;
         }
 
-        private static string WriteReport(StandardForm form)
+        // The report saved from File › Save detail under a name ending in .pdf.
+        private string WriteReport(StandardForm form)
         {
-            string file = Path.GetTempFileName();
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pdf");
+            main.FileToOpen = file;
             form.Invoke(new Action(() =>
             {
                 typeof(StandardForm).GetMethod("UpdatePartList", Any).Invoke(form, null);
-                typeof(StandardForm).GetMethod("saveDetailedPDFJet", Any).Invoke(form, new object[] { file });
+                main.Menu("saveDetailToolStripMenuItem");
             }));
             return file;
         }
