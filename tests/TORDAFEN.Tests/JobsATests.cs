@@ -40,29 +40,18 @@ namespace TORDAFEN.Tests
         // answered by it.
         private void Ui(Action action, Func<Form, bool> answer = null)
         {
-            main.Form.Invoke(new Action(() =>
+            main.Ui(action, open =>
             {
-                using (var timer = new Timer { Interval = 100 })
+                if (open.GetType().Name.Contains("MessageBox"))
                 {
-                    timer.Tick += delegate
-                    {
-                        foreach (Form open in Application.OpenForms.Cast<Form>().ToList().Where(f => f.Visible))
-                        {
-                            if (open.GetType().Name.Contains("MessageBox"))
-                            {
-                                Button[] buttons = open.Controls.OfType<Button>().ToArray();
-                                (buttons.FirstOrDefault(b => b.DialogResult == DialogResult.No) ?? buttons.First()).PerformClick();
-                            }
-                            else if (answer != null && answer(open))
-                            {
-                                answer = null;
-                            }
-                        }
-                    };
-                    timer.Start();
-                    action();
+                    Button[] buttons = open.Controls.OfType<Button>().ToArray();
+                    (buttons.FirstOrDefault(b => b.DialogResult == DialogResult.No) ?? buttons.First()).PerformClick();
                 }
-            }));
+                else if (answer != null && answer(open))
+                {
+                    answer = null;
+                }
+            });
         }
 
         // A 400 x 300 white picture with a red block from (50, 50) to (150, 150).

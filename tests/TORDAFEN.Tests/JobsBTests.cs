@@ -24,40 +24,24 @@ namespace TORDAFEN.Tests
         // labelled yesOrNo.
         private void Act(Action act, string width = "3", string height = "2", string yesOrNo = "No")
         {
-            main.Form.Invoke(new Action(() =>
+            main.Ui(act, f =>
             {
-                var timer = new Timer { Interval = 100 };
-                timer.Tick += delegate
+                if (f is DimensionForm)
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f != main.Form).ToList())
-                    {
-                        if (f is DimensionForm)
-                        {
-                            MainWindowFixture.Find<TextBox>(f, "widthTextBox").Text = width;
-                            MainWindowFixture.Find<TextBox>(f, "heightTextBox").Text = height;
-                            MainWindowFixture.Find<Button>(f, "okButton").PerformClick();
-                        }
-                        else if (f is ResultForm)
-                        {
-                            MainWindowFixture.Find<TextBox>(f, "areaNameTextBox").Text = "J19";
-                            MainWindowFixture.Find<Button>(f, "addDataButton").PerformClick();
-                        }
-                        else if (f.GetType().Name.Contains("MessageBox"))
-                        {
-                            f.Controls.OfType<Button>().First(b => b.Text.Contains(yesOrNo)).PerformClick();
-                        }
-                    }
-                };
-                timer.Start();
-                try
-                {
-                    act();
+                    MainWindowFixture.Find<TextBox>(f, "widthTextBox").Text = width;
+                    MainWindowFixture.Find<TextBox>(f, "heightTextBox").Text = height;
+                    MainWindowFixture.Find<Button>(f, "okButton").PerformClick();
                 }
-                finally
+                else if (f is ResultForm)
                 {
-                    timer.Stop();
+                    MainWindowFixture.Find<TextBox>(f, "areaNameTextBox").Text = "J19";
+                    MainWindowFixture.Find<Button>(f, "addDataButton").PerformClick();
                 }
-            }));
+                else if (f.GetType().Name.Contains("MessageBox"))
+                {
+                    f.Controls.OfType<Button>().First(b => b.Text.Contains(yesOrNo)).PerformClick();
+                }
+            });
         }
 
         // White 1200x900 picture with a 300x200 red rectangle at (100,100).

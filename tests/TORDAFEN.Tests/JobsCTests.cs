@@ -52,7 +52,7 @@ namespace TORDAFEN.Tests
                 resultPartName = MainWindowFixture.Find<ComboBox>(f, "partNameComboBox").Text;
                 // An empty name is refused with a message first.
                 refusing = true;
-                Timer message = Answering();
+                Timer message = main.Answering(Answer);
                 MainWindowFixture.Find<Button>(f, "addDataButton").PerformClick();
                 message.Stop();
                 refusing = false;
@@ -83,38 +83,10 @@ namespace TORDAFEN.Tests
             }
         }
 
-        // A timer that answers the dialogs open, a message shown from a dialog first.
-        private Timer Answering()
-        {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += delegate
-            {
-                List<Form> open = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f != main.Form).ToList();
-                List<Form> shown = open.Where(f => f.GetType().Name.Contains("MessageBox")).ToList();
-                foreach (Form f in shown.Count > 0 ? shown : open)
-                {
-                    Answer(f);
-                }
-            };
-            timer.Start();
-            return timer;
-        }
-
         // Runs the steps in the window and answers each dialog they open.
         private void Ui(Action steps)
         {
-            main.Form.Invoke(new Action(() =>
-            {
-                Timer timer = Answering();
-                try
-                {
-                    steps();
-                }
-                finally
-                {
-                    timer.Stop();
-                }
-            }));
+            main.Ui(steps, Answer);
         }
 
         private void Polygon(string item, params int[] xy)

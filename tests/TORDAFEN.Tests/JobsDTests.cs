@@ -50,6 +50,11 @@ namespace TORDAFEN.Tests
             return main.Field<System.Resources.ResourceManager>("rm").GetString(id, CultureClass.culture);
         }
 
+        private void Ui(Action steps)
+        {
+            main.Ui(steps, Answer);
+        }
+
         private void Answer(Form f)
         {
             if (f is DimensionForm)
@@ -72,44 +77,6 @@ namespace TORDAFEN.Tests
             else
             {
                 dialog(f);
-            }
-        }
-
-        // Runs the steps in the window; a timer answers each dialog they open, a message first.
-        private void Ui(Action steps)
-        {
-            Exception failed = null;
-            main.Form.Invoke(new Action(() =>
-            {
-                var timer = new Timer { Interval = 100 };
-                timer.Tick += delegate
-                {
-                    List<Form> open = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f != main.Form).ToList();
-                    List<Form> shown = open.Where(f => f.GetType().Name.Contains("MessageBox")).ToList();
-                    try
-                    {
-                        (shown.Count > 0 ? shown : open).ForEach(Answer);
-                    }
-                    catch (Exception e)
-                    {
-                        // A failed answer closes the dialogs, so the window is not left waiting.
-                        failed = failed ?? e;
-                        open.ForEach(f => f.Close());
-                    }
-                };
-                timer.Start();
-                try
-                {
-                    steps();
-                }
-                finally
-                {
-                    timer.Stop();
-                }
-            }));
-            if (failed != null)
-            {
-                throw new Exception("A dialog was not answered", failed);
             }
         }
 

@@ -74,6 +74,54 @@ namespace TORDAFEN.Tests
             typeof(StandardForm).GetField(name, Any).SetValue(Form, value);
         }
 
+        // A timer on the window's thread that hands each dialog open to answer, a message box first.
+        public System.Windows.Forms.Timer Answering(Action<Form> answer)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                List<Form> open = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f != Form).ToList();
+                List<Form> boxes = open.Where(f => f.GetType().Name.Contains("MessageBox")).ToList();
+                (boxes.Count > 0 ? boxes : open).ForEach(answer);
+            };
+            timer.Start();
+            return timer;
+        }
+
+        // Runs the steps on the window's thread and answers each dialog they open. A dialog whose
+        // answer fails is closed, so the window is not left waiting, and the test fails.
+        public void Ui(Action steps, Action<Form> answer)
+        {
+            Exception failed = null;
+            Form.Invoke(new Action(() =>
+            {
+                System.Windows.Forms.Timer timer = Answering(f =>
+                {
+                    try
+                    {
+                        answer(f);
+                    }
+                    catch (Exception e)
+                    {
+                        failed = failed ?? e;
+                        f.Close();
+                    }
+                });
+                try
+                {
+                    steps();
+                }
+                finally
+                {
+                    timer.Stop();
+                }
+            }));
+            if (failed != null)
+            {
+                throw new Exception("A dialog was not answered", failed);
+            }
+        }
+
         public static T Find<T>(Form form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true).Single();
@@ -269,30 +317,19 @@ namespace TORDAFEN.Tests
             foreach (string page in new[] { "2", "1" })
             {
                 main.FileToOpen = file;
-                main.Form.Invoke(new Action(() =>
+                main.Ui(() => main.Menu("openPictureToolStripMenuItem"), open =>
                 {
-                    using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+                    if (open.GetType().Name.Contains("MessageBox"))
                     {
-                        timer.Tick += delegate
-                        {
-                            foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f != main.Form).ToList())
-                            {
-                                if (open.GetType().Name.Contains("MessageBox"))
-                                {
-                                    messages.Add((string)open.GetType().GetField("msgbox_text", MainWindowFixture.Any).GetValue(open));
-                                    open.Controls.OfType<Button>().First().PerformClick();
-                                }
-                                else if (open.Text == rm.GetString("String201", CultureClass.culture))
-                                {
-                                    open.Controls.OfType<TextBox>().Single().Text = page;
-                                    ((Button)open.AcceptButton).PerformClick();
-                                }
-                            }
-                        };
-                        timer.Start();
-                        main.Menu("openPictureToolStripMenuItem");
+                        messages.Add((string)open.GetType().GetField("msgbox_text", MainWindowFixture.Any).GetValue(open));
+                        open.Controls.OfType<Button>().First().PerformClick();
                     }
-                }));
+                    else if (open.Text == rm.GetString("String201", CultureClass.culture))
+                    {
+                        open.Controls.OfType<TextBox>().Single().Text = page;
+                        ((Button)open.AcceptButton).PerformClick();
+                    }
+                });
             }
             File.Delete(file);
 
