@@ -102,33 +102,9 @@ namespace TORDAFEN.Tests
             main.Click(xy[xy.Length - 2], xy[xy.Length - 1], MouseButtons.Right);
         }
 
-        // A white 1200 x 900 picture: a red reference at (100,100) 200 x 100, a blue wall at
-        // (400,300) 600 x 500 with a yellow window (500,400) 100 x 200 and a green one
-        // (700,400) 200 x 100. It opens in the mode given and gets its 2 m x 1 m reference.
         private void OpenWall(string mode = "changeDrawingToolStripMenuItem")
         {
-            string file = Path.Combine(Path.GetTempPath(), "TORDAFEN-jobs-c.png");
-            using (var picture = new Bitmap(1200, 900))
-            using (Graphics g = Graphics.FromImage(picture))
-            {
-                g.Clear(Color.White);
-                g.FillRectangle(Brushes.Red, 100, 100, 200, 100);
-                g.FillRectangle(Brushes.Blue, 400, 300, 600, 500);
-                g.FillRectangle(Brushes.Yellow, 500, 400, 100, 200);
-                g.FillRectangle(Brushes.Green, 700, 400, 200, 100);
-                picture.Save(file, ImageFormat.Png);
-            }
-            Ui(() => main.Menu(mode));
-            main.FileToOpen = file;
-            Ui(() =>
-            {
-                main.Menu("openPictureToolStripMenuItem");
-                // The pointer starts away from any figure of an earlier test.
-                main.Set("IsCursorNearOfPoints", false);
-                main.Menu("selectScaleWithRectangleToolStripMenuItem");
-                main.Drag(100, 100, 300, 200);
-            });
-            File.Delete(file);
+            main.OpenWall(Answer, mode);
         }
 
         private void WallArea()

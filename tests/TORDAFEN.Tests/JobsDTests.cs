@@ -92,28 +92,14 @@ namespace TORDAFEN.Tests
             }
         }
 
-        // A picture with a 200 x 100 pixel reference of 2 m x 1 m and a wall (400,300)-(1000,800),
-        // registered as a result under the part that the result dialog offers.
+        // The wall picture with its reference of 2 m x 1 m, the wall (400,300)-(1000,800) registered
+        // as a result under the part that the result dialog offers.
         private void MeasuredWall(string name, Action beforeCalculating = null)
         {
-            string file = Path.Combine(Path.GetTempPath(), "TORDAFEN-jobs-d.png");
-            using (var picture = new Bitmap(1200, 900))
-            using (Graphics g = Graphics.FromImage(picture))
-            {
-                g.Clear(Color.White);
-                g.FillRectangle(Brushes.Red, 100, 100, 200, 100);
-                g.FillRectangle(Brushes.Blue, 400, 300, 600, 500);
-                picture.Save(file, ImageFormat.Png);
-            }
-            Ui(() => main.Menu("changeDrawingToolStripMenuItem"));
-            main.FileToOpen = file;
+            main.OpenWall(Answer);
             resultName = name;
             Ui(() =>
             {
-                main.Menu("openPictureToolStripMenuItem");
-                main.Set("IsCursorNearOfPoints", false);
-                main.Menu("selectScaleWithRectangleToolStripMenuItem");
-                main.Drag(100, 100, 300, 200);
                 main.Menu("selectMeasuringAreaWithRectangleToolStripMenuItem");
                 main.Drag(400, 300, 1000, 800);
                 beforeCalculating?.Invoke();
@@ -121,7 +107,6 @@ namespace TORDAFEN.Tests
                 // The result just registered is the selected row: a click deselects it.
                 Grid("resultDataGridView", Row(name), 0);
             });
-            File.Delete(file);
         }
 
         private int Row(string name)

@@ -122,6 +122,35 @@ namespace TORDAFEN.Tests
             }
         }
 
+        // A white 1200 x 900 picture: a red reference at (100,100) 200 x 100, a blue wall at
+        // (400,300) 600 x 500 with a yellow window (500,400) 100 x 200 and a green one
+        // (700,400) 200 x 100. It opens in the mode given and gets its reference, sized by answer.
+        public void OpenWall(Action<Form> answer, string mode = "changeDrawingToolStripMenuItem")
+        {
+            string file = Path.Combine(Path.GetTempPath(), "TORDAFEN-wall.png");
+            using (var picture = new Bitmap(1200, 900))
+            using (Graphics g = Graphics.FromImage(picture))
+            {
+                g.Clear(Color.White);
+                g.FillRectangle(Brushes.Red, 100, 100, 200, 100);
+                g.FillRectangle(Brushes.Blue, 400, 300, 600, 500);
+                g.FillRectangle(Brushes.Yellow, 500, 400, 100, 200);
+                g.FillRectangle(Brushes.Green, 700, 400, 200, 100);
+                picture.Save(file, ImageFormat.Png);
+            }
+            Ui(() => Menu(mode), answer);
+            FileToOpen = file;
+            Ui(() =>
+            {
+                Menu("openPictureToolStripMenuItem");
+                // The pointer starts away from any figure of an earlier test.
+                Set("IsCursorNearOfPoints", false);
+                Menu("selectScaleWithRectangleToolStripMenuItem");
+                Drag(100, 100, 300, 200);
+            }, answer);
+            File.Delete(file);
+        }
+
         public static T Find<T>(Form form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true).Single();
