@@ -56,34 +56,34 @@ namespace TORDAFEN
             string s="";
             // The statement read replaces the one held, so opening a project does not append to it.
             Items.Clear();
-            StreamReader fs = new StreamReader(fileName,System.Text.Encoding.UTF8);
-            //工事明細書を検索
-            while ((s= fs.ReadLine()) != null && (s != this.DeclarationHeader)) { };
-            
-            
-            bool TotalLine = false;
-            //項目行を読み飛ばし
-            s = fs.ReadLine();
-            //工事行を読みだす
-            while ((s = fs.ReadLine()) != null && !TotalLine )
+            using (StreamReader fs = new StreamReader(fileName,System.Text.Encoding.UTF8))
             {
-                //,で分割
-                string[] buf = s.Split(',');
-                // The total row ends reading; its amount is never parsed, since it can be
-                // recomputed from Items.
-                if (buf[1] == this.TotalHeader)
+                //工事明細書を検索
+                while ((s= fs.ReadLine()) != null && (s != this.DeclarationHeader)) { };
+            
+            
+                bool TotalLine = false;
+                //項目行を読み飛ばし
+                s = fs.ReadLine();
+                //工事行を読みだす
+                while ((s = fs.ReadLine()) != null && !TotalLine )
                 {
-                    TotalLine = true;
+                    //,で分割
+                    string[] buf = s.Split(',');
+                    // The total row ends reading; its amount is never parsed, since it can be
+                    // recomputed from Items.
+                    if (buf[1] == this.TotalHeader)
+                    {
+                        TotalLine = true;
+                    }
+                    else
+                    {
+                        //工事品名を追加する
+                        Items.Add(new WorkDeclarationClass(buf[1],buf[2],System.Convert.ToDouble(buf[3]),buf[4],System.Convert.ToDouble(buf[5])));
+                    }
                 }
-                else
-                {
-                    //工事品名を追加する
-                    Items.Add(new WorkDeclarationClass(buf[1],buf[2],System.Convert.ToDouble(buf[3]),buf[4],System.Convert.ToDouble(buf[5])));
-                }
-            }
 
-            fs.Close();
-            fs.Dispose();
+            }
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace TORDAFEN
 
             // *** Detect byte order mark if any - otherwise assume default
             byte[] buffer = new byte[5];
-            FileStream file = new FileStream(srcFile, FileMode.Open);
+            FileStream file = new FileStream(srcFile, FileMode.Open, FileAccess.Read);
             file.Read(buffer, 0, 5);
             file.Close();
 
@@ -105,6 +105,8 @@ namespace TORDAFEN
                 enc = Encoding.UTF8;
             else if (buffer[0] == 0xfe && buffer[1] == 0xff)
                 enc = System.Text.Encoding.BigEndianUnicode;
+            else if (buffer[0] == 0xff && buffer[1] == 0xfe)
+                enc = System.Text.Encoding.Unicode;
             else if (buffer[0] == 0 && buffer[1] == 0 && buffer[2] == 0xfe && buffer[3] == 0xff)
                 enc = new System.Text.UTF32Encoding(true, true);
             else if (buffer[0] == 0x2b && buffer[1] == 0x2f && buffer[2] == 0x76)

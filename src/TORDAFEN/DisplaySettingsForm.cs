@@ -91,6 +91,7 @@ namespace TORDAFEN
                 
                 displayStatusDataGridView.Rows[i].Cells[3].Value = rm.GetString("String102", CultureClass.culture);
                 displayStatusDataGridView.Rows[i].Cells[2].Style.BackColor = colorList[i];
+                partDataList.Add(new PartInformation { partName = nameList[i], partColor = colorList[i], isUsed = usedList[i] });
             }
         }
         /// <summary>

@@ -94,14 +94,14 @@ namespace TORDAFEN
             while (true)
             {
 
-                // E1 is searched first from the current index, and E0 is searched only when no E1
-                // occurs anywhere after it.
+                // Both starts are searched from the current index, and the nearer one is taken.
                 tempIndex = SearchBytes(buff, ByteOfFFD8FFE1, index, buff.Length);
-                if (tempIndex == -1)
+                int tempIndexE0 = SearchBytes(buff, ByteOfFFD8FFE0, index, buff.Length);
+                if (tempIndex == -1 || (tempIndexE0 != -1 && tempIndexE0 < tempIndex))
 
                 {
 
-                    tempIndex = SearchBytes(buff, ByteOfFFD8FFE0, index, buff.Length);
+                    tempIndex = tempIndexE0;
 
                 }
 
@@ -1170,14 +1170,16 @@ namespace TORDAFEN
                 // paths above point.
                 Tar.Extract(path, options);
 
-                // The ref arguments are replaced one at a time. Any exception is swallowed, so on
-                // a damaged file the arguments loaded before the failure hold new data while the
-                // rest keep their previous values.
-                partList = LoadTXT(tempPartListPath);
+                // The part list and images are handed back only when every part has loaded, so on
+                // a damaged file both keep their previous values and a null image list tells the
+                // caller the load failed.
+                List<BuildingPartObject> loadedPartList = LoadTXT(tempPartListPath);
                 
-                images = LoadMPO(tempMPOPath);
+                List<Image> loadedImages = LoadMPO(tempMPOPath);
 
                 LoadCSV(tempCSVPath, ref result, ref declaration);
+                partList = loadedPartList;
+                images = loadedImages;
                 
             }
             catch

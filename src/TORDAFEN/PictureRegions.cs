@@ -1233,7 +1233,7 @@ namespace TORDAFEN
                         int o;
                         for (o = -1; o <= 1; o++)
                         {
-                            if (RowIndex + k > 0 && RowIndex + k < Matrix[0].Count && CollIndex + o > 0 && CollIndex + o < Matrix.Count)
+                            if (RowIndex + k >= 0 && RowIndex + k < Matrix[0].Count && CollIndex + o >= 0 && CollIndex + o < Matrix.Count)
                             {
                                 if (Matrix[CollIndex + o][RowIndex + k] == i)
                                 {

@@ -459,6 +459,7 @@ namespace TORDAFEN
             foreach (string s in nameList)
             {
                 partNameComboBox.Items.Add(s);
+                partDataList.Add(new PartInformation { partName = s, partColor = partColor[partDataList.Count], isUsed = 1 });
             }
             if (nameList.Count > 0)
             {
@@ -709,8 +710,9 @@ namespace TORDAFEN
             // SelectedValue holds the index into partDataList, not the combo position, because
             // setComboboxData skips parts whose isUsed is not 1. With parts [A used, B unused, C
             // used], picking C gives SelectedIndex 1 but value 2. The countPartPosition result
-            // above is overwritten here.
-            pos = int.Parse(this.partNameComboBox.SelectedValue.ToString());//コンボボックスのSelectedIndexでは正しいポジションが取得できない。Valueで取得するように修正。
+            // above is overwritten here. The name-list constructor fills the combo unbound, so it
+            // has no value and the counted position stands.
+            pos = int.Parse((this.partNameComboBox.SelectedValue ?? pos).ToString());//コンボボックスのSelectedIndexでは正しいポジションが取得できない。Valueで取得するように修正。
             this.areaColorTextBox.BackColor = partDataList[pos].partColor;
             qAreaColorSet = true;
         }
@@ -772,7 +774,7 @@ namespace TORDAFEN
             countPartPosition(this.selectedPartIndex, ref pos);
             // selectedPartIndex is returned as the partDataList index taken from SelectedValue,
             // not the visible combo position, so callers can index partDataList with it directly.
-            pos = int.Parse(this.partNameComboBox.SelectedValue.ToString());
+            pos = int.Parse((this.partNameComboBox.SelectedValue ?? pos).ToString());
             this.selectedPartIndex = pos;
 
             this.removedAreaName = this.removedAreaNameTextBox.Text;
@@ -842,6 +844,7 @@ namespace TORDAFEN
             {
                 writeLogList.Add(entry);
             }
+            displayForm.Dispose();
         }
 
         //*************************************************************************
@@ -853,8 +856,7 @@ namespace TORDAFEN
         private void DrawingResultForm_Load(object sender, EventArgs e)
         {
             // Calling the handler sets the colour for the initial selection. It parses
-            // SelectedValue, so partNameComboBox must be bound by then, and a null SelectedValue
-            // throws.
+            // SelectedValue, or takes the counted position when partNameComboBox is not bound.
             partNameComboBox_SelectedIndexChanged(sender, e);
             if (showRemovedArea)
             {

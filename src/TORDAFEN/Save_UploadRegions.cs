@@ -123,7 +123,7 @@ namespace TORDAFEN
         #region "Métodos"
         public void Paint(Graphics g, Color RegionColor)
         {
-            SolidBrush s1 = new SolidBrush(RegionColor);
+            using SolidBrush s1 = new SolidBrush(RegionColor);
             //Respecto a la imagen original
             for (int i = 0; i < BoundaryPoints.Count; i++)
             {
@@ -138,7 +138,7 @@ namespace TORDAFEN
         /// </summary>
         public void TransfPaint(Graphics g, Color RegionColor, double[,] PInvMatrix, int MinX, int MinY)
         {
-            SolidBrush s1 = new SolidBrush(RegionColor);
+            using SolidBrush s1 = new SolidBrush(RegionColor);
             //Borde de la región (Relativo a la imagen en perspectiva)
             for (int i = 0; i < BoundaryPoints.Count; i++)
             {
@@ -152,7 +152,7 @@ namespace TORDAFEN
 
         public void TransfPaint_Inside(Graphics g, Color RegionColor, double[,] PInvMatrix, int MinX, int MinY)
         {
-            SolidBrush s1 = new SolidBrush(RegionColor);
+            using SolidBrush s1 = new SolidBrush(RegionColor);
             //Borde de la región (Relativo a la imagen en perspectiva)
             for (int i = 0; i < BoundaryPoints.Count; i++)
             {
@@ -177,7 +177,7 @@ namespace TORDAFEN
         {
             //Imagen de zoom en perspectiva, parámetros necesarios para
             //trasnformar el punto a la imagen original y después la imagen de zoom
-            SolidBrush s1 = new SolidBrush(RegionColor);
+            using SolidBrush s1 = new SolidBrush(RegionColor);
             //Borde de la región (Relativo a la imagen en perspectiva)
             for (int i = 0; i < BoundaryPoints.Count; i++)
             {
@@ -210,7 +210,7 @@ namespace TORDAFEN
         {
             //Imagen de zoom en perspectiva, parámetros necesarios para
             //trasnformar el punto a la imagen original y después la imagen de zoom
-            SolidBrush s1 = new SolidBrush(RegionColor);
+            using SolidBrush s1 = new SolidBrush(RegionColor);
             //Borde de la región (Relativo a la imagen en perspectiva)
             for (int i = 0; i < BoundaryPoints.Count; i++)
             {
@@ -344,6 +344,7 @@ namespace TORDAFEN
                 }
             }
            bmp1.Dispose();
+           p1.Dispose();
         }
 
         public bool IfPointOfBoundaryPoints(Point p)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Linq;
@@ -94,6 +95,39 @@ namespace TORDAFEN.Tests
             Assert.Equal("塗装", item.Name);
             Assert.Equal(12.5, item.Area);
             Assert.Equal(25000, item.GetPrice());
+        }
+
+        [Fact]
+        public void ResultFormFromANameListFilesTheResultUnderTheChosenPart()
+        {
+            ResultForm dialog = new ResultForm(12.5, new List<string> { "屋根", "外壁" }, new List<Color> { Color.Red, Color.Blue }, 1, 6, false, false);
+            dialog.Show();
+            Control<TextBox>(dialog, "areaNameTextBox").Text = "面1";
+            Control<Button>(dialog, "addDataButton").PerformClick();
+
+            Assert.Equal(DialogResult.OK, dialog.DialogResult);
+            Assert.Equal(1, dialog.selectedPartIndex);
+            Assert.Equal(Color.Blue, dialog.areaColor);
+        }
+
+        [Fact]
+        public void PartSettingsFromThreeListsTakeAnEditedRow()
+        {
+            DisplaySettingsForm dialog = new DisplaySettingsForm(new List<string> { "屋根", "外壁" }, new List<int> { 1, 1 }, new List<Color> { Color.Red, Color.Blue });
+            dialog.Show();
+            DataGridView grid = Control<DataGridView>(dialog, "displayStatusDataGridView");
+            Rectangle cell = grid.GetCellDisplayRectangle(3, 1, false);
+            var click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+            foreach (string name in new[] { "OnMouseDown", "OnMouseClick", "OnMouseUp" })
+            {
+                typeof(Control).GetMethod(name, MainWindowFixture.Any).Invoke(grid, new object[] { click });
+            }
+            Control<TextBox>(dialog, "textBoxPartName").Text = "外壁2";
+            Control<Button>(dialog, "buttonAccept").PerformClick();
+
+            Assert.Equal("外壁2", grid.Rows[1].Cells[1].Value);
+            Assert.Equal("外壁2", dialog.partDataList[1].partName);
+            Assert.Equal(Color.Blue, dialog.partDataList[1].partColor);
         }
     }
 }

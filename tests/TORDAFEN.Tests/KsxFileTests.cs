@@ -116,8 +116,8 @@ namespace TORDAFEN.Tests
             Assert.Null(images);
             Assert.Equal(2, parts.Count);
 
-            // Without images.mpo the part list is read, but the image list stays null, which
-            // makes the main window give up the open.
+            // Without images.mpo the image list stays null, which makes the main window give up
+            // the open, and the part list is kept.
             string partList = Path.Combine(Path.GetTempPath(), "partList.txt");
             KSXFileClass.SaveTXT(partList, new List<BuildingPartObject>());
             Tar.CreateArchive(ksx, new[] { partList });
@@ -125,7 +125,19 @@ namespace TORDAFEN.Tests
             KSXFileClass.LoadKSX(ksx, ref images, ref parts, ref report, ref read);
             File.Delete(ksx);
             Assert.Null(images);
-            Assert.Empty(parts);
+            Assert.Equal(2, parts.Count);
+        }
+
+        [Fact]
+        public void PicturesWithAndWithoutTheViewTagComeBackInOrder()
+        {
+            string mpo = Path.GetTempFileName();
+            // An untagged picture is written with a JFIF (E0) start, a tagged one with an Exif (E1) start.
+            KSXFileClass.SaveMPO(mpo, new List<Image> { new Bitmap(20, 10), Tagged("NorthPicture\n"), new Bitmap(30, 10) });
+            List<Image> images = KSXFileClass.LoadMPO(mpo);
+            File.Delete(mpo);
+
+            Assert.Equal(new[] { new Size(20, 10), new Size(40, 30), new Size(30, 10) }, images.ConvertAll(i => i.Size));
         }
     }
 }

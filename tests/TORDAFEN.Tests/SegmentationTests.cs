@@ -8,8 +8,9 @@ namespace TORDAFEN.Tests
     public class SegmentationTests
     {
         // A red block (columns 0-11) and a blue block (12-39) with a 2×2 green speck; the mask
-        // is the rectangle (2,2)-(38,18), added as AutomaticSegmentation adds the area's points.
-        private static PictureRegions Segment(bool cancel, out DoWorkEventArgs e, out List<List<int>> matrix)
+        // is the rectangle (2,2)-(38,18), or the edge given, added as AutomaticSegmentation adds
+        // the area's points.
+        private static PictureRegions Segment(bool cancel, out DoWorkEventArgs e, out List<List<int>> matrix, int edge = 2)
         {
             Bitmap picture = new Bitmap(40, 20);
             for (int y = 0; y < 20; y++)
@@ -19,10 +20,10 @@ namespace TORDAFEN.Tests
                 for (int x = 25; x < 27; x++)
                     picture.SetPixel(x, y, Color.Lime);
             PictureRegions regions = new PictureRegions(Color.Yellow);
-            regions.Limits.AddPoint(2, 2);
-            regions.Limits.AddPoint(38, 2);
-            regions.Limits.AddPoint(38, 18);
-            regions.Limits.AddPoint(2, 18);
+            regions.Limits.AddPoint(edge, edge);
+            regions.Limits.AddPoint(40 - edge, edge);
+            regions.Limits.AddPoint(40 - edge, 20 - edge);
+            regions.Limits.AddPoint(edge, 20 - edge);
             fmProgress progress = new fmProgress();
             progress.Cancel = cancel;
             e = new DoWorkEventArgs(null);
@@ -56,6 +57,21 @@ namespace TORDAFEN.Tests
 
             Assert.True(e.Cancel);
             Assert.Empty(regions.RegionList);
+        }
+
+        [Fact]
+        public void SplittingARegionOnThePictureEdgeRelabelsAllOfIt()
+        {
+            PictureRegions regions = Segment(false, out DoWorkEventArgs e, out List<List<int>> matrix, 0);
+            Region red = regions.RegionList[regions.GetIndexRegionByPoint(new Point(0, 0))];
+            int old = matrix[0][0];
+            int pixels = red.PixelsCount();
+            int step = 0;
+            Bitmap picture = new Bitmap(40, 20);
+            regions.SplitRegions(red.ID, ref matrix, picture, picture, ref step, new fmProgress(), e);
+
+            Assert.DoesNotContain(matrix, row => row.Contains(old));
+            Assert.Equal(pixels, regions.RegionList[regions.GetIndexRegionByPoint(new Point(0, 0))].PixelsCount());
         }
     }
 }

@@ -17,6 +17,6 @@ namespace PDFjet.NET {
         public const string USE_OC = "UseOC";
 
         /// <summary>Attachments panel visible.</summary>
-        public const string USE_ATTACHMENTS = "UseAttachements";
+        public const string USE_ATTACHMENTS = "UseAttachments";
     }   // End of PageMode.cs
 }
