@@ -128,6 +128,7 @@ namespace TORDAFEN.Tests
             Assert.Equal("外壁2", grid.Rows[1].Cells[1].Value);
             Assert.Equal("外壁2", dialog.partDataList[1].partName);
             Assert.Equal(Color.Blue, dialog.partDataList[1].partColor);
+            dialog.Close();
         }
     }
 }
