@@ -666,8 +666,8 @@ namespace TORDAFEN
             writeLog("-- saving Result in " + fileName);
 
             // The file is created or overwritten before any page is built, so a failure partway
-            // can leave an incomplete PDF.
-            var stream = new BufferedStream(new FileStream(fileName, FileMode.Create));
+            // can leave an incomplete PDF; the stream is closed either way.
+            using var stream = new BufferedStream(new FileStream(fileName, FileMode.Create));
             var pdf = new PDFjet.NET.PDF(stream);
 
             var f1 = new PDFjet.NET.Font(pdf, PDFjet.NET.CoreFont.HELVETICA);

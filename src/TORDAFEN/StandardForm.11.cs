@@ -542,6 +542,7 @@ namespace TORDAFEN
 
 			if (PerspPicture != null)
 				PerspPicture.Dispose();
+			PerspPicture = null;
 
 			if (fa != null)
 				fa.DeletteAll();
@@ -917,10 +918,12 @@ namespace TORDAFEN
 				MessageBox.Show(rm.GetString("String124", CultureClass.culture), rm.GetString("String101", CultureClass.culture),
 					 MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-				// A GDI+ save failure shows an error and then calls savePicture again with the
-				// same dialog file name and filter. Nothing in this method limits how many times
-				// that happens.
-				savePicture();
+				// A GDI+ save failure shows an error and then lets the user choose another name or
+				// folder; savePicture runs again only for a chosen name, so Cancel ends the retries.
+				if (saveFileDialog1.ShowDialog() == DialogResult.OK)
+				{
+					savePicture();
+				}
 			}
 			catch (System.IO.IOException)
 			{

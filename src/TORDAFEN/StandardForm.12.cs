@@ -342,7 +342,7 @@ namespace TORDAFEN
 						this.Cursor = Cursors.WaitCursor;
 						// The image is saved from a copy, not from PerspPicture directly.
 						// FilterIndex 1 saves as BMP, 3 as GIF, and anything else as JPEG.
-						Bitmap bmp1 = new Bitmap(PerspPicture);
+						using Bitmap bmp1 = new Bitmap(PerspPicture);
 						Graphics gr1 = Graphics.FromImage(bmp1);
 						
 						gr1.Dispose();
@@ -372,6 +372,10 @@ namespace TORDAFEN
 						MessageBox.Show(AUe.Message);
                         writeLog("Error in savePerspToolStripMenuItem_Click") ;
                         writeLog(AUe.Message);
+                    }
+                    finally
+                    {
+                        this.Cursor = Cursors.Default;
                     }
                     // This is logged after the catch blocks as well, so "saved" also appears in
                     // the log when saving failed.
@@ -411,6 +415,7 @@ namespace TORDAFEN
             if (PerspPicture != null)
             {
                 PerspPicture.Dispose();
+                PerspPicture = null;
             }
 
             if (fa != null) fa.DeletteAll();
@@ -526,11 +531,11 @@ namespace TORDAFEN
 				m_fmProgress.Close();
 				this.m_fmProgress = null;
 			}
-            // An error is only reported in a message box. Execution then continues, so the later
-            // code still runs after a failure.
+            // An error is reported in a message box and ends the handler, so no success is shown.
             if (e.Error != null)
             {
                 MessageBox.Show(e.Error.Message);
+                return;
             }
 			
 			if (e.Cancelled)
@@ -620,6 +625,7 @@ namespace TORDAFEN
 					if (this.PerspPicture != null)
 					{
 						this.PerspPicture.Dispose();
+						this.PerspPicture = null;
 					}
 					if (FAreaN != null) FAreaN.DeletteAll();
 					if (FAreaRemN != null) FAreaRemN.DeletteAll();
@@ -639,6 +645,7 @@ namespace TORDAFEN
 					if (this.PerspPicture != null)
 					{
 						this.PerspPicture.Dispose();
+						this.PerspPicture = null;
 					}
 					if (FAreaS != null) FAreaS.DeletteAll();
 					if (FAreaRemS != null) FAreaRemS.DeletteAll();
@@ -658,6 +665,7 @@ namespace TORDAFEN
 					if (this.PerspPicture != null)
 					{
 						this.PerspPicture.Dispose();
+						this.PerspPicture = null;
 					}
 					if (FAreaE != null) FAreaE.DeletteAll();
 					if (FAreaRemE != null) FAreaRemE.DeletteAll();
@@ -677,6 +685,7 @@ namespace TORDAFEN
 					if (this.PerspPicture != null)
 					{
 						this.PerspPicture.Dispose();
+						this.PerspPicture = null;
 					}
 					if (FAreaW != null) FAreaW.DeletteAll();
 					if (FAreaRemW != null) FAreaRemW.DeletteAll();

@@ -70,6 +70,7 @@ namespace TORDAFEN
                     HidePerspectivePictureBox();
                 if (PerspPicture != null)
                     PerspPicture.Dispose();
+                PerspPicture = null;
 
                 if (FAreaE != null)
                     FAreaE.DeletteAll();
@@ -126,6 +127,7 @@ namespace TORDAFEN
                     HidePerspectivePictureBox();
                 if (PerspPicture != null)
                     PerspPicture.Dispose();
+                PerspPicture = null;
 
                 if (FAreaW != null)
                     FAreaW.DeletteAll();
@@ -180,6 +182,7 @@ namespace TORDAFEN
                     HidePerspectivePictureBox();
                 if (PerspPicture != null)
                     PerspPicture.Dispose();
+                PerspPicture = null;
 
                 if (FAreaS != null)
                     FAreaS.DeletteAll();
@@ -234,6 +237,7 @@ namespace TORDAFEN
                     HidePerspectivePictureBox();
                 if (PerspPicture != null)
                     PerspPicture.Dispose();
+                PerspPicture = null;
 
                 if (FAreaN != null)
                     FAreaN.DeletteAll();
@@ -924,6 +928,7 @@ namespace TORDAFEN
                 Graphics PGr = Graphics.FromImage(Pic);
                 Utils.PaintPointList(PGr, Lista, FObject.ObjectColor);
                 Utils.PaintPointList(PGr, ListA, FArea.AreaColor);
+                PGr.Dispose();
 
                 Pic.Save(PictureName + "_Persp.jpg", ImageFormat.Jpeg);
                 Pic.Dispose();
@@ -944,6 +949,7 @@ namespace TORDAFEN
 
                 Utils.PaintPointList(Gr, FObject.Points, FObject.ObjectColor);
                 Utils.PaintPointList(Gr, FArea.Points, FArea.AreaColor);
+                Gr.Dispose();
 
                 Pic.Save(PictureName + "_Orig.jpg", ImageFormat.Jpeg);
                 Pic.Dispose();
@@ -1055,6 +1061,7 @@ namespace TORDAFEN
                     }
                 }
 
+                Gp.Dispose();
                 Pic.Save(Path.Combine(Application.StartupPath, "PerspPicture.jpg"), ImageFormat.Jpeg);
                 Pic.Dispose();
 

@@ -40,6 +40,7 @@ namespace TORDAFEN {
             var graphics = Graphics.FromImage(bitmap);
             Utils.PaintPointList(graphics, canvas, this.FObject.ObjectColor);
             Utils.PaintPointList(graphics, points, this.FArea.AreaColor);
+            graphics.Dispose();
             bitmap.Save(PictureName + "_Persp.jpg", ImageFormat.Jpeg);
             bitmap.Dispose();
             // Second pass in zoom space only, without the perspective transform. The reference and
@@ -57,6 +58,7 @@ namespace TORDAFEN {
             graphics = Graphics.FromImage(image);
             Utils.PaintPointList(graphics, objectPoints, this.FObject.ObjectColor);
             Utils.PaintPointList(graphics, point, this.FArea.AreaColor);
+            graphics.Dispose();
             image.Save(PictureName + "_Orig.jpg", ImageFormat.Jpeg);
             image.Dispose();
             this.setCursor(Cursors.Default);

@@ -47,6 +47,11 @@ namespace TORDAFEN
                 // outlines in their own coordinates.
                 r.PaintActiveRegions(g);
             }
+            g.Dispose();
+            if (pictureBoxPerspective.Image != null)
+            {
+                pictureBoxPerspective.Image.Dispose();
+            }
             pictureBoxPerspective.Image = Utils.ResizeImage(b, bSize);
             b.Dispose();
             int HOffSet = 0;
@@ -681,6 +686,7 @@ namespace TORDAFEN
                     System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(PictureZoom);
                     System.Drawing.Point ImageMiddlePoint = new Point(PictureZoom.Width / 2, pictureBoxZoom.Height / 2);
                     g.DrawImage(resized, new Point(ImageMiddlePoint.X - resized.Width / 2, ImageMiddlePoint.Y - resized.Height / 2));
+                    g.Dispose();
                     resized.Dispose();
                 }
                 else
@@ -688,6 +694,7 @@ namespace TORDAFEN
                     System.Drawing.Bitmap ZoomRect_OrigImagePicture = new System.Drawing.Bitmap(ZoomRectSize.Width, ZoomRectSize.Height);
                     System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(ZoomRect_OrigImagePicture);
                     g.DrawImage(ActualPicture, 0, 0, ZoomRect_OrigImage, System.Drawing.GraphicsUnit.Pixel);
+                    g.Dispose();
                     if (PictureZoom != null)
                     {
                         PictureZoom.Dispose();
@@ -750,6 +757,7 @@ namespace TORDAFEN
             System.Drawing.Bitmap ZoomRect_OrigImagePicture = new System.Drawing.Bitmap(ZoomRectSize.Width, ZoomRectSize.Height);
             System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(ZoomRect_OrigImagePicture);
             g.DrawImage(ActualPicture, 0, 0, ZoomRect_OrigImage, System.Drawing.GraphicsUnit.Pixel);
+            g.Dispose();
             if (ZoomPicture != null)
             {
                 ZoomPicture.Dispose();

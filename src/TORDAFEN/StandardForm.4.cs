@@ -817,6 +817,7 @@ namespace TORDAFEN {
             }
             if (this.PerspPicture != null) {
                 this.PerspPicture.Dispose();
+                this.PerspPicture = null;
             }
             if (fa != null) {
                 fa.DeletteAll();
@@ -847,6 +848,7 @@ namespace TORDAFEN {
             }
             if (this.PerspPicture != null) {
                 this.PerspPicture.Dispose();
+                this.PerspPicture = null;
             }
             if (fa != null) {
                 fa.DeletteAll();
@@ -885,9 +887,12 @@ namespace TORDAFEN {
                 this.rotateByLineToolStripButton.Checked = false;
                 this.FunctionInt = 1;
                 // The resource name must match the embedded file exactly, or the stream is null
-                // and FromStream throws. The stream and the previous button image are not disposed
-                // here.
+                // and FromStream throws. The stream stays open for the new button image, and the
+                // previous button image is disposed.
                 System.IO.Stream cur = Assem.GetManifestResourceStream("TORDAFEN.Resources.kijyuntaakakukei_icon.png");
+                if (this.selectScaleToolStripButton.Image != null) {
+                    this.selectScaleToolStripButton.Image.Dispose();
+                }
                 this.selectScaleToolStripButton.Image = (System.Drawing.Image)(System.Drawing.Image.FromStream(cur) as System.Drawing.Bitmap);
                 DeActivateHand();
                 setCursor(this.CrossCursor);

@@ -103,9 +103,11 @@ namespace TORDAFEN.Tests
         [Fact]
         public void FourElevationPicturesGoToTheirViewsAndTheCompositeShowsEastTopLeftNorthBottomRight()
         {
+            Ui(() => main.Set("PerspPicture", Plain(Color.Blue)));
             LoadElevations(Tuple.Create("N", Color.Orange), Tuple.Create("E", Color.Red));
             Ui(() =>
             {
+                Assert.Null(main.Field("PerspPicture"));
                 Assert.True(Same(Color.Orange, main.Field<Bitmap>("NorthPicture").GetPixel(5, 5)));
                 Assert.True(Same(Color.Red, main.Field<Bitmap>("EastPicture").GetPixel(5, 5)));
                 Assert.Equal("All", main.Field("CurrentViewType").ToString());
@@ -146,7 +148,10 @@ namespace TORDAFEN.Tests
                 Raise(box, "OnMouseMove", Mouse(150, 150));
                 Raise(box, "OnMouseUp", Mouse(150, 150));
                 Assert.True(main.Field<ContextMenuStrip>("cutContextMenuStrip").Visible);
+                main.Set("PerspPicture", Plain(Color.Blue));
                 main.Menu("cutNToolStripMenuItem");
+                // The straightened picture of the old frame is let go, not kept disposed.
+                Assert.Null(main.Field("PerspPicture"));
                 Bitmap north = main.Field<Bitmap>("NorthPicture");
                 Assert.InRange(north.Width, 99, 101);
                 Assert.InRange(north.Height, 99, 101);

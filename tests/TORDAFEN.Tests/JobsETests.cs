@@ -264,6 +264,21 @@ namespace TORDAFEN.Tests
         }
 
         [Fact]
+        public void PerspectiveCorrectionStartedAgainLeavesNoStraightenedPictureToSave()
+        {
+            main.Form.Invoke(new Action(() =>
+            {
+                main.Form.PerspPicture = Filled(Color.Yellow);
+                main.Set("CurrentViewType", ViewType.None);
+            }));
+            Click("toolsPerspCorrectionToolStripMenuItem");
+            // With no straightened picture the save item opens no dialog.
+            Click("savePerspToolStripMenuItem");
+            Assert.Null(main.Form.PerspPicture);
+            main.Set("FunctionInt", -1);
+        }
+
+        [Fact]
         public void NewStatementTakesAMeasuredResultAsARow()
         {
             var listed = new List<string>();
