@@ -357,6 +357,7 @@ namespace TORDAFEN
         public virtual void CalculateDistance(MeasureObject FObject, double[,] PerspMatrix, int MinX, int MinY)
         {
             double Total = 0;
+            DistanceList.Clear();
             for (int i = 0; i < FigureList.Count; i++)
             {
                 FigureList[i].CalculateDistance(FObject, PerspMatrix, MinX, MinY);
@@ -372,6 +373,7 @@ namespace TORDAFEN
         public virtual void CalculateDistanceWoPerspectiveCorrection(MeasureObject FObject)
         {
             double Total = 0;
+            DistanceList.Clear();
             for (int i = 0; i < FigureList.Count; i++)
             {
                 FigureList[i].CalculateDistanceWoPerspectiveCorrection(FObject);

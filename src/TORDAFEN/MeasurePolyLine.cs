@@ -176,6 +176,9 @@ namespace TORDAFEN
             double total = 0;
 
             List<Point> P_TransPointList = Utils.TransformPointListWithMatrix_Min(Points, PerspMatrix, MinX, MinY);
+            // Earlier results are cleared, so repeating the call replaces them rather than
+            // appending.
+            DistanceList.Clear();
             for (int i = 0; i < P_TransPointList.Count - 1; i++)
             {
                 // The scale is real width per pixel. For example, a reference 2.0 wide spanning

@@ -158,6 +158,8 @@ namespace TORDAFEN
             double DependsOfPitch = 0;
             double totalDistance = 0.0;
             List<System.Drawing.Point> TransfPoints = Utils.TransformPointListWithMatrix_Min(Points, PerspMatrix, MinX, MinY);
+            // Earlier results are cleared, so repeated calls replace them rather than appending.
+            DistanceList.Clear();
             // Each pair becomes one distance; a trailing unpaired point is ignored.
             for (int counter = 0; counter < (TransfPoints.Count - 1); counter += 2)
             {
@@ -207,8 +209,6 @@ namespace TORDAFEN
                 DistanceList.Add(DependsOfPitch);
                 totalDistance += DependsOfPitch;
             }
-            // DistanceList is not cleared first here, so repeated calls append after earlier
-            // results.
             DistanceList.Add(totalDistance);
             View = FObject.View;
         }
@@ -224,7 +224,7 @@ namespace TORDAFEN
             double HPixels = 0;
             double DependsOfPitch = 0;
             double totalDistance = 0.0;
-            // Cleared here, unlike the perspective variant, so the list holds only this run's
+            // Cleared here, as in the perspective variant, so the list holds only this run's
             // segments and total.
             DistanceList.Clear();
             for (int counter = 0; counter < (Points.Count - 1); counter += 2)

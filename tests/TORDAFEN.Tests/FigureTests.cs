@@ -102,6 +102,36 @@ namespace TORDAFEN.Tests
             Assert.Equal(2.0, fll.GetLastDistance(), 6);
         }
 
+        // A perspective matrix that leaves every point where it is.
+        private static readonly double[,] Same = { { 1, 0, 0 }, { 0, 1, 0 }, { 0, 0, 1 } };
+
+        [Fact]
+        public void DistancesCalculatedAgainReplaceTheEarlierOnes()
+        {
+            MeasureLineList fll = new MeasureLineList(Color.Orange);
+            MeasureLine poly = new MeasurePolyLine(Color.Orange);
+            poly.AddPoint(10, 10);
+            poly.AddPoint(60, 10);
+            poly.AddPoint(60, 35);
+            MeasureLine seg = new MeasureSegmentedLine(Color.Orange);
+            seg.AddPoint(10, 10);
+            seg.AddPoint(110, 10);
+            fll.AddFigure(poly);
+            fll.AddFigure(seg);
+            MeasureObject fo = Reference();
+
+            fll.CalculateDistance(fo, Same, 0, 0);
+            poly.Points[2] = new Point(60, 60);
+            fll.CalculateDistance(fo, Same, 0, 0);
+
+            Assert.Equal(new[] { 1.0, 1.0, 2.0 }, poly.DistanceList);
+            Assert.Equal(new[] { 2.0, 2.0 }, seg.DistanceList);
+            Assert.Equal(new[] { 2.0, 2.0, 4.0 }, fll.DistanceList);
+
+            fll.CalculateDistanceWoPerspectiveCorrection(fo);
+            Assert.Equal(new[] { 2.0, 2.0, 4.0 }, fll.DistanceList);
+        }
+
         [Fact]
         public void PointTakenToZoomViewAndBackReturnsToItself()
         {
