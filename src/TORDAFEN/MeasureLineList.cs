@@ -288,21 +288,20 @@ namespace TORDAFEN
             }
         }
 
+        // Like ChangePoint, these change only the figure found by the last near-point test.
         public void ChangePointFromZoomWithAlign(int px, int py, double[,] TMatrix_ZoomToOrig)
         {
-            MeasureLine M = GetLastFigure();
-            if (M != null)
+            if (IndexOfFigureToChange != -1 && FigureList.Count > IndexOfFigureToChange)
             {
-                M.ChangePointFromZoomWithAlign(px,py, TMatrix_ZoomToOrig);
+                FigureList[IndexOfFigureToChange].ChangePointFromZoomWithAlign(px,py, TMatrix_ZoomToOrig);
             }
         }
 
         public void ChangePointFromZoom(int px, int py, double[,] TMatrix_ZoomToOrig)
         {
-            MeasureLine M = GetLastFigure();
-            if (M != null)
+            if (IndexOfFigureToChange != -1 && FigureList.Count > IndexOfFigureToChange)
             {
-                M.ChangePointFromZoom(px, py, TMatrix_ZoomToOrig);
+                FigureList[IndexOfFigureToChange].ChangePointFromZoom(px, py, TMatrix_ZoomToOrig);
             }
         }
 

@@ -133,6 +133,27 @@ namespace TORDAFEN.Tests
         }
 
         [Fact]
+        public void DraggedPointInZoomViewMovesTheFigureItBelongsTo()
+        {
+            MeasureLineList fll = new MeasureLineList(Color.Orange);
+            MeasureLine first = new MeasurePolyLine(Color.Orange);
+            first.AddPoint(10, 10);
+            first.AddPoint(60, 10);
+            MeasureLine last = new MeasurePolyLine(Color.Orange);
+            last.AddPoint(10, 50);
+            last.AddPoint(60, 50);
+            fll.AddFigure(first);
+            fll.AddFigure(last);
+
+            Assert.True(fll.IsMouseNearOfPointFromZoom(new Point(61, 11), 5, Same));
+            fll.ChangePointFromZoom(80, 20, Same);
+            Assert.Equal(new Point(80, 20), first.Points[1]);
+            fll.ChangePointFromZoomWithAlign(100, 12, Same);
+            Assert.Equal(new Point(100, 10), first.Points[1]);
+            Assert.Equal(new[] { new Point(10, 50), new Point(60, 50) }, last.Points);
+        }
+
+        [Fact]
         public void PointTakenToZoomViewAndBackReturnsToItself()
         {
             double[,] toZoom = null, toOrig = null;
