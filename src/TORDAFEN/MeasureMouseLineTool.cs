@@ -47,9 +47,8 @@ namespace TORDAFEN
             this.RoofAngle = a.RoofAngle;
             this.PartsId = a.PartsId;
             this.isDisplay = a.isDisplay;
-            // Assigns the source list itself, so the copy and the source share one Points list and
-            // editing one changes the other.
-            this.Points = a.Points;
+            // The copy gets its own Points list, so editing one leaves the other as it was.
+            this.Points = new List<Point>(a.Points);
         }
 
 

@@ -154,6 +154,17 @@ namespace TORDAFEN.Tests
         }
 
         [Fact]
+        public void CopiedAreaKeepsItsOwnPoints()
+        {
+            MeasureAreaPolygon fa = (MeasureAreaPolygon)Polygon(0, 0, 200, 0, 200, 100);
+            MeasureAreaPolygon copy = new MeasureAreaPolygon(fa);
+            copy.AddPoint(0, 100);
+            Assert.Equal(3, fa.Points.Count);
+            fa.DeletteAll();
+            Assert.Equal(4, copy.Points.Count);
+        }
+
+        [Fact]
         public void PointTakenToZoomViewAndBackReturnsToItself()
         {
             double[,] toZoom = null, toOrig = null;
