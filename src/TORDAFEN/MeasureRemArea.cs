@@ -138,9 +138,10 @@ namespace TORDAFEN
         /// <summary>
         /// Sums the real area of every overlapping pair, scaling overlapped pixel counts by
         /// ObjectRealArea / ObjectPixelsCount; assumes CheckOverlapping ran first so the matrix
-        /// matches AreaList. ObjectPixelsCount of zero divides by zero.
+        /// matches AreaList. ObjectPixelsCount of zero divides by zero. With a view v other than All,
+        /// only pairs of two areas in v count.
         /// </summary>
-        public double CalculateOverlappingArea(double ObjectRealArea, int ObjectPixelsCount)
+        public double CalculateOverlappingArea(double ObjectRealArea, int ObjectPixelsCount, ViewType v = ViewType.All)
         {
             double overlappingArea = 0.0;
             for (int a = 0; a < OverlapMatrix.Count; a++)
@@ -149,7 +150,7 @@ namespace TORDAFEN
                 // Three areas sharing one spot count that spot once per pair.
                 for (int b = (a + 1); b < OverlapMatrix[a].Count; b++)
                 {
-                    if (OverlapMatrix[a][b])
+                    if (OverlapMatrix[a][b] && (v == ViewType.All || (AreaList[a].View == v && AreaList[b].View == v)))
                     {
                         int countOfOverlappedPoints = AreaList[a].GetCountOfOverlappedPoints(AreaList[b]);
                         // The pitch correction applies only when both areas carry a pitch, and
@@ -374,8 +375,8 @@ namespace TORDAFEN
         }
 
         /// <summary>
-        /// Only areas in view v are summed and pitch-corrected, yet CheckOverlapping and the
-        /// overlap subtraction still consider areas of every view.
+        /// Only areas in view v are summed and pitch-corrected, and only their overlaps are
+        /// subtracted; CheckOverlapping still sets Overlap from areas of every view.
         /// </summary>
         public void CalculateRealAreaWithPerspectiveCorrection(double ObjectRealArea, double ObjectGreenArea, int ObjectPixelCount, ViewType v, double[,] TMatrix_OrigToPersp, int MinX, int MinY, bool IsBigPersp, double[,] TMatrix_BigToSmallPersp)
         {
@@ -414,7 +415,7 @@ namespace TORDAFEN
             CheckOverlapping();
             if (Overlap)
             {
-                TotalAreaValue -= CalculateOverlappingArea(ObjectRealArea, ObjectPixelCount);
+                TotalAreaValue -= CalculateOverlappingArea(ObjectRealArea, ObjectPixelCount, v);
             }
         }
 
@@ -455,7 +456,7 @@ namespace TORDAFEN
             CheckOverlapping();
             if (Overlap)
             {
-                TotalAreaValue -= CalculateOverlappingArea(ObjectRealArea, ObjectPixelCount);
+                TotalAreaValue -= CalculateOverlappingArea(ObjectRealArea, ObjectPixelCount, v);
             }
         }
     }

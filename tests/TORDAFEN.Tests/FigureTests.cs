@@ -165,6 +165,29 @@ namespace TORDAFEN.Tests
         }
 
         [Fact]
+        public void OverlapOfAnotherViewIsNotTakenOffThisView()
+        {
+            MeasureObject fo = Reference();
+            MeasureArea fa = Polygon(0, 0, 200, 0, 200, 100, 0, 100);
+            MeasureRemArea aR = new MeasureRemArea();
+            aR.AddArea(RemRectangle(fa, 20, 20, 70, 70));
+            for (int x = 120; x <= 145; x += 25)
+            {
+                MeasureArea north = RemRectangle(fa, x, 20, x + 50, 70);
+                north.View = ViewType.North;
+                aR.AddArea(north);
+            }
+            fo.CalculateRealArea();
+            double gArea = fo.CalculateGreenArea(fo.Points);
+            int pixels = fo.CalculatePixelsCount(fo.Points);
+
+            aR.CalculateRealAreaWoPerspectiveCorrection(fo.AreaValue, gArea, pixels, ViewType.None);
+            Assert.Equal(1.0, aR.TotalAreaValue, 6);
+            aR.CalculateRealAreaWithPerspectiveCorrection(fo.AreaValue, gArea, pixels, ViewType.None, Same, 0, 0, false, null);
+            Assert.Equal(1.0, aR.TotalAreaValue, 6);
+        }
+
+        [Fact]
         public void PointTakenToZoomViewAndBackReturnsToItself()
         {
             double[,] toZoom = null, toOrig = null;
