@@ -551,54 +551,61 @@ namespace TORDAFEN
         //изменить точку
         public override void ChangePointInsideArea(int px, int py, MeasureArea FArea)
         {
-            // A corner moves only if both neighbours it reshapes would stay inside FArea. The
-            // moved point itself is passed on to base.ChangePointInsideArea to check and apply.
+            // A corner moves only if it and both neighbours it reshapes would stay inside FArea;
+            // otherwise nothing moves, so the shape stays a rectangle. The moved point itself is
+            // applied by base.ChangePointInsideArea.
+            bool Moved = false;
             switch (IndexOfPointToChange)
             {
 
                 case 0:
                     {
                         if (FArea.IsPointInsideArea(Points[1].X, py))
-                            if (FArea.IsPointInsideArea(px, Points[3].Y))
+                            if (FArea.IsPointInsideArea(px, Points[3].Y) && FArea.IsPointInsideArea(px, py))
                             {
                                 Points[1] = new Point(Points[1].X, py);
                                 Points[3] = new Point(px, Points[3].Y);
+                                Moved = true;
                             }
                         break;
                     }
                 case 1:
                     {
                         if (FArea.IsPointInsideArea(Points[0].X, py))
-                            if (FArea.IsPointInsideArea(px, Points[2].Y))
+                            if (FArea.IsPointInsideArea(px, Points[2].Y) && FArea.IsPointInsideArea(px, py))
                             {
                                 Points[0] = new Point(Points[0].X, py);
                                 Points[2] = new Point(px, Points[2].Y);
+                                Moved = true;
                             }
                         break;
                     }
                 case 2:
                     {
                         if (FArea.IsPointInsideArea(px, Points[1].Y))
-                            if (FArea.IsPointInsideArea(Points[3].X, py))
+                            if (FArea.IsPointInsideArea(Points[3].X, py) && FArea.IsPointInsideArea(px, py))
                             {
                                 Points[1] = new Point(px, Points[1].Y);
                                 Points[3] = new Point(Points[3].X, py);
+                                Moved = true;
                             }
                         break;
                     }
                 case 3:
                     {
                         if (FArea.IsPointInsideArea(px, Points[0].Y))
-                            if (FArea.IsPointInsideArea(Points[2].X, py))
+                            if (FArea.IsPointInsideArea(Points[2].X, py) && FArea.IsPointInsideArea(px, py))
                             {
                                 Points[0] = new Point(px, Points[0].Y);
                                 Points[2] = new Point(Points[2].X, py);
+                                Moved = true;
                             }
                         break;
                     }
             }
 
-            base.ChangePointInsideArea(px, py, FArea);
+            if (Moved)
+                base.ChangePointInsideArea(px, py, FArea);
         }
 
         //изменить точку

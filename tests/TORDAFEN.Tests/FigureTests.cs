@@ -188,6 +188,21 @@ namespace TORDAFEN.Tests
         }
 
         [Fact]
+        public void DraggedCornerOfSubtractedRectangleKeepsItARectangle()
+        {
+            MeasureArea fa = Polygon(0, 0, 200, 0, 200, 200);
+            MeasureArea r = RemRectangle(fa, 50, 10, 60, 20);
+            Assert.True(r.IsMouseNearOfPoint(new Point(60, 20), 3));
+
+            // (190, 180) is inside, but the corner (50, 180) it would make is not.
+            r.ChangePointInsideArea(190, 180, fa);
+            Assert.Equal(new[] { new Point(50, 10), new Point(60, 10), new Point(60, 20), new Point(50, 20) }, r.Points);
+
+            r.ChangePointInsideArea(100, 40, fa);
+            Assert.Equal(new[] { new Point(50, 10), new Point(100, 10), new Point(100, 40), new Point(50, 40) }, r.Points);
+        }
+
+        [Fact]
         public void PointTakenToZoomViewAndBackReturnsToItself()
         {
             double[,] toZoom = null, toOrig = null;
