@@ -550,7 +550,7 @@ namespace TORDAFEN
         /// <summary>
         /// Centre is the rounded middle of the bounding box, so it relies on the bounds being
         /// current; Convert.ToInt32 rounds halves to even, so 10.5 gives 10. Odd cross sizes lose a
-        /// pixel, e.g. height 9 draws 4 each way. The pen is never disposed here.
+        /// pixel, e.g. height 9 draws 4 each way.
         /// </summary>
         public void PaintMiddleCross(int PenWidth, Graphics g, Color C, Size CrossSize)
         {
@@ -562,6 +562,7 @@ namespace TORDAFEN
             Point CenterPoint = new Point(Convert.ToInt32(this.LeftX + l), Convert.ToInt32(this.TopY + h));
             g.DrawLine(P, CenterPoint.X, CenterPoint.Y - CrossSize.Height / 2, CenterPoint.X, CenterPoint.Y + CrossSize.Height / 2);
             g.DrawLine(P, CenterPoint.X - CrossSize.Width / 2, CenterPoint.Y, CenterPoint.X + CrossSize.Width / 2, CenterPoint.Y);
+            P.Dispose();
         }
         #endregion
     }

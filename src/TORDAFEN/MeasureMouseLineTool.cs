@@ -210,6 +210,7 @@ namespace TORDAFEN
                     }
                 }
                 TPoints.Clear();
+                pn.Dispose();
             }
         }
     }
@@ -314,6 +315,7 @@ namespace TORDAFEN
                             SolidBrush myBrush = new SolidBrush(selectArea);
                             Point[] myPolygon = Points.ToArray();
                             g.FillPolygon(myBrush, myPolygon);
+                            myBrush.Dispose();
                         }
                     }
                 }
@@ -327,6 +329,7 @@ namespace TORDAFEN
                     g.DrawEllipse(pn, CursorPoint.X - 2, CursorPoint.Y - 2, 4, 4);
                     g.DrawLine(pn, Points[i].X, Points[i].Y, CursorPoint.X, CursorPoint.Y);
                 }
+                pn.Dispose();
             }
         }
 
@@ -368,6 +371,7 @@ namespace TORDAFEN
                             SolidBrush myBrush = new SolidBrush(selectArea);
                             Point[] myPolygon = TPoints.ToArray();
                             g.FillPolygon(myBrush, myPolygon);
+                            myBrush.Dispose();
                         }
                     }
                 }
@@ -383,6 +387,7 @@ namespace TORDAFEN
                     g.DrawEllipse(pn, TP.X - 2, TP.Y - 2, 4, 4);
                     g.DrawLine(pn, TPoints[i].X, TPoints[i].Y, TP.X, TP.Y);
                 }
+                pn.Dispose();
             }
         }
     }
@@ -677,6 +682,8 @@ namespace TORDAFEN
                 var selectArea = Color.FromArgb(this.TransParent, this.AreaColor);
                 SolidBrush myBrush = new SolidBrush(selectArea);
                 g.FillRectangle(myBrush, rect);
+                myBrush.Dispose();
+                pn.Dispose();
             }
         }
 
@@ -719,6 +726,8 @@ namespace TORDAFEN
                 var selectArea = Color.FromArgb(this.TransParent, this.AreaColor);
                 SolidBrush myBrush = new SolidBrush(selectArea);
                 g.FillRectangle(myBrush, rect);
+                myBrush.Dispose();
+                pn.Dispose();
 
                 TPoints.Clear();
             }

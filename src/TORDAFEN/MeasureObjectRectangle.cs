@@ -178,6 +178,7 @@ namespace TORDAFEN
 
                 if ((Points[0].X > Points[2].X) && (Points[0].Y < Points[2].Y))
                     g.DrawRectangle(pn, Points[0].X - w, Points[0].Y, w, h);
+                pn.Dispose();
             }
         }
 
@@ -209,6 +210,7 @@ namespace TORDAFEN
                     g.DrawRectangle(pn, TPoints[0].X - w, TPoints[0].Y, w, h);
 
                 TPoints.Clear();
+                pn.Dispose();
             }
         }
 

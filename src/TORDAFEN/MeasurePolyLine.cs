@@ -71,6 +71,7 @@ namespace TORDAFEN
                     g.DrawEllipse(BPen, CursorPoint.X - 2, CursorPoint.Y - 2, 4, 4);
                     g.DrawLine(BPen, Points[N].X, Points[N].Y, CursorPoint.X, CursorPoint.Y);
                 }
+                BPen.Dispose();
             }
         }
 
@@ -112,6 +113,7 @@ namespace TORDAFEN
                 }
 
                 TransfPoints.Clear();
+                BPen.Dispose();
             }
         }
 
@@ -154,6 +156,7 @@ namespace TORDAFEN
                 }
 
                 ZoomPoints.Clear();
+                BPen.Dispose();
             }
         }
 

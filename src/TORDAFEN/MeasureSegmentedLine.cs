@@ -69,6 +69,7 @@ namespace TORDAFEN
                         g.DrawLine(P, Points[LastPointIndex].X, Points[LastPointIndex].Y, CursorPoint.X, CursorPoint.Y);
                     }
                 }
+                P.Dispose();
             }
         }
 
@@ -102,6 +103,7 @@ namespace TORDAFEN
                     }
                 }
                 TransfPointList.Clear();
+                P.Dispose();
             }
         }
 
@@ -137,6 +139,7 @@ namespace TORDAFEN
                     }
                 }
                 ZoomPointList.Clear();
+                P.Dispose();
             }
         }
 
