@@ -288,21 +288,20 @@ namespace TORDAFEN
             }
         }
 
+        // Like ChangePoint, these change only the figure found by the last near-point test.
         public void ChangePointFromZoomWithAlign(int px, int py, double[,] TMatrix_ZoomToOrig)
         {
-            MeasureLine M = GetLastFigure();
-            if (M != null)
+            if (IndexOfFigureToChange != -1 && FigureList.Count > IndexOfFigureToChange)
             {
-                M.ChangePointFromZoomWithAlign(px,py, TMatrix_ZoomToOrig);
+                FigureList[IndexOfFigureToChange].ChangePointFromZoomWithAlign(px,py, TMatrix_ZoomToOrig);
             }
         }
 
         public void ChangePointFromZoom(int px, int py, double[,] TMatrix_ZoomToOrig)
         {
-            MeasureLine M = GetLastFigure();
-            if (M != null)
+            if (IndexOfFigureToChange != -1 && FigureList.Count > IndexOfFigureToChange)
             {
-                M.ChangePointFromZoom(px, py, TMatrix_ZoomToOrig);
+                FigureList[IndexOfFigureToChange].ChangePointFromZoom(px, py, TMatrix_ZoomToOrig);
             }
         }
 
@@ -357,6 +356,7 @@ namespace TORDAFEN
         public virtual void CalculateDistance(MeasureObject FObject, double[,] PerspMatrix, int MinX, int MinY)
         {
             double Total = 0;
+            DistanceList.Clear();
             for (int i = 0; i < FigureList.Count; i++)
             {
                 FigureList[i].CalculateDistance(FObject, PerspMatrix, MinX, MinY);
@@ -372,6 +372,7 @@ namespace TORDAFEN
         public virtual void CalculateDistanceWoPerspectiveCorrection(MeasureObject FObject)
         {
             double Total = 0;
+            DistanceList.Clear();
             for (int i = 0; i < FigureList.Count; i++)
             {
                 FigureList[i].CalculateDistanceWoPerspectiveCorrection(FObject);

@@ -47,9 +47,8 @@ namespace TORDAFEN
             this.RoofAngle = a.RoofAngle;
             this.PartsId = a.PartsId;
             this.isDisplay = a.isDisplay;
-            // Assigns the source list itself, so the copy and the source share one Points list and
-            // editing one changes the other.
-            this.Points = a.Points;
+            // The copy gets its own Points list, so editing one leaves the other as it was.
+            this.Points = new List<Point>(a.Points);
         }
 
 
@@ -211,6 +210,7 @@ namespace TORDAFEN
                     }
                 }
                 TPoints.Clear();
+                pn.Dispose();
             }
         }
     }
@@ -315,6 +315,7 @@ namespace TORDAFEN
                             SolidBrush myBrush = new SolidBrush(selectArea);
                             Point[] myPolygon = Points.ToArray();
                             g.FillPolygon(myBrush, myPolygon);
+                            myBrush.Dispose();
                         }
                     }
                 }
@@ -328,6 +329,7 @@ namespace TORDAFEN
                     g.DrawEllipse(pn, CursorPoint.X - 2, CursorPoint.Y - 2, 4, 4);
                     g.DrawLine(pn, Points[i].X, Points[i].Y, CursorPoint.X, CursorPoint.Y);
                 }
+                pn.Dispose();
             }
         }
 
@@ -369,6 +371,7 @@ namespace TORDAFEN
                             SolidBrush myBrush = new SolidBrush(selectArea);
                             Point[] myPolygon = TPoints.ToArray();
                             g.FillPolygon(myBrush, myPolygon);
+                            myBrush.Dispose();
                         }
                     }
                 }
@@ -384,6 +387,7 @@ namespace TORDAFEN
                     g.DrawEllipse(pn, TP.X - 2, TP.Y - 2, 4, 4);
                     g.DrawLine(pn, TPoints[i].X, TPoints[i].Y, TP.X, TP.Y);
                 }
+                pn.Dispose();
             }
         }
     }
@@ -552,54 +556,61 @@ namespace TORDAFEN
         //изменить точку
         public override void ChangePointInsideArea(int px, int py, MeasureArea FArea)
         {
-            // A corner moves only if both neighbours it reshapes would stay inside FArea. The
-            // moved point itself is passed on to base.ChangePointInsideArea to check and apply.
+            // A corner moves only if it and both neighbours it reshapes would stay inside FArea;
+            // otherwise nothing moves, so the shape stays a rectangle. The moved point itself is
+            // applied by base.ChangePointInsideArea.
+            bool Moved = false;
             switch (IndexOfPointToChange)
             {
 
                 case 0:
                     {
                         if (FArea.IsPointInsideArea(Points[1].X, py))
-                            if (FArea.IsPointInsideArea(px, Points[3].Y))
+                            if (FArea.IsPointInsideArea(px, Points[3].Y) && FArea.IsPointInsideArea(px, py))
                             {
                                 Points[1] = new Point(Points[1].X, py);
                                 Points[3] = new Point(px, Points[3].Y);
+                                Moved = true;
                             }
                         break;
                     }
                 case 1:
                     {
                         if (FArea.IsPointInsideArea(Points[0].X, py))
-                            if (FArea.IsPointInsideArea(px, Points[2].Y))
+                            if (FArea.IsPointInsideArea(px, Points[2].Y) && FArea.IsPointInsideArea(px, py))
                             {
                                 Points[0] = new Point(Points[0].X, py);
                                 Points[2] = new Point(px, Points[2].Y);
+                                Moved = true;
                             }
                         break;
                     }
                 case 2:
                     {
                         if (FArea.IsPointInsideArea(px, Points[1].Y))
-                            if (FArea.IsPointInsideArea(Points[3].X, py))
+                            if (FArea.IsPointInsideArea(Points[3].X, py) && FArea.IsPointInsideArea(px, py))
                             {
                                 Points[1] = new Point(px, Points[1].Y);
                                 Points[3] = new Point(Points[3].X, py);
+                                Moved = true;
                             }
                         break;
                     }
                 case 3:
                     {
                         if (FArea.IsPointInsideArea(px, Points[0].Y))
-                            if (FArea.IsPointInsideArea(Points[2].X, py))
+                            if (FArea.IsPointInsideArea(Points[2].X, py) && FArea.IsPointInsideArea(px, py))
                             {
                                 Points[0] = new Point(px, Points[0].Y);
                                 Points[2] = new Point(Points[2].X, py);
+                                Moved = true;
                             }
                         break;
                     }
             }
 
-            base.ChangePointInsideArea(px, py, FArea);
+            if (Moved)
+                base.ChangePointInsideArea(px, py, FArea);
         }
 
         //изменить точку
@@ -671,6 +682,8 @@ namespace TORDAFEN
                 var selectArea = Color.FromArgb(this.TransParent, this.AreaColor);
                 SolidBrush myBrush = new SolidBrush(selectArea);
                 g.FillRectangle(myBrush, rect);
+                myBrush.Dispose();
+                pn.Dispose();
             }
         }
 
@@ -713,6 +726,8 @@ namespace TORDAFEN
                 var selectArea = Color.FromArgb(this.TransParent, this.AreaColor);
                 SolidBrush myBrush = new SolidBrush(selectArea);
                 g.FillRectangle(myBrush, rect);
+                myBrush.Dispose();
+                pn.Dispose();
 
                 TPoints.Clear();
             }

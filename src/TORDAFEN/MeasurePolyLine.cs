@@ -71,6 +71,7 @@ namespace TORDAFEN
                     g.DrawEllipse(BPen, CursorPoint.X - 2, CursorPoint.Y - 2, 4, 4);
                     g.DrawLine(BPen, Points[N].X, Points[N].Y, CursorPoint.X, CursorPoint.Y);
                 }
+                BPen.Dispose();
             }
         }
 
@@ -112,6 +113,7 @@ namespace TORDAFEN
                 }
 
                 TransfPoints.Clear();
+                BPen.Dispose();
             }
         }
 
@@ -154,6 +156,7 @@ namespace TORDAFEN
                 }
 
                 ZoomPoints.Clear();
+                BPen.Dispose();
             }
         }
 
@@ -176,6 +179,9 @@ namespace TORDAFEN
             double total = 0;
 
             List<Point> P_TransPointList = Utils.TransformPointListWithMatrix_Min(Points, PerspMatrix, MinX, MinY);
+            // Earlier results are cleared, so repeating the call replaces them rather than
+            // appending.
+            DistanceList.Clear();
             for (int i = 0; i < P_TransPointList.Count - 1; i++)
             {
                 // The scale is real width per pixel. For example, a reference 2.0 wide spanning

@@ -102,6 +102,106 @@ namespace TORDAFEN.Tests
             Assert.Equal(2.0, fll.GetLastDistance(), 6);
         }
 
+        // A perspective matrix that leaves every point where it is.
+        private static readonly double[,] Same = { { 1, 0, 0 }, { 0, 1, 0 }, { 0, 0, 1 } };
+
+        [Fact]
+        public void DistancesCalculatedAgainReplaceTheEarlierOnes()
+        {
+            MeasureLineList fll = new MeasureLineList(Color.Orange);
+            MeasureLine poly = new MeasurePolyLine(Color.Orange);
+            poly.AddPoint(10, 10);
+            poly.AddPoint(60, 10);
+            poly.AddPoint(60, 35);
+            MeasureLine seg = new MeasureSegmentedLine(Color.Orange);
+            seg.AddPoint(10, 10);
+            seg.AddPoint(110, 10);
+            fll.AddFigure(poly);
+            fll.AddFigure(seg);
+            MeasureObject fo = Reference();
+
+            fll.CalculateDistance(fo, Same, 0, 0);
+            poly.Points[2] = new Point(60, 60);
+            fll.CalculateDistance(fo, Same, 0, 0);
+
+            Assert.Equal(new[] { 1.0, 1.0, 2.0 }, poly.DistanceList);
+            Assert.Equal(new[] { 2.0, 2.0 }, seg.DistanceList);
+            Assert.Equal(new[] { 2.0, 2.0, 4.0 }, fll.DistanceList);
+
+            fll.CalculateDistanceWoPerspectiveCorrection(fo);
+            Assert.Equal(new[] { 2.0, 2.0, 4.0 }, fll.DistanceList);
+        }
+
+        [Fact]
+        public void DraggedPointInZoomViewMovesTheFigureItBelongsTo()
+        {
+            MeasureLineList fll = new MeasureLineList(Color.Orange);
+            MeasureLine first = new MeasurePolyLine(Color.Orange);
+            first.AddPoint(10, 10);
+            first.AddPoint(60, 10);
+            MeasureLine last = new MeasurePolyLine(Color.Orange);
+            last.AddPoint(10, 50);
+            last.AddPoint(60, 50);
+            fll.AddFigure(first);
+            fll.AddFigure(last);
+
+            Assert.True(fll.IsMouseNearOfPointFromZoom(new Point(61, 11), 5, Same));
+            fll.ChangePointFromZoom(80, 20, Same);
+            Assert.Equal(new Point(80, 20), first.Points[1]);
+            fll.ChangePointFromZoomWithAlign(100, 12, Same);
+            Assert.Equal(new Point(100, 10), first.Points[1]);
+            Assert.Equal(new[] { new Point(10, 50), new Point(60, 50) }, last.Points);
+        }
+
+        [Fact]
+        public void CopiedAreaKeepsItsOwnPoints()
+        {
+            MeasureAreaPolygon fa = (MeasureAreaPolygon)Polygon(0, 0, 200, 0, 200, 100);
+            MeasureAreaPolygon copy = new MeasureAreaPolygon(fa);
+            copy.AddPoint(0, 100);
+            Assert.Equal(3, fa.Points.Count);
+            fa.DeletteAll();
+            Assert.Equal(4, copy.Points.Count);
+        }
+
+        [Fact]
+        public void OverlapOfAnotherViewIsNotTakenOffThisView()
+        {
+            MeasureObject fo = Reference();
+            MeasureArea fa = Polygon(0, 0, 200, 0, 200, 100, 0, 100);
+            MeasureRemArea aR = new MeasureRemArea();
+            aR.AddArea(RemRectangle(fa, 20, 20, 70, 70));
+            for (int x = 120; x <= 145; x += 25)
+            {
+                MeasureArea north = RemRectangle(fa, x, 20, x + 50, 70);
+                north.View = ViewType.North;
+                aR.AddArea(north);
+            }
+            fo.CalculateRealArea();
+            double gArea = fo.CalculateGreenArea(fo.Points);
+            int pixels = fo.CalculatePixelsCount(fo.Points);
+
+            aR.CalculateRealAreaWoPerspectiveCorrection(fo.AreaValue, gArea, pixels, ViewType.None);
+            Assert.Equal(1.0, aR.TotalAreaValue, 6);
+            aR.CalculateRealAreaWithPerspectiveCorrection(fo.AreaValue, gArea, pixels, ViewType.None, Same, 0, 0, false, null);
+            Assert.Equal(1.0, aR.TotalAreaValue, 6);
+        }
+
+        [Fact]
+        public void DraggedCornerOfSubtractedRectangleKeepsItARectangle()
+        {
+            MeasureArea fa = Polygon(0, 0, 200, 0, 200, 200);
+            MeasureArea r = RemRectangle(fa, 50, 10, 60, 20);
+            Assert.True(r.IsMouseNearOfPoint(new Point(60, 20), 3));
+
+            // (190, 180) is inside, but the corner (50, 180) it would make is not.
+            r.ChangePointInsideArea(190, 180, fa);
+            Assert.Equal(new[] { new Point(50, 10), new Point(60, 10), new Point(60, 20), new Point(50, 20) }, r.Points);
+
+            r.ChangePointInsideArea(100, 40, fa);
+            Assert.Equal(new[] { new Point(50, 10), new Point(100, 10), new Point(100, 40), new Point(50, 40) }, r.Points);
+        }
+
         [Fact]
         public void PointTakenToZoomViewAndBackReturnsToItself()
         {
