@@ -216,6 +216,7 @@ namespace TORDAFEN
 
 				// finish it
 				fo.Completed = true;
+				fo.View = v;
 
 				// The real width and height of the saved base are copied, so the loaded reference
 				// keeps its known size without any new input.

@@ -167,7 +167,7 @@ namespace TORDAFEN
                     // Net roof area = pitch-corrected area minus all removed area. For example, 50
                     // m² × 2.0 − 12 m² = 88 m².
                     rResult = fa.AreaValue - aR.TotalAreaValue;
-                    showResultDrawing(rResult, FunctionInt, FAreaRem.Overlap, ref fo, ref fa, ref aR, ref fll, ref r, v);
+                    showResultDrawing(rResult, FunctionInt, aR.Overlap, ref fo, ref fa, ref aR, ref fll, ref r, v);
 
                 }
                 catch (IndexOutOfRangeException ioore)

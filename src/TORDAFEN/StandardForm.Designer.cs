@@ -1685,7 +1685,7 @@ namespace TORDAFEN
                                     ma.AddPointInsideArea(e.X, e.Y, fa);
                                 pictureBoxImage.Invalidate();
                             }
-                            FAreaRem.Completed = ma.Completed;
+                            aR.Completed = ma.Completed;
                             writeLog("-- AreaRem Point: " + e.X.ToString() + " , " + e.Y.ToString());
                         }
                     }
@@ -2092,7 +2092,7 @@ namespace TORDAFEN
                 case Constants.FUNCTION_AREAREM_POINT:
                     if (aR is MeasureRemAreaPolygon)
                     {
-                        ((MeasureRemAreaPolygon)aR).ChangeCursorPoint(p.X, p.Y, FArea);
+                        ((MeasureRemAreaPolygon)aR).ChangeCursorPoint(p.X, p.Y, fa);
                         pictureBoxImage.Invalidate();
                         if ((aR.Completed) && (!aR.IsChangePosOfPoint))
                         {

@@ -198,6 +198,9 @@ namespace TORDAFEN
                             {
                                 Point p = pictureBoxZoom.PointToClient(Cursor.Position);
                                 fll.Undo(p.X, p.Y, TMatrix_ZoomToOrigPoints);
+                                // Taking back the only point drops the line, and this mode draws
+                                // into its last line, so an empty one takes its place.
+                                if (fll.GetLastFigure() == null) fll.AddFigure(new MeasurePolyLine(LineColor));
                             }
                             setCursor(CrossCursor);
                             IsCursorNearOfPoints = false;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -99,6 +100,40 @@ namespace TORDAFEN.Tests
                 Assert.InRange(size.Height, 1195, 1202);
                 Assert.Equal(-1, main.Field<int>("FunctionInt"));
             }));
+        }
+
+        [Fact]
+        public void ALineWhoseOnlyPointIsTakenBackWithEscapeIsDrawnAgainAndTurnsThePicture()
+        {
+            OpenPicture();
+            main.Form.Invoke(new Action(() =>
+            {
+                main.Menu("rotateByLineToolStripMenuItem");
+                main.Click(600, 100);
+                typeof(Control).GetMethod("OnKeyUp", MainWindowFixture.Any).Invoke(main.Form, new object[] { new KeyEventArgs(Keys.Escape) });
+                main.Click(600, 100);
+                main.Click(600, 500, MouseButtons.Right);
+                Size size = main.Field<Bitmap>("SinglePicture").Size;
+                Assert.InRange(size.Width, 898, 910);
+                Assert.InRange(size.Height, 1195, 1202);
+            }));
+        }
+
+        [Fact]
+        public void ASavedReferenceLoadedIntoAViewBelongsToThatView()
+        {
+            var saved = new MeasureObjectPolygon4(Color.Red);
+            foreach (Point corner in new[] { new Point(100, 100), new Point(400, 100), new Point(400, 300), new Point(100, 300) })
+            {
+                saved.AddPoint(corner.X, corner.Y);
+            }
+            saved.Width = 3;
+            saved.Height = 2;
+            object[] sets = { new List<MeasureObject> { saved }, main.Field("PartList"), null, null, null, null, null, ViewType.East };
+            main.Form.Invoke(new Action(() => typeof(StandardForm).GetMethod("initializeOALWithBaseAndPartList", MainWindowFixture.Any).Invoke(main.Form, sets)));
+            var loaded = (MeasureObject)sets[2];
+            Assert.Equal(ViewType.East, loaded.View);
+            Assert.Equal(4, loaded.Points.Count);
         }
 
         [Fact]

@@ -24,6 +24,7 @@ namespace TORDAFEN.Tests
         private string removalName;
         private bool roofFromSide;
         private bool refusing;
+        private bool warned;
         private readonly List<string> messages = new List<string>();
 
         public JobsCTests(MainWindowFixture main)
@@ -48,6 +49,7 @@ namespace TORDAFEN.Tests
             }
             else if (f is ResultForm && !refusing)
             {
+                warned = MainWindowFixture.Find<Label>(f, "labelWarning").Visible;
                 MainWindowFixture.Find<ComboBox>(f, "partNameComboBox").SelectedIndex = resultPart;
                 resultPartName = MainWindowFixture.Find<ComboBox>(f, "partNameComboBox").Text;
                 // An empty name is refused with a message first.
@@ -224,6 +226,72 @@ namespace TORDAFEN.Tests
                 // the finalizer and end the program).
                 Assert.DoesNotContain(main.Form.OwnedForms, f => f is CalcRoofSettingDialog || f is DimensionForm);
             }));
+        }
+
+        [Fact]
+        public void RoofAreaOfTheNorthElevationWarnsOfItsOwnOverlappingRemovals()
+        {
+            OpenWall();
+            // The wall picture becomes the north elevation, measured in its own view.
+            main.Ui(() => main.Menu("openNSEWPictureToolStripMenuItem"), f =>
+            {
+                if (!(f is createNSEWForm))
+                {
+                    Answer(f);
+                    return;
+                }
+                MainWindowFixture.Find<PictureBox>(f, "pictureBoxN").Image = MainWindowFixture.Wall();
+                ((createNSEWForm)f).NImageChanged = true;
+                MainWindowFixture.Find<Button>(f, "buttonOK").PerformClick();
+            });
+            resultName = "J26n";
+            Ui(() =>
+            {
+                main.Menu("toolStripButtonN");
+                main.Set("IsCursorNearOfPoints", false);
+                main.Menu("selectScaleWithRectangleToolStripMenuItem");
+                main.Drag(100, 100, 300, 200);
+                WallArea();
+                main.Menu("selectRemovingAreaWithRectangleToolStripMenuItem");
+                main.Drag(500, 400, 600, 600);
+                main.Drag(550, 450, 650, 650);
+                main.Menu("calculateRoofAreaToolStripMenuItem");
+            });
+            Assert.True(warned);
+        }
+
+        [Fact]
+        public void RemovalPolygonOnTheFullPictureFollowsTheGivenAreaAndClosesTheGivenSet()
+        {
+            // Away from the other tests' figures, so no set of the single view holds these points.
+            var area = new MeasureAreaPolygon(Color.Blue);
+            foreach (Point corner in new[] { new Point(50, 500), new Point(350, 500), new Point(350, 880), new Point(50, 880) })
+            {
+                area.AddPoint(corner.X, corner.Y);
+            }
+            area.Complete();
+            var removal = new MeasureRemAreaPolygon();
+            object[] sets = { null, null, null, area, removal, null, null };
+            Action<string, int, int, MouseButtons> mouse = (handler, x, y, button) =>
+            {
+                sets[0] = main.Field("pictureBoxImage");
+                sets[1] = new MouseEventArgs(button, 1, x, y, 0);
+                typeof(StandardForm).GetMethod("pictureBoxImage_Process" + handler + "_OALR", MainWindowFixture.Any).Invoke(main.Form, sets);
+            };
+            Ui(() =>
+            {
+                main.Set("FunctionInt", 3);
+                main.Set("IsCursorNearOfPoints", false);
+                mouse("MouseClick", 100, 550, MouseButtons.Left);
+                mouse("MouseClick", 300, 550, MouseButtons.Left);
+                mouse("MouseMove", 200, 700, MouseButtons.None);
+                Assert.Equal(new Point(200, 700), ((MeasureAreaPolygon)removal.GetLastArea()).CursorPoint);
+                mouse("MouseClick", 300, 850, MouseButtons.Left);
+                mouse("MouseClick", 300, 850, MouseButtons.Right);
+                main.Set("FunctionInt", -1);
+                Assert.True(removal.Completed);
+                Assert.Equal(3, removal.GetLastArea().Points.Count);
+            });
         }
 
         [Fact]

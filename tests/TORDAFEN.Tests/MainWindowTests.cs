@@ -128,14 +128,8 @@ namespace TORDAFEN.Tests
         public void OpenWall(Action<Form> answer, string mode = "changeDrawingToolStripMenuItem")
         {
             string file = Path.Combine(Path.GetTempPath(), "TORDAFEN-wall.png");
-            using (var picture = new Bitmap(1200, 900))
-            using (Graphics g = Graphics.FromImage(picture))
+            using (Bitmap picture = Wall())
             {
-                g.Clear(Color.White);
-                g.FillRectangle(Brushes.Red, 100, 100, 200, 100);
-                g.FillRectangle(Brushes.Blue, 400, 300, 600, 500);
-                g.FillRectangle(Brushes.Yellow, 500, 400, 100, 200);
-                g.FillRectangle(Brushes.Green, 700, 400, 200, 100);
                 picture.Save(file, ImageFormat.Png);
             }
             Ui(() => Menu(mode), answer);
@@ -149,6 +143,20 @@ namespace TORDAFEN.Tests
                 Drag(100, 100, 300, 200);
             }, answer);
             File.Delete(file);
+        }
+
+        public static Bitmap Wall()
+        {
+            var picture = new Bitmap(1200, 900);
+            using (Graphics g = Graphics.FromImage(picture))
+            {
+                g.Clear(Color.White);
+                g.FillRectangle(Brushes.Red, 100, 100, 200, 100);
+                g.FillRectangle(Brushes.Blue, 400, 300, 600, 500);
+                g.FillRectangle(Brushes.Yellow, 500, 400, 100, 200);
+                g.FillRectangle(Brushes.Green, 700, 400, 200, 100);
+            }
+            return picture;
         }
 
         public static T Find<T>(Form form, string name) where T : Control
