@@ -20,7 +20,7 @@ public partial class StandardForm : Form
 		{
 			hScrollBar1.Maximum = PictureZoomSize.Width;
 		}
-		if (vScrollBar1.Visible)
+		if (vScrollBar1.Visible && PictureZoomSize.Width - pictureBoxZoom.ClientSize.Width > 0)
 		{
 			// When the other bar is showing, its thickness is added so the last strip of the image
 			// can still be scrolled into view.
@@ -37,7 +37,7 @@ public partial class StandardForm : Form
 		{
 			vScrollBar1.Maximum = PictureZoomSize.Height;
 		}
-		if (hScrollBar1.Visible)
+		if (hScrollBar1.Visible && PictureZoomSize.Height - pictureBoxZoom.ClientSize.Height > 0)
 		{
 			vScrollBar1.Maximum += hScrollBar1.Height;
 		}
@@ -78,8 +78,7 @@ public partial class StandardForm : Form
 			}
 			int num = 0;
 			object[] array = new object[2];
-			// Stays -1 when no part is used; with more than one row the CurrentCell line then
-			// throws ArgumentOutOfRangeException, which none of these catches handle.
+			// Stays -1 when no part is used; with more than one row no current cell is then set.
 			int num2 = -1;
 			partsColorDataGridView1.Rows.Clear();
 			foreach (BuildingPartObject part in PartList)
@@ -104,7 +103,7 @@ public partial class StandardForm : Form
 			// With a single row, row 0 is selected whether or not that part is used.
 			if (partsColorDataGridView1.Rows.Count > 1)
 			{
-				partsColorDataGridView1.CurrentCell = partsColorDataGridView1.Rows[num2].Cells[0];
+				partsColorDataGridView1.CurrentCell = num2 == -1 ? null : partsColorDataGridView1.Rows[num2].Cells[0];
 			}
 			else
 			{
@@ -173,7 +172,7 @@ public partial class StandardForm : Form
 			}
 			if (partsColorDataGridView1.Rows.Count > 1)
 			{
-				partsColorDataGridView1.CurrentCell = partsColorDataGridView1.Rows[num2].Cells[0];
+				partsColorDataGridView1.CurrentCell = num2 == -1 ? null : partsColorDataGridView1.Rows[num2].Cells[0];
 			}
 			else
 			{
@@ -443,6 +442,12 @@ public partial class StandardForm : Form
 				MessageBox.Show(ex2.Message);
 				writeLog("Error in saveImageToolStripMenuItem1_Click");
 				writeLog(ex2.Message);
+			}
+			catch (System.Runtime.InteropServices.ExternalException ex3)
+			{
+				MessageBox.Show(ex3.Message);
+				writeLog("Error in saveImageToolStripMenuItem1_Click");
+				writeLog(ex3.Message);
 			}
 			writeLog("-- saveImageToolStripMenuItem1_Click saved ");
 		}

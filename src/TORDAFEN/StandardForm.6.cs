@@ -218,9 +218,6 @@ namespace TORDAFEN
                     MessageBox.Show(rm.GetString("String094", CultureClass.culture), rm.GetString("String014", CultureClass.culture), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     writeLog("Error in calcRoofDistanceToolStripMenuItem_Click " + ioore.Message);
                     writeLog(ioore.StackTrace);
-                    // Returns early here, unlike the area method. On this path FunctionInt is not
-                    // reset and the menu state is not refreshed.
-                    return;
                 }
                 FunctionInt = -1;
                 pictureBoxImage.Invalidate();
@@ -487,6 +484,7 @@ namespace TORDAFEN
         private void changeDrawingToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
             writeLog("-- changeDrawingToolStripMenuItem_Click");
+            SelectType photoSelectionType = ObjectSelectionType;
             setChangeMenuIconToDrawing();
             // Icon and scale selection type are set before the "already drawing" check. Choosing
             // the current mode still resets the scale tool to rectangle.
@@ -509,6 +507,9 @@ namespace TORDAFEN
                 }
                 else if (sres == DialogResult.Cancel)
                 {
+                    // The mode stays photo, so its icon and scale type come back.
+                    setChangeMenuIconToPhoto();
+                    setObjectSelectionMenuType(photoSelectionType);
                     writeLog("-- drawingToolStripMenuItem2_Click Canceled");
                     return;
                 }
@@ -555,6 +556,7 @@ namespace TORDAFEN
         private void changePhotoToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
             writeLog("-- changePhotoToolStripMenuItem_Click");
+            SelectType drawingSelectionType = ObjectSelectionType;
 			
             setChangeMenuIconToPhoto();
             // Photo mode defaults the scale tool to polygon, so perspective references can be
@@ -576,6 +578,8 @@ namespace TORDAFEN
                 }
                 else if (sres == DialogResult.Cancel)
                 {
+                    setChangeMenuIconToDrawing();
+                    setObjectSelectionMenuType(drawingSelectionType);
                     writeLog("-- drawingToolStripMenuItem2_Click Canceled");
                     return;
                 }

@@ -11,14 +11,13 @@ namespace TORDAFEN
 	{
 		/// <summary>
 		/// Routes a mouse-up on the main image to the figure set of the current view. Clicks that
-		/// map outside the image, or onto its row or column 0, are ignored.
+		/// map outside the image are ignored.
 		/// </summary>
 		private void pictureBoxImage_MouseUp(object sender, MouseEventArgs e)
 		{
 			Point imagePoint = pictureBoxImage.TranslatePointToImageCoordinates(e.Location);
-			// The lower bound is exclusive and the upper bound inclusive, so a point mapped to X
-			// or Y of 0 is dropped while one equal to Width or Height passes.
-			if (pictureBoxImage.Image != null && imagePoint.X > 0 && imagePoint.X <= pictureBoxImage.Image.Width && imagePoint.Y > 0 && imagePoint.Y <= pictureBoxImage.Image.Height)
+			// Pixels run from 0 to Width - 1 and Height - 1.
+			if (pictureBoxImage.Image != null && imagePoint.X >= 0 && imagePoint.X < pictureBoxImage.Image.Width && imagePoint.Y >= 0 && imagePoint.Y < pictureBoxImage.Image.Height)
 			{
 				switch (CurrentViewType)
 				{
@@ -567,8 +566,9 @@ namespace TORDAFEN
 			// 40 pixels from the bottom and right edges of the zoom box.
 			if (FunctionInt == 8)
 			{
-				Pen penRotate = new Pen(Color.DarkOrchid);
-				e.Graphics.FillEllipse(new SolidBrush(Color.DarkOrchid),
+				using Pen penRotate = new Pen(Color.DarkOrchid);
+				using SolidBrush brushRotate = new SolidBrush(Color.DarkOrchid);
+				e.Graphics.FillEllipse(brushRotate,
 					new Rectangle(RefPointToRotate.X - 2, RefPointToRotate.Y - 2, 4, 4));
 				e.Graphics.DrawEllipse(penRotate,
 					new Rectangle(NewPointToRotate.X - 4, NewPointToRotate.Y - 4, 8, 8));
@@ -582,11 +582,11 @@ namespace TORDAFEN
 				puntos[0] = new Point(pLeftDown.X + 15, pLeftDown.Y - 10);
 				puntos[1] = new Point(pLeftDown.X, pLeftDown.Y);
 				puntos[2] = new Point(pLeftDown.X + 15, pLeftDown.Y + 10);
-				e.Graphics.FillPolygon(new SolidBrush(Color.DarkOrchid), puntos);
+				e.Graphics.FillPolygon(brushRotate, puntos);
 				puntos[0] = new Point(pRightUp.X - 10, pRightUp.Y + 15);
 				puntos[1] = new Point(pRightUp.X, pRightUp.Y);
 				puntos[2] = new Point(pRightUp.X + 10, pRightUp.Y + 15);
-				e.Graphics.FillPolygon(new SolidBrush(Color.DarkOrchid), puntos);
+				e.Graphics.FillPolygon(brushRotate, puntos);
 			}
 		}
 

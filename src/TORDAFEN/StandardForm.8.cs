@@ -479,7 +479,7 @@ namespace TORDAFEN
 					{
 						ViewFrame.IsPainting = false;
 						setCursor(Cursors.Default);
-						cutContextMenuStrip.Show(new Point(e.X, e.Y));
+						cutContextMenuStrip.Show(pictureBoxZoom, new Point(e.X, e.Y));
 					}
 					break;
 				case FUNCTION_RECTANGLE_SELECTION:
@@ -518,6 +518,7 @@ namespace TORDAFEN
 							// A modal dialog asks for the real dimensions. On Cancel the figure is
 							// discarded and the tool is reset to FUNCTION_NOTHING.
 							DialogResult res = dimForm.ShowDialog();
+							dimForm.Dispose();
 							switch (res)
 							{
 								case DialogResult.OK:
@@ -734,7 +735,7 @@ namespace TORDAFEN
 		{
 			writeLog("-- addNewPartButton_Click");
 
-			AddPartForm frm = new AddPartForm();
+			using AddPartForm frm = new AddPartForm();
 			if (frm.ShowDialog() == DialogResult.OK)
 			{
 				try

@@ -300,7 +300,7 @@ namespace TORDAFEN
             }
 
             //パーツの選択状態を変更
-            if (partsColorDataGridView1.Rows.Count > 0 && RForm.selectedPartIndex > 0) {
+            if (partsColorDataGridView1.Rows.Count > 0 && RForm.selectedPartIndex > -1) {
                 partsColorDataGridView1.Rows[RForm.selectedPartIndex].Selected = true;
                 selectedPartIndex = RForm.selectedPartIndex;
             }
@@ -309,7 +309,7 @@ namespace TORDAFEN
             // highlighted.
             resultDataGridView.Rows[fNum].Selected = true;
             selectedMeasureIndex = fNum;
-            showMeasurementResult(selectedMeasureIndex, false);
+            showMeasurementResult(selectedMeasureIndex, true);
 
             // Marks results as unsaved.
             NeedSaveResults = true;

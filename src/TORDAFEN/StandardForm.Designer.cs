@@ -1795,8 +1795,8 @@ namespace TORDAFEN
         private void pictureBoxImage_MouseClick(object sender, MouseEventArgs e)
         {
             Point p = pictureBoxImage.TranslatePointToImageCoordinates(e.Location);
-            if ((pictureBoxImage.Image != null) && ((p.X > 0) && (p.X <= pictureBoxImage.Image.Width)) &&
-                ((p.Y > 0) && (p.Y <= pictureBoxImage.Image.Height)))
+            if ((pictureBoxImage.Image != null) && ((p.X >= 0) && (p.X < pictureBoxImage.Image.Width)) &&
+                ((p.Y >= 0) && (p.Y < pictureBoxImage.Image.Height)))
             {
 
 
@@ -1922,8 +1922,8 @@ namespace TORDAFEN
         {
 
             Point p = pictureBoxImage.TranslatePointToImageCoordinates(e.Location);
-            if ((pictureBoxImage.Image != null) && ((p.X > 0) && (p.X <= pictureBoxImage.Image.Width)) &&
-                ((p.Y > 0) && (p.Y <= pictureBoxImage.Image.Height)))
+            if ((pictureBoxImage.Image != null) && ((p.X >= 0) && (p.X < pictureBoxImage.Image.Width)) &&
+                ((p.Y >= 0) && (p.Y < pictureBoxImage.Image.Height)))
             {
                 switch (CurrentViewType)
                 {
@@ -2239,8 +2239,8 @@ namespace TORDAFEN
         private void pictureBoxImage_MouseMove(object sender, MouseEventArgs e)
         {
             Point p = pictureBoxImage.TranslatePointToImageCoordinates(e.Location);
-            if ((pictureBoxImage.Image != null) && ((p.X > 0) && (p.X <= pictureBoxImage.Image.Width)) &&
-                ((p.Y > 0) && (p.Y <= pictureBoxImage.Image.Height)))
+            if ((pictureBoxImage.Image != null) && ((p.X >= 0) && (p.X < pictureBoxImage.Image.Width)) &&
+                ((p.Y >= 0) && (p.Y < pictureBoxImage.Image.Height)))
             {
                 switch (CurrentViewType)
                 {

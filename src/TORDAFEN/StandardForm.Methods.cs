@@ -50,8 +50,8 @@ namespace TORDAFEN
                                 // coordinates for the undo.
                                 Point p = pictureBoxZoom.PointToClient(Cursor.Position);
                                 foP.Undo(p.X, p.Y, TMatrix_ZoomToOrigPoints);
+                                setCursor(CrossCursor);
                             }
-                            setCursor(CrossCursor);
                             IsCursorNearOfPoints = false;
                             //Only one of them is visible at a time
                             if (pictureBoxZoom.Visible) pictureBoxZoom.Invalidate();
