@@ -1685,7 +1685,7 @@ namespace TORDAFEN
                                     ma.AddPointInsideArea(e.X, e.Y, fa);
                                 pictureBoxImage.Invalidate();
                             }
-                            FAreaRem.Completed = ma.Completed;
+                            aR.Completed = ma.Completed;
                             writeLog("-- AreaRem Point: " + e.X.ToString() + " , " + e.Y.ToString());
                         }
                     }
@@ -1795,8 +1795,8 @@ namespace TORDAFEN
         private void pictureBoxImage_MouseClick(object sender, MouseEventArgs e)
         {
             Point p = pictureBoxImage.TranslatePointToImageCoordinates(e.Location);
-            if ((pictureBoxImage.Image != null) && ((p.X > 0) && (p.X <= pictureBoxImage.Image.Width)) &&
-                ((p.Y > 0) && (p.Y <= pictureBoxImage.Image.Height)))
+            if ((pictureBoxImage.Image != null) && ((p.X >= 0) && (p.X < pictureBoxImage.Image.Width)) &&
+                ((p.Y >= 0) && (p.Y < pictureBoxImage.Image.Height)))
             {
 
 
@@ -1922,8 +1922,8 @@ namespace TORDAFEN
         {
 
             Point p = pictureBoxImage.TranslatePointToImageCoordinates(e.Location);
-            if ((pictureBoxImage.Image != null) && ((p.X > 0) && (p.X <= pictureBoxImage.Image.Width)) &&
-                ((p.Y > 0) && (p.Y <= pictureBoxImage.Image.Height)))
+            if ((pictureBoxImage.Image != null) && ((p.X >= 0) && (p.X < pictureBoxImage.Image.Width)) &&
+                ((p.Y >= 0) && (p.Y < pictureBoxImage.Image.Height)))
             {
                 switch (CurrentViewType)
                 {
@@ -2092,7 +2092,7 @@ namespace TORDAFEN
                 case Constants.FUNCTION_AREAREM_POINT:
                     if (aR is MeasureRemAreaPolygon)
                     {
-                        ((MeasureRemAreaPolygon)aR).ChangeCursorPoint(p.X, p.Y, FArea);
+                        ((MeasureRemAreaPolygon)aR).ChangeCursorPoint(p.X, p.Y, fa);
                         pictureBoxImage.Invalidate();
                         if ((aR.Completed) && (!aR.IsChangePosOfPoint))
                         {
@@ -2239,8 +2239,8 @@ namespace TORDAFEN
         private void pictureBoxImage_MouseMove(object sender, MouseEventArgs e)
         {
             Point p = pictureBoxImage.TranslatePointToImageCoordinates(e.Location);
-            if ((pictureBoxImage.Image != null) && ((p.X > 0) && (p.X <= pictureBoxImage.Image.Width)) &&
-                ((p.Y > 0) && (p.Y <= pictureBoxImage.Image.Height)))
+            if ((pictureBoxImage.Image != null) && ((p.X >= 0) && (p.X < pictureBoxImage.Image.Width)) &&
+                ((p.Y >= 0) && (p.Y < pictureBoxImage.Image.Height)))
             {
                 switch (CurrentViewType)
                 {
