@@ -174,6 +174,7 @@ namespace TORDAFEN
 					HidePerspectivePictureBox();
 				if (PerspPicture != null)
 					PerspPicture.Dispose();
+				PerspPicture = null;
 
 				if (fa != null) fa.DeletteAll();
 				if (r != null) r.DeleteAll();

@@ -120,10 +120,10 @@ namespace TORDAFEN
                         //除外する長さを登録する時
                         if (RForm.removedLengthOrArea == 0) {
                             MeasurePolyLine line = new MeasurePolyLine(LineColor);
-                            // The exclusion polygon is turned into a closed line by appending its
-                            // first point again. Its length is then the perimeter, e.g. a 2 m by 1
-                            // m rectangle gives 6 m.
-                            line.Points = aR.AreaList[i].Points;
+                            // A copy of the exclusion polygon is turned into a closed line by
+                            // appending its first point again. Its length is then the perimeter,
+                            // e.g. a 2 m by 1 m rectangle gives 6 m.
+                            line.Points = new List<Point>(aR.AreaList[i].Points);
                             line.AddPoint(line.Points[0].X, line.Points[0].Y);
                             line.View = v;
                             line.PitchOfRoof = fa.PitchOfRoof;
@@ -663,6 +663,7 @@ namespace TORDAFEN
             }
             if(PerspPicture != null) {
                 PerspPicture.Dispose();
+                PerspPicture = null;
             }
             //パーツも削除
             if (PRegions != null)
@@ -710,6 +711,7 @@ namespace TORDAFEN
             }
             if (PerspPicture != null) {
                 PerspPicture.Dispose();
+                PerspPicture = null;
             }
             //パーツも削除
             if (PRegions != null)

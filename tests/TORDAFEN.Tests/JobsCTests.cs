@@ -162,6 +162,9 @@ namespace TORDAFEN.Tests
                 Assert.Equal(26.0, Value("J23"), 2);
                 Assert.Equal(6.0, Value("J23w_D0"), 2);
                 Assert.Equal(6.0, Value("J23w_D1"), 2);
+                // Registering the perimeters leaves the windows' own corners as they were.
+                MeasureRemArea removed = main.Field<List<BuildingPartObject>>("PartList").SelectMany(p => p.removeAreaList).Last();
+                Assert.Equal(new[] { 4, 4 }, removed.AreaList.Select(a => a.Points.Count));
             }));
         }
 
