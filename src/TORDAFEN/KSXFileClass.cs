@@ -94,10 +94,11 @@ namespace TORDAFEN
             while (true)
             {
 
-                // Both starts are searched from the current index, and the nearer one is taken.
+                // Both starts are searched from the current index, and the nearer one is taken:
+                // E0 is looked for only up to the E1 found.
                 tempIndex = SearchBytes(buff, ByteOfFFD8FFE1, index, buff.Length);
-                int tempIndexE0 = SearchBytes(buff, ByteOfFFD8FFE0, index, buff.Length);
-                if (tempIndex == -1 || (tempIndexE0 != -1 && tempIndexE0 < tempIndex))
+                int tempIndexE0 = SearchBytes(buff, ByteOfFFD8FFE0, index, tempIndex == -1 ? buff.Length : tempIndex);
+                if (tempIndexE0 != -1)
 
                 {
 
