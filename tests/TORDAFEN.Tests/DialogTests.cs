@@ -116,12 +116,7 @@ namespace TORDAFEN.Tests
             DisplaySettingsForm dialog = new DisplaySettingsForm(new List<string> { "屋根", "外壁" }, new List<int> { 1, 1 }, new List<Color> { Color.Red, Color.Blue });
             dialog.Show();
             DataGridView grid = Control<DataGridView>(dialog, "displayStatusDataGridView");
-            Rectangle cell = grid.GetCellDisplayRectangle(3, 1, false);
-            var click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
-            foreach (string name in new[] { "OnMouseDown", "OnMouseClick", "OnMouseUp" })
-            {
-                typeof(Control).GetMethod(name, MainWindowFixture.Any).Invoke(grid, new object[] { click });
-            }
+            MainWindowFixture.ClickCell(grid, 1, 3);
             Control<TextBox>(dialog, "textBoxPartName").Text = "外壁2";
             Control<Button>(dialog, "buttonAccept").PerformClick();
 

@@ -83,13 +83,7 @@ namespace TORDAFEN.Tests
         // A click in the middle of a cell of a dialog's grid or of the window's grid so named.
         private void Grid(object grid, int row, int column, MouseButtons button = MouseButtons.Left)
         {
-            var g = grid as DataGridView ?? main.Field<DataGridView>((string)grid);
-            Rectangle r = g.GetCellDisplayRectangle(column, row, false);
-            var e = new MouseEventArgs(button, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
-            foreach (string name in new[] { "OnMouseDown", "OnMouseClick", "OnMouseUp" })
-            {
-                typeof(Control).GetMethod(name, MainWindowFixture.Any).Invoke(g, new object[] { e });
-            }
+            MainWindowFixture.ClickCell(grid as DataGridView ?? main.Field<DataGridView>((string)grid), row, column, button);
         }
 
         // The wall picture with its reference of 2 m x 1 m, the wall (400,300)-(1000,800) registered

@@ -159,6 +159,17 @@ namespace TORDAFEN.Tests
             return picture;
         }
 
+        // A click in the middle of a grid cell, sent as the mouse events a user's click makes.
+        public static void ClickCell(DataGridView grid, int row, int column, MouseButtons button = MouseButtons.Left)
+        {
+            Rectangle r = grid.GetCellDisplayRectangle(column, row, false);
+            var e = new MouseEventArgs(button, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            foreach (string name in new[] { "OnMouseDown", "OnMouseClick", "OnMouseUp" })
+            {
+                typeof(Control).GetMethod(name, Any).Invoke(grid, new object[] { e });
+            }
+        }
+
         public static T Find<T>(Form form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true).Single();
