@@ -434,7 +434,7 @@ namespace TORDAFEN
         //               int:selectedPart                 : 現在選択されている項目番号
         //  Retrun      :該当クラス
         //*************************************************************************          
-        public ResultForm(double measuredAreaValue, List<string> nameList, List<Color> partColor, int selectedPart, int FI, bool ExistsWarning, bool hasRemovedArea)
+        public ResultForm(double measuredAreaValue, List<string> nameList, List<Color> partColor, int selectedPart, int functionInt, bool ExistsWarning, bool hasRemovedArea)
         {
             InitializeComponent();
             labelWarning.Text = rm.GetString("String239", CultureClass.culture);
@@ -447,7 +447,7 @@ namespace TORDAFEN
                 labelWarning.Visible = false;
             }
 
-            adjustCulture(FI);
+            adjustCulture(functionInt);
             this.measuredValue = measuredAreaValue;
             this.colorList = partColor;
             // "F" formats with the current culture's default number of decimal places, usually
@@ -483,12 +483,12 @@ namespace TORDAFEN
         //  Method      :ResultForm
         //  Function    :コンストラクタの拡張
         //  Argument    :double:measuredAreaValue  : 測定値
-        //               int:FI                     : 表示種別
+        //               int:functionInt            : 表示種別
         //               bool:ExistsWarning         : 警告を表示するか
         //               bool:hasRemovedArea        : 除去エリアがあるか
         //  Retrun      :該当クラス
         //*************************************************************************          
-        public ResultForm(double measuredAreaValue, int FI, bool ExistsWarning, bool hasRemovedArea)
+        public ResultForm(double measuredAreaValue, int functionInt, bool ExistsWarning, bool hasRemovedArea)
         {
             InitializeComponent();
             labelWarning.Text = rm.GetString("String239", CultureClass.culture);
@@ -501,7 +501,7 @@ namespace TORDAFEN
                 labelWarning.Visible = false;
             }
 
-            adjustCulture(FI);
+            adjustCulture(functionInt);
             this.measuredValue = measuredAreaValue;
             resultLabel.Text = measuredAreaValue.ToString("F");
             unitLabel.Location = new Point(resultLabel.Location.X + resultLabel.Size.Width, resultLabel.Location.Y);
@@ -644,14 +644,14 @@ namespace TORDAFEN
         /****************************************************************************
         * 分類    ：adjustCulture()
         * 機能    ：Culture情報に基づいてUIの表示設定
-        * 引数    ：int FI :6なら面積、それ以外は測長
+        * 引数    ：int functionInt :6なら面積、それ以外は測長
         * 戻り値  ：なし
         * 作成    ：2011.1.29  変更2012.5.18
         ****************************************************************************/
-        private void adjustCulture(int FI)
+        private void adjustCulture(int functionInt)
         {
-            // FI 6 means area (㎡). Any other value is shown as a length (m).
-            if (FI == 6)
+            // 6 (Function.CalculateArea) means area (㎡). Any other value is shown as a length (m).
+            if (functionInt == (int)Function.CalculateArea)
             {
                 titleLabel.Text = rm.GetString("String040", CultureClass.culture);  //面積
                 unitLabel.Text = "㎡";
