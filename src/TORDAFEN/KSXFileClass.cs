@@ -88,7 +88,7 @@ namespace TORDAFEN
             Byte[] ByteOfFFD8FFE1 = { 0xff, 0xd8, 0xff, 0xe1 }; //Start flag: FF D8 FF E1
             Byte[] ByteOfFFD8FFE0 = { 0xff, 0xd8, 0xff, 0xe0 }; //Start flag: FF D8 FF E0
 
-            List<int> reList = new List<int>();
+            List<int> startList = new List<int>();
             int index = 0, tempIndex = 0;
 
             while (true)
@@ -114,31 +114,31 @@ namespace TORDAFEN
 
                 index = tempIndex;
 
-                reList.Add(index);
+                startList.Add(index);
 
                 // Moving past the four matched bytes makes the next search find the following
                 // image instead of the same start again.
                 index = index + 4; //already save start position, move four Byte
             }
-            for (int i = 0; i < reList.Count; i++)
+            for (int i = 0; i < startList.Count; i++)
             {
 
                 int readSize;
-                if (i < reList.Count - 1)
+                if (i < startList.Count - 1)
                 {
-                    readSize = reList[i + 1] - reList[i];
+                    readSize = startList[i + 1] - startList[i];
                 }
                 else
                 {
-                    readSize = buff.Length - reList[i];
+                    readSize = buff.Length - startList[i];
                 }
 
                 // The MemoryStream is not disposed because GDI+ requires the stream behind a
                 // Bitmap to stay open for the Bitmap's lifetime.
-                MemoryStream m = new MemoryStream(buff, reList[i], readSize);
+                MemoryStream m = new MemoryStream(buff, startList[i], readSize);
 
                 Bitmap image = new Bitmap(m);
-                SetViewTag(image, buff, reList[i], readSize);
+                SetViewTag(image, buff, startList[i], readSize);
                 images.Add(image);
 
             }
@@ -300,8 +300,7 @@ namespace TORDAFEN
 
         public static int SearchBytes(Byte[] bytesToSearch, String matchStr, int startIndex, int count)
         {
-            Byte[] matchBytes = Encoding.ASCII.GetBytes(matchStr);
-            return SearchBytes(bytesToSearch, matchBytes, startIndex, count);
+            return SearchBytes(bytesToSearch, Encoding.ASCII.GetBytes(matchStr), startIndex, count);
 
         }
 
@@ -576,9 +575,8 @@ namespace TORDAFEN
             temp = reader.ReadLine();
             string[] tempColor = temp.Split(',');
             Console.WriteLine(temp);
-            Color c = Color.FromArgb(int.Parse(tempColor[0]), int.Parse(tempColor[1]),
+            part.partColor = Color.FromArgb(int.Parse(tempColor[0]), int.Parse(tempColor[1]),
                                     int.Parse(tempColor[2]), int.Parse(tempColor[3]));
-            part.partColor = c;
 
             //read part's name
             temp = reader.ReadLine();
