@@ -127,13 +127,13 @@ namespace TORDAFEN
         public double PriceXUnit;
 
         public WorkDeclarationClass() { }
-        public WorkDeclarationClass(string n, string c, double a, string u, double p)
+        public WorkDeclarationClass(string name, string company, double area, string unit, double priceXUnit)
         {
-            Name = n;
-            Company = c;
-            Area = a;
-            Unit = u;
-            PriceXUnit = p;
+            Name = name;
+            Company = company;
+            Area = area;
+            Unit = unit;
+            PriceXUnit = priceXUnit;
 
         }
 
