@@ -185,8 +185,7 @@ namespace TORDAFEN
             // 適用面積の計算
             foreach(MeasureArea m in targetAreaList){
                 if(m.View == o.View){
-                    List<Point> TPoints = m.Points;
-                    m.CalculateRealArea(o.AreaValue, greenArea, TPoints);
+                    m.CalculateRealArea(o.AreaValue, greenArea, m.Points);
                     // 屋根勾配が設定されていれば面積に勾配係数を適用する
                     if(m.PitchOfRoof.Length > 0){
                         String[] pitchList = m.PitchOfRoof.Split(' ');
@@ -197,14 +196,10 @@ namespace TORDAFEN
                         // When the first space-separated token is "立", 1/sin is used instead, so
                         // 30 doubles the area and an angle of 0 gives infinity.
                         if(pitchList[0] == "立"){
-                            double r;
-                            r = 1.0 / Math.Sin(theta);
-                            m.AreaValue *= r;
+                            m.AreaValue *= 1.0 / Math.Sin(theta);
                         }
                         else{
-                            double r;
-                            r = 1.0 / Math.Cos(theta);
-                            m.AreaValue *= r;
+                            m.AreaValue *= 1.0 / Math.Cos(theta);
                         }
                     }
                 }
@@ -245,14 +240,10 @@ namespace TORDAFEN
                         double angle = m.RoofAngle;
                         double theta = Math.PI * angle / 180.0;
                         if(pitchList[0] == "立"){
-                            double r;
-                            r = 1.0 / Math.Sin(theta);
-                            m.AreaValue *= r;
+                            m.AreaValue *= 1.0 / Math.Sin(theta);
                         }
                         else{
-                            double r;
-                            r = 1.0 / Math.Cos(theta);
-                            m.AreaValue *= r;
+                            m.AreaValue *= 1.0 / Math.Cos(theta);
                         }
                     }
                 }
