@@ -189,10 +189,9 @@ namespace TORDAFEN
                     // 屋根勾配が設定されていれば面積に勾配係数を適用する
                     if(m.PitchOfRoof.Length > 0){
                         String[] pitchList = m.PitchOfRoof.Split(' ');
-                        double angle = m.RoofAngle;
                         // Roof angle is in degrees; 30 gives a factor of 1/cos 30° ≈ 1.155, so
                         // 10.0 becomes about 11.55.
-                        double theta = Math.PI * angle / 180.0;
+                        double theta = Math.PI * m.RoofAngle / 180.0;
                         // When the first space-separated token is "立", 1/sin is used instead, so
                         // 30 doubles the area and an angle of 0 gives infinity.
                         if(pitchList[0] == "立"){
@@ -237,8 +236,7 @@ namespace TORDAFEN
                     // 屋根勾配が設定されていれば面積に勾配係数を適用する
                     if(m.PitchOfRoof.Length > 0){
                         String[] pitchList = m.PitchOfRoof.Split(' ');
-                        double angle = m.RoofAngle;
-                        double theta = Math.PI * angle / 180.0;
+                        double theta = Math.PI * m.RoofAngle / 180.0;
                         if(pitchList[0] == "立"){
                             m.AreaValue *= 1.0 / Math.Sin(theta);
                         }
