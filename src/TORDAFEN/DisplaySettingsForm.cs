@@ -182,8 +182,7 @@ namespace TORDAFEN
                 {
                     if (partData.isUsed == 1)
                     {
-                        Color targetColor = partData.partColor;
-                        if (targetColor.ToArgb() == Color.Black.ToArgb())
+                        if (partData.partColor.ToArgb() == Color.Black.ToArgb())
                         {
                             attentionMessage += partData.partName;
                             attentionMessage += "　";

@@ -662,8 +662,7 @@ namespace TORDAFEN
             else
             {
                 flag = 2;
-                MeasureAreaRectangle obj = new MeasureAreaRectangle(c);
-                targetAreaList.Add(obj);
+                targetAreaList.Add(new MeasureAreaRectangle(c));
             }
 
             MeasureArea areaObj = targetAreaList[targetAreaList.Count - 1];
@@ -794,8 +793,7 @@ namespace TORDAFEN
                 else
                 {
                     flag = 2;
-                    MeasureAreaRectangle obj = new MeasureAreaRectangle(c);
-                    newObj.AddArea(obj);
+                    newObj.AddArea(new MeasureAreaRectangle(c));
                 }
 
                 MeasureArea areaObj = newObj.AreaList[newObj.AreaList.Count - 1];
