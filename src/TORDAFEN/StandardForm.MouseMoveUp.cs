@@ -686,8 +686,8 @@ namespace TORDAFEN
 						// Redefinimos la imagen entera (se han modificado los valores)
 						if (thePicture != null)
 							thePicture.Dispose();
-						thePicture = new Bitmap((Image)ActualPicture);
-						pictureBoxImage.Image = (Image)ActualPicture;
+						thePicture = new Bitmap(ActualPicture);
+						pictureBoxImage.Image = ActualPicture;
 						OptionsAfterRotation();
 					}
 					break;

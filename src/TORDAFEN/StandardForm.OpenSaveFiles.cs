@@ -76,34 +76,34 @@ public partial class StandardForm : Form
 			{
 				return;
 			}
-			int num = 0;
-			object[] array = new object[2];
+			int rowIndex = 0;
+			object[] values = new object[2];
 			// Stays -1 when no part is used; with more than one row no current cell is then set.
-			int num2 = -1;
+			int firstUsedRow = -1;
 			partsColorDataGridView1.Rows.Clear();
 			foreach (BuildingPartObject part in PartList)
 			{
-				array[0] = false;
-				array[1] = part.partName;
-				partsColorDataGridView1.Rows.Add(array);
-				((DataGridViewCell)partsColorDataGridView1.Rows[num].Cells[2]).Style.BackColor = part.partColor;
-				((DataGridViewCell)partsColorDataGridView1.Rows[num].Cells[0]).Style.SelectionBackColor = part.partColor;
-				((DataGridViewCell)partsColorDataGridView1.Rows[num].Cells[1]).Style.SelectionBackColor = part.partColor;
-				((DataGridViewCell)partsColorDataGridView1.Rows[num].Cells[2]).Style.SelectionBackColor = part.partColor;
+				values[0] = false;
+				values[1] = part.partName;
+				partsColorDataGridView1.Rows.Add(values);
+				partsColorDataGridView1.Rows[rowIndex].Cells[2].Style.BackColor = part.partColor;
+				partsColorDataGridView1.Rows[rowIndex].Cells[0].Style.SelectionBackColor = part.partColor;
+				partsColorDataGridView1.Rows[rowIndex].Cells[1].Style.SelectionBackColor = part.partColor;
+				partsColorDataGridView1.Rows[rowIndex].Cells[2].Style.SelectionBackColor = part.partColor;
 				if (part.partUsed == 0)
 				{
-					((DataGridViewBand)partsColorDataGridView1.Rows[num]).Visible = false;
+					partsColorDataGridView1.Rows[rowIndex].Visible = false;
 				}
-				else if (num2 == -1)
+				else if (firstUsedRow == -1)
 				{
-					num2 = num;
+					firstUsedRow = rowIndex;
 				}
-				num++;
+				rowIndex++;
 			}
 			// With a single row, row 0 is selected whether or not that part is used.
 			if (partsColorDataGridView1.Rows.Count > 1)
 			{
-				partsColorDataGridView1.CurrentCell = num2 == -1 ? null : partsColorDataGridView1.Rows[num2].Cells[0];
+				partsColorDataGridView1.CurrentCell = firstUsedRow == -1 ? null : partsColorDataGridView1.Rows[firstUsedRow].Cells[0];
 			}
 			else
 			{
@@ -147,32 +147,32 @@ public partial class StandardForm : Form
 			{
 				return;
 			}
-			int num = 0;
-			object[] array = new object[2];
-			int num2 = -1;
+			int rowIndex = 0;
+			object[] values = new object[2];
+			int firstUsedRow = -1;
 			partsColorDataGridView1.Rows.Clear();
 			foreach (BuildingPartObject part in PartList)
 			{
-				array[0] = false;
-				array[1] = part.partName;
-				partsColorDataGridView1.Rows.Add(array);
-				((DataGridViewCell)partsColorDataGridView1.Rows[num].Cells[2]).Style.BackColor = part.partColor;
-				((DataGridViewCell)partsColorDataGridView1.Rows[num].Cells[0]).Style.SelectionBackColor = part.partColor;
-				((DataGridViewCell)partsColorDataGridView1.Rows[num].Cells[1]).Style.SelectionBackColor = part.partColor;
-				((DataGridViewCell)partsColorDataGridView1.Rows[num].Cells[2]).Style.SelectionBackColor = part.partColor;
+				values[0] = false;
+				values[1] = part.partName;
+				partsColorDataGridView1.Rows.Add(values);
+				partsColorDataGridView1.Rows[rowIndex].Cells[2].Style.BackColor = part.partColor;
+				partsColorDataGridView1.Rows[rowIndex].Cells[0].Style.SelectionBackColor = part.partColor;
+				partsColorDataGridView1.Rows[rowIndex].Cells[1].Style.SelectionBackColor = part.partColor;
+				partsColorDataGridView1.Rows[rowIndex].Cells[2].Style.SelectionBackColor = part.partColor;
 				if (part.partUsed == 0)
 				{
-					((DataGridViewBand)partsColorDataGridView1.Rows[num]).Visible = false;
+					partsColorDataGridView1.Rows[rowIndex].Visible = false;
 				}
-				else if (num2 == -1)
+				else if (firstUsedRow == -1)
 				{
-					num2 = num;
+					firstUsedRow = rowIndex;
 				}
-				num++;
+				rowIndex++;
 			}
 			if (partsColorDataGridView1.Rows.Count > 1)
 			{
-				partsColorDataGridView1.CurrentCell = num2 == -1 ? null : partsColorDataGridView1.Rows[num2].Cells[0];
+				partsColorDataGridView1.CurrentCell = firstUsedRow == -1 ? null : partsColorDataGridView1.Rows[firstUsedRow].Cells[0];
 			}
 			else
 			{
@@ -217,16 +217,16 @@ public partial class StandardForm : Form
 		openFileDialog1.Filter = "BMP (*.bmp)|*.bmp|JPG (*.jpg)|*.jpg|GIF (*.gif)|*.gif|PDF (*.pdf)|*.pdf|JPEG (*.jpeg)|*.jpeg|全てのファイル (*.*)|*.*";
 		openFileDialog1.FileName = " ";
 		openFileDialog1.RestoreDirectory = true;
-		string text = "";
+		string dialogTitle = "";
 		if (CurrentMenuType == MenuType.Drawing)
 		{
-			text = rm.GetString("String114", CultureClass.culture)!;
+			dialogTitle = rm.GetString("String114", CultureClass.culture)!;
 		}
 		else
 		{
-			text = rm.GetString("String016", CultureClass.culture)!;
+			dialogTitle = rm.GetString("String016", CultureClass.culture)!;
 		}
-		openFileDialog1.Title = text;
+		openFileDialog1.Title = dialogTitle;
 		// FilterIndex is 1-based, so 2 preselects JPG.
 		openFileDialog1.FilterIndex = 2;
 		if (openFileDialog1.ShowDialog() == DialogResult.OK)
@@ -328,33 +328,32 @@ public partial class StandardForm : Form
 				}
 				// Walks backwards because rows are removed inside the loop; going forward would
 				// skip the row after each removal.
-				for (int num = resultDataGridView.RowCount - 1; num >= 0; num--)
+				for (int rowIndex = resultDataGridView.RowCount - 1; rowIndex >= 0; rowIndex--)
 				{
-					DataGridViewRow dataGridViewRow = resultDataGridView.Rows[num];
+					DataGridViewRow dataGridViewRow = resultDataGridView.Rows[rowIndex];
 					// Cells 3 to 6 hold part ID, kind (6 area, 7 line), measurement ID and view as
 					// strings, as written by UpdatePartList; parsing fails if that layout changes.
-					ViewType viewType = (ViewType)Enum.Parse(typeof(ViewType), (string?)resultDataGridView.Rows[num].Cells[6].Value, ignoreCase: true);
-					int num2 = int.Parse((string?)resultDataGridView.Rows[num].Cells[3].Value);
-					int num3 = int.Parse((string?)resultDataGridView.Rows[num].Cells[4].Value);
-					int num4 = int.Parse((string?)resultDataGridView.Rows[num].Cells[5].Value);
-					ViewType viewType2 = viewType;
+					ViewType viewType = (ViewType)Enum.Parse(typeof(ViewType), (string?)resultDataGridView.Rows[rowIndex].Cells[6].Value, ignoreCase: true);
+					int partID = int.Parse((string?)resultDataGridView.Rows[rowIndex].Cells[3].Value);
+					int resultKind = int.Parse((string?)resultDataGridView.Rows[rowIndex].Cells[4].Value);
+					int measureID = int.Parse((string?)resultDataGridView.Rows[rowIndex].Cells[5].Value);
 					// Only measurements of the single-image view are dropped, because the new
 					// picture replaces that view; elevation measurements stay.
-					if (viewType2 == ViewType.None)
+					if (viewType == ViewType.None)
 					{
 						resultDataGridView.Rows.Remove(dataGridViewRow);
-						if (num3 == 6)
+						if (resultKind == 6)
 						{
 							// For areas the target and remove lists share an index, so both
 							// entries are removed together to keep them paired.
-							int num5 = PartList[num2].findResultIndex(num4, 0);
-							PartList[num2].targetAreaList.RemoveAt(num5);
-							PartList[num2].removeAreaList.RemoveAt(num5);
+							int resultIndex = PartList[partID].findResultIndex(measureID, (int)MeasureType.Area);
+							PartList[partID].targetAreaList.RemoveAt(resultIndex);
+							PartList[partID].removeAreaList.RemoveAt(resultIndex);
 						}
 						else
 						{
-							int num5 = PartList[num2].findResultIndex(num4, 1);
-							PartList[num2].distanceList.RemoveAt(num5);
+							int resultIndex = PartList[partID].findResultIndex(measureID, (int)MeasureType.Distance);
+							PartList[partID].distanceList.RemoveAt(resultIndex);
 						}
 					}
 				}
@@ -364,7 +363,7 @@ public partial class StandardForm : Form
 				readInitialPartData();
 			}
 			showSingleImageToolStripMenuItem_Click(sender, e);
-			((Control)pictureBoxZoom).Focus();
+			pictureBoxZoom.Focus();
 			resultDataGridView.ClearSelection();
 			// -2 marks that no measurement is selected.
 			selectedMeasureIndex = -2;
@@ -469,7 +468,7 @@ public partial class StandardForm : Form
 			Measurements.ReadCSV(openFileDialog1.FileName);
 			FillTextBoxWithResults(textBoxResults, rm.GetString("String060", CultureClass.culture), rm.GetString("String067", CultureClass.culture));
 			writeLog("-- File Name:" + openFileDialog1.FileName);
-			((ToolStripItem)saveResultsToolStripMenuItem).Enabled = true;
+			saveResultsToolStripMenuItem.Enabled = true;
 			saveKSXToolStripButton!.Enabled = true;
 		}
 		else
@@ -523,66 +522,66 @@ public partial class StandardForm : Form
 			values[0] = false;
 			values[1] = part.partName;
 			partsColorDataGridView1.Rows.Add(values);
-			((DataGridViewCell)partsColorDataGridView1.Rows[index].Cells[2]).Style.BackColor = part.partColor;
-			((DataGridViewCell)partsColorDataGridView1.Rows[index].Cells[0]).Style.SelectionBackColor = part.partColor;
-			((DataGridViewCell)partsColorDataGridView1.Rows[index].Cells[1]).Style.SelectionBackColor = part.partColor;
-			((DataGridViewCell)partsColorDataGridView1.Rows[index].Cells[2]).Style.SelectionBackColor = part.partColor;
+			partsColorDataGridView1.Rows[index].Cells[2].Style.BackColor = part.partColor;
+			partsColorDataGridView1.Rows[index].Cells[0].Style.SelectionBackColor = part.partColor;
+			partsColorDataGridView1.Rows[index].Cells[1].Style.SelectionBackColor = part.partColor;
+			partsColorDataGridView1.Rows[index].Cells[2].Style.SelectionBackColor = part.partColor;
 			if (part.partUsed == 0)
 			{
-				((DataGridViewBand)partsColorDataGridView1.Rows[index]).Visible = false;
+				partsColorDataGridView1.Rows[index].Visible = false;
 			}
-			string text = " ㎡ ";
-			int num = resultDataGridView.Rows.Count;
+			string unit = " ㎡ ";
+			int resultRow = resultDataGridView.Rows.Count;
 			for (int i = 0; i < part.targetAreaList!.Count; i++)
 			{
 				resultDataGridView.Rows.Add(part.targetAreaList[i].AreaName);
 				// An area is shown net: the target area minus that entry's removed areas, which
 				// rely on the same index.
-				resultDataGridView.Rows[num].Cells[1].Value = (part.targetAreaList[i].AreaValue - part.removeAreaList![i].TotalAreaValue).ToString("F") + text;
-				((DataGridViewCell)resultDataGridView.Rows[num].Cells[2]).Style.BackColor = part.targetAreaList[i].AreaColor;
-				((DataGridViewCell)resultDataGridView.Rows[num].Cells[0]).Style.SelectionBackColor = part.targetAreaList[i].AreaColor;
-				((DataGridViewCell)resultDataGridView.Rows[num].Cells[1]).Style.SelectionBackColor = part.targetAreaList[i].AreaColor;
-				((DataGridViewCell)resultDataGridView.Rows[num].Cells[2]).Style.SelectionBackColor = part.targetAreaList[i].AreaColor;
-				string text2 = "";
+				resultDataGridView.Rows[resultRow].Cells[1].Value = (part.targetAreaList[i].AreaValue - part.removeAreaList![i].TotalAreaValue).ToString("F") + unit;
+				resultDataGridView.Rows[resultRow].Cells[2].Style.BackColor = part.targetAreaList[i].AreaColor;
+				resultDataGridView.Rows[resultRow].Cells[0].Style.SelectionBackColor = part.targetAreaList[i].AreaColor;
+				resultDataGridView.Rows[resultRow].Cells[1].Style.SelectionBackColor = part.targetAreaList[i].AreaColor;
+				resultDataGridView.Rows[resultRow].Cells[2].Style.SelectionBackColor = part.targetAreaList[i].AreaColor;
+				string pitchText = "";
 				if (part.targetAreaList[i].PitchOfRoof.Length > 0)
 				{
-					text2 = " :" + part.targetAreaList[i].PitchOfRoof;
+					pitchText = " :" + part.targetAreaList[i].PitchOfRoof;
 				}
-				resultDataGridView.Rows[num].Cells[0].ToolTipText = part.partName + text2;
-				resultDataGridView.Rows[num].Cells[1].ToolTipText = part.partName + text2;
-				resultDataGridView.Rows[num].Cells[3].Value = part.partID.ToString();
-				resultDataGridView.Rows[num].Cells[4].Value = 6.ToString();
-				resultDataGridView.Rows[num].Cells[5].Value = part.targetAreaList[i].ID.ToString();
-				resultDataGridView.Rows[num].Cells[6].Value = part.targetAreaList[i].View.ToString();
+				resultDataGridView.Rows[resultRow].Cells[0].ToolTipText = part.partName + pitchText;
+				resultDataGridView.Rows[resultRow].Cells[1].ToolTipText = part.partName + pitchText;
+				resultDataGridView.Rows[resultRow].Cells[3].Value = part.partID.ToString();
+				resultDataGridView.Rows[resultRow].Cells[4].Value = 6.ToString();
+				resultDataGridView.Rows[resultRow].Cells[5].Value = part.targetAreaList[i].ID.ToString();
+				resultDataGridView.Rows[resultRow].Cells[6].Value = part.targetAreaList[i].View.ToString();
 				if (part.partUsed == 0)
 				{
-					((DataGridViewBand)resultDataGridView.Rows[num]).Visible = false;
+					resultDataGridView.Rows[resultRow].Visible = false;
 				}
-				num++;
+				resultRow++;
 			}
-			text = " m ";
-			num = resultDataGridView.Rows.Count;
+			unit = " m ";
+			resultRow = resultDataGridView.Rows.Count;
 			foreach (MeasureLine distance in part.distanceList!)
 			{
 				resultDataGridView.Rows.Add(distance.LineName);
 				// Only the last distance in a line's list is shown, so each list must hold at
 				// least one value.
-				resultDataGridView.Rows[num].Cells[1].Value = distance.DistanceList![distance.DistanceList.Count - 1].ToString("F") + text;
-				((DataGridViewCell)resultDataGridView.Rows[num].Cells[2]).Style.BackColor = distance.LineColor;
-				((DataGridViewCell)resultDataGridView.Rows[num].Cells[0]).Style.SelectionBackColor = distance.LineColor;
-				((DataGridViewCell)resultDataGridView.Rows[num].Cells[1]).Style.SelectionBackColor = distance.LineColor;
-				((DataGridViewCell)resultDataGridView.Rows[num].Cells[2]).Style.SelectionBackColor = distance.LineColor;
-				resultDataGridView.Rows[num].Cells[3].Value = part.partID.ToString();
-				resultDataGridView.Rows[num].Cells[4].Value = 7.ToString();
-				resultDataGridView.Rows[num].Cells[5].Value = distance.ID.ToString();
-				resultDataGridView.Rows[num].Cells[6].Value = distance.View.ToString();
-				resultDataGridView.Rows[num].Cells[0].ToolTipText = part.partName;
-				resultDataGridView.Rows[num].Cells[1].ToolTipText = part.partName;
+				resultDataGridView.Rows[resultRow].Cells[1].Value = distance.DistanceList![distance.DistanceList.Count - 1].ToString("F") + unit;
+				resultDataGridView.Rows[resultRow].Cells[2].Style.BackColor = distance.LineColor;
+				resultDataGridView.Rows[resultRow].Cells[0].Style.SelectionBackColor = distance.LineColor;
+				resultDataGridView.Rows[resultRow].Cells[1].Style.SelectionBackColor = distance.LineColor;
+				resultDataGridView.Rows[resultRow].Cells[2].Style.SelectionBackColor = distance.LineColor;
+				resultDataGridView.Rows[resultRow].Cells[3].Value = part.partID.ToString();
+				resultDataGridView.Rows[resultRow].Cells[4].Value = 7.ToString();
+				resultDataGridView.Rows[resultRow].Cells[5].Value = distance.ID.ToString();
+				resultDataGridView.Rows[resultRow].Cells[6].Value = distance.View.ToString();
+				resultDataGridView.Rows[resultRow].Cells[0].ToolTipText = part.partName;
+				resultDataGridView.Rows[resultRow].Cells[1].ToolTipText = part.partName;
 				if (part.partUsed == 0)
 				{
-					((DataGridViewBand)resultDataGridView.Rows[num]).Visible = false;
+					resultDataGridView.Rows[resultRow].Visible = false;
 				}
-				num++;
+				resultRow++;
 			}
 		}
 		partsColorDataGridView1.ClearSelection();
@@ -645,7 +644,7 @@ public partial class StandardForm : Form
 
 	private void OpenKSX(string fileName)
 	{
-		List<Image>? list = null;
+		List<Image>? images = null;
 		MeasureResultFile measureResultFile = new MeasureResultFile();
 		// The headers are filled only when no quote exists yet, so LoadKSX gets defaults to use
 		// while a loaded quote keeps its own headers.
@@ -661,10 +660,10 @@ public partial class StandardForm : Form
 			DeclarationList.PriceHeader = rm.GetString("String160", CultureClass.culture);
 			DeclarationList.TotalHeader = rm.GetString("String167", CultureClass.culture);
 		}
-		KSXFileClass.LoadKSX(fileName, ref list, ref PartList, ref measureResultFile, ref DeclarationList);
-		// A null image list means the load did not complete; nothing has been cleared yet, so the
+		KSXFileClass.LoadKSX(fileName, ref images, ref PartList, ref measureResultFile, ref DeclarationList);
+		// A null image images means the load did not complete; nothing has been cleared yet, so the
 		// current project stays on screen.
-		if (list == null)
+		if (images == null)
 		{
 			return;
 		}
@@ -694,15 +693,15 @@ public partial class StandardForm : Form
 		{
 			HidePerspectivePictureBox();
 		}
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < images.Count; i++)
 		{
 			// Each loaded image carries its role and optional object data in EXIF tag 40091 as
 			// ASCII lines; the first line names the view and decides which slot the bitmap fills.
-			string[] array = System.Text.Encoding.ASCII.GetString(list[i].GetPropertyItem(40091).Value).Split(new char[1] { '\n' });
-			switch (array[0])
+			string[] imageInfo = System.Text.Encoding.ASCII.GetString(images[i].GetPropertyItem(40091).Value).Split(new char[1] { '\n' });
+			switch (imageInfo[0])
 			{
 			case "SinglePicture":
-				SinglePicture = (Bitmap)list[i];
+				SinglePicture = (Bitmap)images[i];
 				if (SinglePicture != null)
 				{
 					toolStripButtonF.Enabled = true;
@@ -710,61 +709,61 @@ public partial class StandardForm : Form
 				}
 				// Fewer than 11 lines means the image was saved without its object data, so the
 				// view's object stays cleared.
-				if (array.Length >= 11)
+				if (imageInfo.Length >= 11)
 				{
-					FObject = getObject(array);
+					FObject = getObject(imageInfo);
 					FObject.View = ViewType.None;
 				}
 				break;
 			case "NorthPicture":
-				NorthPicture = (Bitmap)list[i];
+				NorthPicture = (Bitmap)images[i];
 				if (NorthPicture != null)
 				{
 					toolStripButtonN.Enabled = true;
 					northElevationToolStripMenuItem!.Enabled = true;
 				}
-				if (array.Length >= 11)
+				if (imageInfo.Length >= 11)
 				{
-					FObjectN = getObject(array);
+					FObjectN = getObject(imageInfo);
 					FObjectN.View = ViewType.North;
 				}
 				break;
 			case "SouthPicture":
-				SouthPicture = (Bitmap)list[i];
+				SouthPicture = (Bitmap)images[i];
 				if (SouthPicture != null)
 				{
 					toolStripButtonS.Enabled = true;
 					southElevationToolStripMenuItem!.Enabled = true;
 				}
-				if (array.Length >= 11)
+				if (imageInfo.Length >= 11)
 				{
-					FObjectS = getObject(array);
+					FObjectS = getObject(imageInfo);
 					FObjectS.View = ViewType.South;
 				}
 				break;
 			case "EastPicture":
-				EastPicture = (Bitmap)list[i];
+				EastPicture = (Bitmap)images[i];
 				if (EastPicture != null)
 				{
 					toolStripButtonE.Enabled = true;
 					eastElevationToolStripMenuItem!.Enabled = true;
 				}
-				if (array.Length >= 11)
+				if (imageInfo.Length >= 11)
 				{
-					FObjectE = getObject(array);
+					FObjectE = getObject(imageInfo);
 					FObjectE.View = ViewType.East;
 				}
 				break;
 			case "WestPicture":
-				WestPicture = (Bitmap)list[i];
+				WestPicture = (Bitmap)images[i];
 				if (WestPicture != null)
 				{
 					toolStripButtonW.Enabled = true;
 					westElevationToolStripMenuItem!.Enabled = true;
 				}
-				if (array.Length >= 11)
+				if (imageInfo.Length >= 11)
 				{
-					FObjectW = getObject(array);
+					FObjectW = getObject(imageInfo);
 					FObjectW.View = ViewType.West;
 				}
 				break;
@@ -775,10 +774,10 @@ public partial class StandardForm : Form
 		OpenPicture_MenuOptionsStatus();
 		panelPerspective.Visible = false;
 		setCursor(Cursors.Default);
-		FunctionInt = -1;
+		FunctionInt = FUNCTION_NOTHING;
 		RotateActived = false;
 		UpdatePartList();
 		Invalidate();
-		((Control)pictureBoxZoom).Invalidate();
+		pictureBoxZoom.Invalidate();
 	}
 }
