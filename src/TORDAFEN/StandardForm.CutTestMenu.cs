@@ -417,7 +417,7 @@ namespace TORDAFEN
 
             // Sets the edit mode before the per-view lists are cleared and the menu state is
             // refreshed.
-            FunctionInt = 2;
+            FunctionInt = FUNCTION_AREA_SELECTION;
 
             // Only the lists for the view now on screen are cleared. The four-view mode clears
             // nothing.
@@ -508,7 +508,7 @@ namespace TORDAFEN
                 OpenPicture_MenuOptionsStatus();
 
                 setCursor(Cursors.Default);
-                FunctionInt = -1;
+                FunctionInt = FUNCTION_NOTHING;
 
                 bool Completed = testOpenPictureAndLoadPoints(PictureFileNameList[0]);
 
@@ -585,7 +585,7 @@ namespace TORDAFEN
                             // the mode.
                             FObject.DeletteAll();
                             FObject = null;
-                            FunctionInt = -1;
+                            FunctionInt = FUNCTION_NOTHING;
                             pictureBoxZoom.Invalidate();
                             break;
                     }
@@ -622,7 +622,7 @@ namespace TORDAFEN
                 // to default on each accepted picture.
                 Cursor = Cursors.WaitCursor;
 
-                FunctionInt = -1;
+                FunctionInt = FUNCTION_NOTHING;
 
                 int i;
                 for (i = 0; i < PictureFileNameList.Count; i++)
@@ -698,7 +698,7 @@ namespace TORDAFEN
 
                                 FObject.DeletteAll();
                                 FObject = null;
-                                FunctionInt = -1;
+                                FunctionInt = FUNCTION_NOTHING;
                                 pictureBoxZoom.Invalidate();
                                 break;
                         }
@@ -878,7 +878,7 @@ namespace TORDAFEN
 
             saveTestResultsToolStripMenuItem_Click(sender,e);
 
-            FunctionInt = -1;
+            FunctionInt = FUNCTION_NOTHING;
             AreaCalculation_MenuOptionsStatus();
         }
 
@@ -1001,7 +1001,7 @@ namespace TORDAFEN
 
             saveTestResultsToolStripMenuItem_Click(sender, e);
 
-            FunctionInt = -1;
+            FunctionInt = FUNCTION_NOTHING;
             AreaCalculation_MenuOptionsStatus();
 
             setCursor(Cursors.Default);

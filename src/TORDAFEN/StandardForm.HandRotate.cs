@@ -81,7 +81,7 @@ namespace TORDAFEN
 				rotateByLineToolStripButton.Checked = false;
 				// FunctionInt -1 means no drawing or rotating function is active while the hand is
 				// in use.
-				FunctionInt = -1;
+				FunctionInt = FUNCTION_NOTHING;
 			}
 		}
 
@@ -117,7 +117,7 @@ namespace TORDAFEN
 						pictureBoxZoom.Cursor = Utils.CreateHandCursorFromResource("TORDAFEN.Resources.HandCursor.png");
 						HandCursor_IsActive = true;
 						toolStripButtonHand.Checked = true;
-						FunctionInt = -1;
+						FunctionInt = FUNCTION_NOTHING;
 						break;
 					default:
 						break;
@@ -441,7 +441,7 @@ namespace TORDAFEN
 		{
 			if (rotateFreeToolStripMenuItem.Checked == false)
 			{
-				FunctionInt = 8;
+				FunctionInt = FUNCTION_ROTATE_PICTURE_FREE;
 				// Measurements are cleared only when rotate mode is entered. When the mode is
 				// left, the picture is committed and nothing is cleared again.
 				this.OptionsBeforeRotation(ref foP, ref fo, ref fa, ref aR, ref fll, ref r);
@@ -461,7 +461,7 @@ namespace TORDAFEN
 			}
 			else
 			{
-				FunctionInt = -1;
+				FunctionInt = FUNCTION_NOTHING;
 				rotateFreeToolStripMenuItem.Checked = false;
 				rotateFreeToolStripButton.Checked = false;
 				pictureBoxZoom.Invalidate();
@@ -800,7 +800,7 @@ namespace TORDAFEN
 			if (thePicture != null)
 			{
 				setCursor(CrossCursor);
-				FunctionInt = 9;
+				FunctionInt = FUNCTION_ROTATE_PICTURE_BY_LINE;
 
 				if (fll != null)
 					fll.DeletteAll();

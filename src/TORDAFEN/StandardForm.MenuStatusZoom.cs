@@ -418,7 +418,7 @@ namespace TORDAFEN
             bool ZoomIn = false;
             // The zoom is ignored with no picture, a hidden zoom box, or FunctionInt 10. The
             // method then returns false.
-            if (ActualPicture != null && pictureBoxZoom.Visible && FunctionInt != 10)
+            if (ActualPicture != null && pictureBoxZoom.Visible && FunctionInt != FUNCTION_VIEW_RECTANGLE)
             {
                 // The step is first tried on a copy. IncSize changes only if the resulting image
                 // stays within MaxImageZoomSize, so a refused zoom leaves the state untouched.
@@ -461,7 +461,7 @@ namespace TORDAFEN
         private bool ZoomOut()
         {
             bool ZoomOut = false;
-            if (ActualPicture != null && pictureBoxZoom.Visible && FunctionInt != 10)
+            if (ActualPicture != null && pictureBoxZoom.Visible && FunctionInt != FUNCTION_VIEW_RECTANGLE)
             {
                 // The step is tried on a copy first. IncSize changes only if the image stays at
                 // least MinImageZoomSize in both dimensions.

@@ -40,7 +40,7 @@ namespace TORDAFEN
                             // near the current cursor position.
                             if (foP.IsEmpty())
                             {
-                                FunctionInt = -1;
+                                FunctionInt = FUNCTION_NOTHING;
                                 setCursor(Cursors.Default);
                             }
                             else
@@ -60,7 +60,7 @@ namespace TORDAFEN
                             writeLog("-- Undo ObjectProy Function");
 
                             break;
-                        case 1:
+                        case FUNCTION_RECTANGLE_SELECTION:
                             if (!fo.IsEmpty())
                             {
                                 Point p = pictureBoxZoom.PointToClient(Cursor.Position);
@@ -100,7 +100,7 @@ namespace TORDAFEN
                             writeLog("-- Undo Object Function");
 
                             break;
-                        case 2:
+                        case FUNCTION_AREA_SELECTION:
                             // Undoing an area step drops all removed areas and building regions,
                             // then recomputes which calculate commands are enabled from what
                             // remains.
@@ -127,7 +127,7 @@ namespace TORDAFEN
                             writeLog("-- Undo Area Function");
 
                             break;
-                        case 3:
+                        case FUNCTION_AREA_REMOVING:
                             // Undoing a removed-area step keeps the measuring areas and only
                             // refreshes the calculate commands.
                             if (!aR.IsEmpty())
@@ -149,7 +149,7 @@ namespace TORDAFEN
                             writeLog("-- Undo AreaRem Function");
 
                             break;
-                        case 5:
+                        case FUNCTION_INCLINATION_LENGHT:
                             // Modes 5 and 11 share the same distance line list and the same undo
                             // steps.
                             if (!fll.IsEmpty())
@@ -171,7 +171,7 @@ namespace TORDAFEN
                             writeLog("-- Undo Line Function");
 
                             break;
-                        case 11:
+                        case FUNCTION_INCLINATION_ANGLE:
                             if (!fll.IsEmpty())
                             {
                                 Point p = pictureBoxZoom.PointToClient(Cursor.Position);
@@ -193,7 +193,7 @@ namespace TORDAFEN
                             break;
                         // Rotate-by-line also draws into the distance line list, but its undo does
                         // not touch the calculate commands or the perspective panel.
-                        case 9:
+                        case FUNCTION_ROTATE_PICTURE_BY_LINE:
                             if (!fll.IsEmpty())
                             {
                                 Point p = pictureBoxZoom.PointToClient(Cursor.Position);
@@ -211,11 +211,11 @@ namespace TORDAFEN
                             writeLog("-- Undo RotateByLine Function");
 
                             break;
-                        case 10:
+                        case FUNCTION_VIEW_RECTANGLE:
                             // Escape in cut mode does not undo a point. It leaves the mode,
                             // unchecks the cut button and goes back to full view through the
                             // full-view button handler.
-                            FunctionInt = -1;
+                            FunctionInt = FUNCTION_NOTHING;
                             setCursor(Cursors.Default);
                             //Only one of them is visible at a time
                             if (pictureBoxZoom.Visible) pictureBoxZoom.Invalidate();

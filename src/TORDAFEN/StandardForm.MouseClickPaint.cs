@@ -178,7 +178,7 @@ namespace TORDAFEN
 		{
 			switch (FunctionInt)
 			{
-				case 1:
+				case FUNCTION_RECTANGLE_SELECTION:
 					// Only the four-point object is built by clicks. The rectangle variant is
 					// created on mouse-down.
 					if (fo is MeasureObjectPolygon4 && !IsCursorNearOfPoints)
@@ -240,14 +240,14 @@ namespace TORDAFEN
 									// FunctionInt -1 leaves the tool.
 									fo.DeletteAll();
 									fo = null;
-									this.FunctionInt = -1;
+									this.FunctionInt = FUNCTION_NOTHING;
 									this.pictureBoxZoom.Invalidate();
 									break;
 							}
 						}
 					}
 					break;
-				case 2:
+				case FUNCTION_AREA_SELECTION:
 					if (fa is MeasureAreaPolygon && !IsCursorNearOfPoints)
 					{
 						// A click after an area is complete starts a new area instead of extending
@@ -272,10 +272,10 @@ namespace TORDAFEN
 						writeLog("--Click(Zoom) Area Point (Zoom): " + e.X.ToString() + " , " + e.Y.ToString());
 					}
 					break;
-				case 3:
+				case FUNCTION_AREA_REMOVING:
 					// Cut-out points are accepted only inside the main area, and only in polygon
 					// mode (AreaRemFunctionInt 0).
-					if (AreaRemFunctionInt == 0 && !IsCursorNearOfPoints && fa.IsPointInsideAreaFromZoom(e.X, e.Y, TMatrix_ZoomToOrigPoints))
+					if (AreaRemFunctionInt == AR_FUNCTION_POLYGON && !IsCursorNearOfPoints && fa.IsPointInsideAreaFromZoom(e.X, e.Y, TMatrix_ZoomToOrigPoints))
 					{
 						MeasureArea lastArea = aR.GetLastArea();
 						// A new cut-out polygon starts when none exists or the last one is closed.
@@ -315,7 +315,7 @@ namespace TORDAFEN
 						writeLog("--Click(Zoom) AreaRem Point (Zoom): " + e.X.ToString() + " , " + e.Y.ToString());
 					}
 					break;
-				case 5:
+				case FUNCTION_INCLINATION_LENGHT:
 					if (!IsCursorNearOfPoints)
 					{
 						MeasureLine flast = fll.GetLastFigure();
@@ -345,7 +345,7 @@ namespace TORDAFEN
 						writeLog("--Click(Zoom) Line Point (Zoom): " + e.X.ToString() + " , " + e.Y.ToString());
 					}
 					break;
-				case 11:
+				case FUNCTION_INCLINATION_ANGLE:
 					if (!IsCursorNearOfPoints)
 					{
 						MeasureLine lastFigure = fll.GetLastFigure();
@@ -372,7 +372,7 @@ namespace TORDAFEN
 						writeLog("--Click(Zoom) Line Point (Zoom): " + e.X.ToString() + " , " + e.Y.ToString());
 					}
 					break;
-				case 9:
+				case FUNCTION_ROTATE_PICTURE_BY_LINE:
 					if (!IsCursorNearOfPoints)
 					{
 						// Unlike lines 5 and 11, this path never creates a line. It expects fll to
@@ -416,7 +416,7 @@ namespace TORDAFEN
 						writeLog("--Click(Zoom) Line Point (Zoom): " + e.X.ToString() + " , " + e.Y.ToString());
 					}
 					break;
-				case 4:
+				case Constants.FUNCTION_WALLREGION_ADD1:
 					// Region hit-testing maps the zoom click to the original image, then into
 					// perspective space. When the perspective is large, it is scaled again to the
 					// small perspective where the regions are stored.
@@ -564,7 +564,7 @@ namespace TORDAFEN
 
 			// Rotation mode (8) draws the reference-to-new-point guide and two arrowed axes inset
 			// 40 pixels from the bottom and right edges of the zoom box.
-			if (FunctionInt == 8)
+			if (FunctionInt == FUNCTION_ROTATE_PICTURE_FREE)
 			{
 				using Pen penRotate = new Pen(Color.DarkOrchid);
 				using SolidBrush brushRotate = new SolidBrush(Color.DarkOrchid);
@@ -648,19 +648,19 @@ namespace TORDAFEN
 				}
 				switch (this.FunctionInt)
 				{
-					case 8:
+					case FUNCTION_ROTATE_PICTURE_FREE:
 						if (!this.RotateActived)
 							break;
 						this.OptionsBeforeRotation(ref foP, ref fo, ref fa, ref aR, ref fll, ref r);
 						this.Rotating = true;
 						break;
-					case 10:
+					case FUNCTION_VIEW_RECTANGLE:
 						if (this.IsCursorNearOfPoints || e.Button != MouseButtons.Left || this.ViewFrame == null)
 							break;
 						this.ViewFrame.IsPainting = true;
 						this.ViewFrame.AddPoint(e.X, e.Y);
 						break;
-					case 1:
+					case FUNCTION_RECTANGLE_SELECTION:
 						if (fo is MeasureObjectPolygon4 && this.IsCursorNearOfPoints)
 							fo.IsChangePosOfPoint = true;
 						if (!(fo is MeasureObjectRectangle))
@@ -679,7 +679,7 @@ namespace TORDAFEN
 						}
 						fo.IsChangePosOfPoint = true;
 						break;
-					case 2:
+					case FUNCTION_AREA_SELECTION:
 						if (fa is MeasureAreaPolygon && this.IsCursorNearOfPoints)
 							fa.IsChangePosOfPoint = true;
 						if (!(fa is MeasureAreaRectangle))
@@ -697,7 +697,7 @@ namespace TORDAFEN
 						}
 						fa.IsChangePosOfPoint = true;
 						break;
-					case 3:
+					case FUNCTION_AREA_REMOVING:
 						// Presses outside the main area are ignored for cut-outs, including point
 						// moves.
 						if (!fa.IsPointInsideAreaFromZoom(e.X, e.Y, this.TMatrix_ZoomToOrigPoints))
@@ -707,7 +707,7 @@ namespace TORDAFEN
 							aR.IsChangePosOfPoint = true;
 						// Rectangle cut-outs (AreaRemFunctionInt 1) start on press. Polygon
 						// cut-outs are built in the click handler.
-						if (this.AreaRemFunctionInt != 1)
+						if (this.AreaRemFunctionInt != AR_FUNCTION_RECTANGLE)
 							break;
 						if (!this.IsCursorNearOfPoints)
 						{
@@ -722,12 +722,12 @@ namespace TORDAFEN
 							break;
 						}
 						break;
-					case 5:
+					case FUNCTION_INCLINATION_LENGHT:
 						if (!this.IsCursorNearOfPoints)
 							break;
 						fll.IsChangePosOfPoint = true;
 						break;
-					case 11:
+					case FUNCTION_INCLINATION_ANGLE:
 						if (!this.IsCursorNearOfPoints)
 							break;
 						fll.IsChangePosOfPoint = true;

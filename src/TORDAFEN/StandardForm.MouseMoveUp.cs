@@ -12,7 +12,7 @@ namespace TORDAFEN
 		// The mouse tools by name, each equal to its FunctionInt number; AR_ ones are AreaRemFunctionInt.
 		private const int FUNCTION_NOTHING = -1, FUNCTION_RECTANGLE_SELECTION = 1, FUNCTION_AREA_SELECTION = 2,
 			FUNCTION_AREA_REMOVING = 3, FUNCTION_INCLINATION_LENGHT = 5, FUNCTION_ROTATE_PICTURE_FREE = 8,
-			FUNCTION_ROTATE_PICTURE_BY_LINE = 9, aMEASURE = 10, FUNCTION_INCLINATION_ANGLE = 11;
+			FUNCTION_ROTATE_PICTURE_BY_LINE = 9, FUNCTION_VIEW_RECTANGLE = 10, FUNCTION_INCLINATION_ANGLE = 11;
 		private const int AR_FUNCTION_POLYGON = 0, AR_FUNCTION_RECTANGLE = 1;
 
 		/// <summary>
@@ -61,7 +61,7 @@ namespace TORDAFEN
 			else
 			switch (FunctionInt)
 			{
-				case aMEASURE:
+				case FUNCTION_VIEW_RECTANGLE:
 					this.pictureBoxZoom.Invalidate();
 					if (ViewFrame != null && ViewFrame.IsPainting)
 					{
@@ -474,7 +474,7 @@ namespace TORDAFEN
 			}
 			switch (FunctionInt)
 			{
-				case aMEASURE:
+				case FUNCTION_VIEW_RECTANGLE:
 					if (ViewFrame != null && ViewFrame.IsPainting)
 					{
 						ViewFrame.IsPainting = false;

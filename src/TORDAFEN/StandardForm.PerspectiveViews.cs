@@ -543,7 +543,7 @@ namespace TORDAFEN
 				// On cancel, the regions and the straightened image are discarded and the tool
 				// mode is reset, so no partial segmentation remains.
 				if (PRegions != null) PRegions.DeleteAll();
-				this.FunctionInt = -1;
+				this.FunctionInt = FUNCTION_NOTHING;
 				this.setCursor(Cursors.Default);
 				
 				if (PerspPicture != null)
@@ -716,7 +716,7 @@ namespace TORDAFEN
 				OpenPicture_MenuOptionsStatus();
 				this.panelPerspective.Visible = false;
 				this.setCursor(Cursors.Default);
-				this.FunctionInt = -1;
+				this.FunctionInt = FUNCTION_NOTHING;
                 // Cleanup of stored results runs only when a view that already had a picture was
                 // replaced. A view loaded for the first time cannot have rows in the result grid,
                 // so there is nothing to remove.
@@ -875,7 +875,7 @@ namespace TORDAFEN
 			this.textBoxBaseH.Text = "";
 			this.scaleChange.Enabled = false;
 			this.setCursor(Cursors.Default);
-			this.FunctionInt = -1;
+			this.FunctionInt = FUNCTION_NOTHING;
 			// The stored reference size is cleared because it belonged to the previous picture.
 			// Scale change remains disabled until a new reference is set.
 			pictureBoxZoom.Invalidate();  // Refresh image
@@ -941,7 +941,7 @@ namespace TORDAFEN
 			this.panelImage.Visible = true;
 			// FunctionInt 10 is the frame-cut mode. The previous frame is cleared and a new cyan
 			// rectangle with a width of 2 is started on the original picture.
-			this.FunctionInt = 10;
+			this.FunctionInt = FUNCTION_VIEW_RECTANGLE;
 			this.selectCutToolStripButton.Checked = true;
 			if (ViewFrame != null)
 				this.ViewFrame.DeletteAll();

@@ -656,7 +656,7 @@ namespace TORDAFEN
         /// </summary>
         private void clearCurrentDataForSingleImage()
         {
-            FunctionInt = -1;
+            FunctionInt = FUNCTION_NOTHING;
 
             if (panelPerspective.Visible) {
                 HidePerspectivePictureBox();
@@ -704,7 +704,7 @@ namespace TORDAFEN
         private void clearCurrentDataFor4Views()
         {
 
-            FunctionInt = -1;
+            FunctionInt = FUNCTION_NOTHING;
 
             if (panelPerspective.Visible) {
                 HidePerspectivePictureBox();

@@ -176,7 +176,7 @@ namespace TORDAFEN
                     writeLog("Error in calcRoofToolStripMenuItem_Click " + ioore.Message);
                     writeLog(ioore.StackTrace);
                 }
-                FunctionInt = -1;
+                FunctionInt = FUNCTION_NOTHING;
                 pictureBoxImage.Invalidate();
                 AreaCalculation_MenuOptionsStatus();
                 // rResult stays 0 if the calculation failed, so a 0 here can also mean an error.
@@ -219,7 +219,7 @@ namespace TORDAFEN
                     writeLog("Error in calcRoofDistanceToolStripMenuItem_Click " + ioore.Message);
                     writeLog(ioore.StackTrace);
                 }
-                FunctionInt = -1;
+                FunctionInt = FUNCTION_NOTHING;
                 pictureBoxImage.Invalidate();
                 DistanceCalculation_MenuOptionsStatus();
                 // "F" formats with two decimals, while the area log above uses the default format.
@@ -544,7 +544,7 @@ namespace TORDAFEN
 
             openPictureToolStripMenuItem.Text = rm.GetString("String114", CultureClass.culture);
 
-            FunctionInt = -1;
+            FunctionInt = FUNCTION_NOTHING;
             setCursor(Cursors.Default);
             // Only Drawing mode hides the perspective picture box. The photo switch keeps it.
             HidePerspectivePictureBox();
@@ -611,7 +611,7 @@ namespace TORDAFEN
 
             openPictureToolStripMenuItem.Text = rm.GetString("String016", CultureClass.culture);
 
-            FunctionInt = -1;
+            FunctionInt = FUNCTION_NOTHING;
             setCursor(Cursors.Default);
             Measurements.DeleteAll();
             DeleteAllScales();

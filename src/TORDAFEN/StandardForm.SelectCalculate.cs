@@ -55,7 +55,7 @@ namespace TORDAFEN
 				rotateByLineToolStripButton.Checked = false;
                 // FunctionInt picks the mouse mode: 1 reference, 2 measuring area, 3 removal area,
                 // 4 region, 5 lines, 11 polygon distance, 6 and 7 result display, -1 idle.
-                FunctionInt = 1;
+                FunctionInt = FUNCTION_RECTANGLE_SELECTION;
                 Stream kijyunStream = Assem.GetManifestResourceStream("TORDAFEN.Resources.kijyun_icon.png");
 				selectScaleToolStripButton.Image = Image.FromStream(kijyunStream) as Bitmap;
 				DeActivateHand();
@@ -347,7 +347,7 @@ namespace TORDAFEN
 			setCursor(CrossCursor);
 			Stream kijyunStream = Assem.GetManifestResourceStream("TORDAFEN.Resources.area_takakukei_icon.png");
 			selectMeasuringAreaToolStripButton.Image = Image.FromStream(kijyunStream) as Bitmap;
-			FunctionInt = 2;
+			FunctionInt = FUNCTION_AREA_SELECTION;
 			TargetSelectionType = SelectType.Polygon;
 
 			switch (CurrentViewType)
@@ -384,7 +384,7 @@ namespace TORDAFEN
 			
 			Stream kijyunStream = Assem.GetManifestResourceStream("TORDAFEN.Resources.area_shikaku_icon.png");
 			selectMeasuringAreaToolStripButton.Image = Image.FromStream(kijyunStream) as Bitmap;
-			FunctionInt = 2;
+			FunctionInt = FUNCTION_AREA_SELECTION;
 			TargetSelectionType = SelectType.Rectangle;
 
             switch (CurrentViewType)
@@ -421,7 +421,7 @@ namespace TORDAFEN
 			setCursor(CrossCursor);
             Stream kijyunStream = Assem.GetManifestResourceStream("TORDAFEN.Resources.nozoku_takakukei_icon.png");
 			this.selectRemovingAreaToolStripButton.Image = Image.FromStream(kijyunStream) as Bitmap; ;
-			FunctionInt = 3;
+			FunctionInt = FUNCTION_AREA_REMOVING;
 
 			switch (CurrentViewType)
 			{
@@ -451,7 +451,7 @@ namespace TORDAFEN
 
 			// AreaRemFunctionInt 0 draws removals as polygons and 1 as rectangles; both share
 			// FunctionInt 3.
-			AreaRemFunctionInt = 0;
+			AreaRemFunctionInt = AR_FUNCTION_POLYGON;
 			if (pictureBoxZoom.Visible)
 				pictureBoxZoom.Invalidate();
 			else
@@ -465,7 +465,7 @@ namespace TORDAFEN
 			setCursor(CrossCursor);			
 			Stream kijyunStream = Assem.GetManifestResourceStream("TORDAFEN.Resources.nozoku_shikaku_icon.png");
 			this.selectRemovingAreaToolStripButton.Image = Image.FromStream(kijyunStream) as Bitmap; ;
-			FunctionInt = 3;
+			FunctionInt = FUNCTION_AREA_REMOVING;
 
            switch (CurrentViewType)
             {
@@ -493,7 +493,7 @@ namespace TORDAFEN
                     break;
             }
 
-            AreaRemFunctionInt = 1;
+            AreaRemFunctionInt = AR_FUNCTION_RECTANGLE;
 			if (pictureBoxZoom.Visible)
 				pictureBoxZoom.Invalidate();
 			else
@@ -509,14 +509,14 @@ namespace TORDAFEN
 		{			
 			Stream kijyunStream = Assem.GetManifestResourceStream("TORDAFEN.Resources.Region.png");
 			this.selectRemovingAreaToolStripButton.Image = Image.FromStream(kijyunStream) as Bitmap; ;
-			FunctionInt = 4;
+			FunctionInt = Constants.FUNCTION_WALLREGION_ADD1;
 		}
 		
 		private void selectDistanceWithPolygonToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			writeLog("-- selectDistanceWithPolygonToolStripMenuItem_Click");
 			setCursor(CrossCursor);
-			FunctionInt = 11;
+			FunctionInt = FUNCTION_INCLINATION_ANGLE;
 
 			// isPolygon is kept, so after a calculation the same distance tool can start again.
 			isPolygon = true;
@@ -550,7 +550,7 @@ namespace TORDAFEN
 		{
 			writeLog("-- selectDistanceWithLinesToolStripMenuItem_Click");
 			setCursor(CrossCursor);
-			FunctionInt = 5;
+			FunctionInt = FUNCTION_INCLINATION_LENGHT;
 
 			isPolygon = false;
 			switch (CurrentViewType)
@@ -646,7 +646,7 @@ namespace TORDAFEN
 				// calculation.
 				return;
 			}			
-			FunctionInt = -1;
+			FunctionInt = FUNCTION_NOTHING;
 			pictureBoxImage.Invalidate();
 			AreaCalculation_MenuOptionsStatus();
 			writeLog("-- Area Results: " + areaOutput.ToString() + " ㎡");
@@ -712,7 +712,7 @@ namespace TORDAFEN
 				writeLog(err.StackTrace);
 				return;
 			}
-			FunctionInt = -1;
+			FunctionInt = FUNCTION_NOTHING;
 			pictureBoxImage.Invalidate();
 			DistanceCalculation_MenuOptionsStatus();
 			writeLog("-- Drawing Distance Results: " + distOutput.ToString("F") + " m");

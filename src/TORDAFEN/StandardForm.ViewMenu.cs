@@ -400,7 +400,7 @@ namespace TORDAFEN {
                 }
                 this.ActualPicture = new System.Drawing.Bitmap(this.SinglePicture);
                 this.pictureBoxImage.Image = this.ActualPicture;
-                this.FunctionInt = -1;
+                this.FunctionInt = FUNCTION_NOTHING;
 
                 setCursor(Cursors.Default);
 
@@ -502,7 +502,7 @@ namespace TORDAFEN {
                 }
                 this.ActualPicture = new System.Drawing.Bitmap(this.NorthPicture);
                 this.pictureBoxImage.Image = this.ActualPicture;
-                this.FunctionInt = -1;
+                this.FunctionInt = FUNCTION_NOTHING;
 
                 setCursor(Cursors.Default);
 
@@ -561,7 +561,7 @@ namespace TORDAFEN {
                 }
                 this.ActualPicture = new System.Drawing.Bitmap(this.SouthPicture);
                 this.pictureBoxImage.Image = this.ActualPicture;
-                this.FunctionInt = -1;
+                this.FunctionInt = FUNCTION_NOTHING;
 
                 setCursor(Cursors.Default);
 
@@ -619,7 +619,7 @@ namespace TORDAFEN {
                 }
                 this.ActualPicture = new System.Drawing.Bitmap(this.EastPicture);
                 this.pictureBoxImage.Image = this.ActualPicture;
-                this.FunctionInt = -1;
+                this.FunctionInt = FUNCTION_NOTHING;
 
                 setCursor(Cursors.Default);
 
@@ -677,7 +677,7 @@ namespace TORDAFEN {
                 }
                 this.ActualPicture = new System.Drawing.Bitmap(this.WestPicture);
                 this.pictureBoxImage.Image = this.ActualPicture;
-                this.FunctionInt = -1;
+                this.FunctionInt = FUNCTION_NOTHING;
 
                 setCursor(Cursors.Default);
 
@@ -885,7 +885,7 @@ namespace TORDAFEN {
             if (execute) {
                 writeLog("-- selectScaleWithPolygon4ToolStripMenuItem_Click ");
                 this.rotateByLineToolStripButton.Checked = false;
-                this.FunctionInt = 1;
+                this.FunctionInt = FUNCTION_RECTANGLE_SELECTION;
                 // The resource name must match the embedded file exactly, or the stream is null
                 // and FromStream throws. The stream stays open for the new button image, and the
                 // previous button image is disposed.

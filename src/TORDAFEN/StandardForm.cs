@@ -58,7 +58,7 @@ namespace TORDAFEN
         /// <summary>
         /// -1 means no drawing or measuring tool is active.
         /// </summary>
-        private int FunctionInt = -1;
+        private int FunctionInt = FUNCTION_NOTHING;
         public int AreaRemFunctionInt = -1;
 
         private string PictureFileName = string.Empty;
