@@ -402,7 +402,7 @@ namespace TORDAFEN
             // among the distance lines with key 1.
             if (TypeOfMeasure == 6)
             {
-                IndexFound = PartList[PartIndex].findResultIndex(ResIndex, 0);
+                IndexFound = PartList[PartIndex].findResultIndex(ResIndex, (int)MeasureType.Area);
                 PartList[PartIndex].targetAreaList[IndexFound].isDisplay = true;
                 // The target area is shown and its paired removed-area entry at the same index is
                 // hidden. This relies on both lists sharing the index that findResultIndex
@@ -411,7 +411,7 @@ namespace TORDAFEN
             }
             else
             {
-                IndexFound = PartList[PartIndex].findResultIndex(ResIndex, 1);
+                IndexFound = PartList[PartIndex].findResultIndex(ResIndex, (int)MeasureType.Distance);
                 PartList[PartIndex].distanceList[IndexFound].isDisplay = true;
             }
 

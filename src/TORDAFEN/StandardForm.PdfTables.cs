@@ -119,10 +119,10 @@ namespace TORDAFEN {
                         // Result type 6 marks a target area and is looked up with kind 0. Every
                         // other type is treated as a distance and looked up with kind 1.
                         if (resultType == 6) {
-                            var areaIndex = this.PartList[index].findResultIndex(resultId, 0);
+                            var areaIndex = this.PartList[index].findResultIndex(resultId, (int)MeasureType.Area);
                             this.PartList[index].targetAreaList[areaIndex].Paint(graphics, v);
                         } else {
-                            var distanceIndex = this.PartList[index].findResultIndex(resultId, 1);
+                            var distanceIndex = this.PartList[index].findResultIndex(resultId, (int)MeasureType.Distance);
                             this.PartList[index].distanceList[distanceIndex].Paint(graphics, v);
                         }
                     }

@@ -769,13 +769,13 @@ namespace TORDAFEN
                                             // findResultIndex searches: 0 for the area lists, 1
                                             // for distanceList. The two RemoveAt calls depend on
                                             // the returned index being valid for both area lists.
-                                            int ind = PartList[index].findResultIndex(fIndex, 0); // we want to find removeAreaList index: 0
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Area); // we want to find removeAreaList index: 0
                                             PartList[index].targetAreaList.RemoveAt(ind);
                                             PartList[index].removeAreaList.RemoveAt(ind);
                                         }
                                         else // distance
                                         {
-                                            int ind = PartList[index].findResultIndex(fIndex, 1); // we want to find distance index :1
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Distance); // we want to find distance index :1
                                             PartList[index].distanceList.RemoveAt(ind);
                                         }
                                     }
@@ -786,13 +786,13 @@ namespace TORDAFEN
                                         this.resultDataGridView.Rows.Remove(oldRow);
                                         if (type == 6) // removeArea
                                         {
-                                            int ind = PartList[index].findResultIndex(fIndex, 0); // we want to find removeAreaList index: 0
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Area); // we want to find removeAreaList index: 0
                                             PartList[index].targetAreaList.RemoveAt(ind);
                                             PartList[index].removeAreaList.RemoveAt(ind);
                                         }
                                         else // distance
                                         {
-                                            int ind = PartList[index].findResultIndex(fIndex, 1); // we want to find distance index :1
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Distance); // we want to find distance index :1
                                             PartList[index].distanceList.RemoveAt(ind);
                                         }
                                     }
@@ -803,13 +803,13 @@ namespace TORDAFEN
                                         this.resultDataGridView.Rows.Remove(oldRow);
                                         if (type == 6) // removeArea
                                         {
-                                            int ind = PartList[index].findResultIndex(fIndex, 0); // we want to find removeAreaList index: 0
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Area); // we want to find removeAreaList index: 0
                                             PartList[index].targetAreaList.RemoveAt(ind);
                                             PartList[index].removeAreaList.RemoveAt(ind);
                                         }
                                         else // distance
                                         {
-                                            int ind = PartList[index].findResultIndex(fIndex, 1); // we want to find distance index :1
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Distance); // we want to find distance index :1
                                             PartList[index].distanceList.RemoveAt(ind);
                                         }
                                     }
@@ -820,13 +820,13 @@ namespace TORDAFEN
                                         this.resultDataGridView.Rows.Remove(oldRow);
                                         if (type == 6) // removeArea
                                         {
-                                            int ind = PartList[index].findResultIndex(fIndex, 0); // we want to find removeAreaList index: 0
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Area); // we want to find removeAreaList index: 0
                                             PartList[index].targetAreaList.RemoveAt(ind);
                                             PartList[index].removeAreaList.RemoveAt(ind);
                                         }
                                         else // distance
                                         {
-                                            int ind = PartList[index].findResultIndex(fIndex, 1); // we want to find distance index :1
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Distance); // we want to find distance index :1
                                             PartList[index].distanceList.RemoveAt(ind);
                                         }
                                     }

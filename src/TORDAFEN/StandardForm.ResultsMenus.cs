@@ -394,13 +394,13 @@ namespace TORDAFEN
             {
                 // Kind 0 searches the area list and 1 the distance list. The same index is used
                 // for removeAreaList because the two lists are kept in step.
-                arrIndex = PartList[pIndex].findResultIndex(rIndex, 0);
+                arrIndex = PartList[pIndex].findResultIndex(rIndex, (int)MeasureType.Area);
                 PartList[pIndex].targetAreaList[arrIndex].isDisplay = status;
                 PartList[pIndex].removeAreaList[arrIndex].isDisplay = status;
             }
             else
             {
-                arrIndex = PartList[pIndex].findResultIndex(rIndex, 1);
+                arrIndex = PartList[pIndex].findResultIndex(rIndex, (int)MeasureType.Distance);
                 PartList[pIndex].distanceList[arrIndex].isDisplay = status;
             }
 
