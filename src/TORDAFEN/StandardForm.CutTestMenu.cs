@@ -893,7 +893,7 @@ namespace TORDAFEN
 
             Cursor = Cursors.WaitCursor;
 
-            List<Point> Lista = new List<Point>();
+            List<Point> ListP = new List<Point>();
             double SumPersp;
             List<Point> ListA = new List<Point>();
 
@@ -905,12 +905,12 @@ namespace TORDAFEN
                 // whole name. For example, "a.bmp" gives "a.bmp_Persp.jpg".
                 Measurements.AddMeasureResult(Path.GetFileName(PictureName + "_Persp.jpg"));
 
-                Lista = Utils.TransformPointListWithMatrix(FObject.Points, TMatrix_OrigToPersp);
+                ListP = Utils.TransformPointListWithMatrix(FObject.Points, TMatrix_OrigToPersp);
                 //Realwidth & RealHeight
 
                 FObject.CalculateRealArea();
 
-                SumPersp = FObject.CalculateGreenArea(Lista);
+                SumPersp = FObject.CalculateGreenArea(ListP);
 
                 ListA = Utils.TransformPointListWithMatrix(FArea.Points, TMatrix_OrigToPersp);
                 FArea.CalculateRealArea(FObject.AreaValue, SumPersp, ListA);
@@ -926,7 +926,7 @@ namespace TORDAFEN
                     Pic = Utils.MakePerspectivePicture(OriginalPicture, TMatrix_PerspToOrig, FObject, MinX_PerspPicture, MinY_PerspPicture, MaxX_PerspPicture, MaxY_PerspPicture);
 
                 Graphics PGr = Graphics.FromImage(Pic);
-                Utils.PaintPointList(PGr, Lista, FObject.ObjectColor);
+                Utils.PaintPointList(PGr, ListP, FObject.ObjectColor);
                 Utils.PaintPointList(PGr, ListA, FArea.AreaColor);
                 PGr.Dispose();
 

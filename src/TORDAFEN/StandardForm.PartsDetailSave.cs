@@ -97,9 +97,9 @@ namespace TORDAFEN
 
             // The grid row is rewritten with the new part and new result ID, because later lookups
             // by part and ID read these cells to find the object again.
-            resultDataGridView.Rows[selectedMeasureIndex].Cells[3].Value = (String)(newPartID).ToString();
-            resultDataGridView.Rows[selectedMeasureIndex].Cells[5].Value = (String)(newMeasureID).ToString();
-            resultDataGridView.Rows[selectedMeasureIndex].Cells[6].Value = (String)(view).ToString();
+            resultDataGridView.Rows[selectedMeasureIndex].Cells[3].Value = newPartID.ToString();
+            resultDataGridView.Rows[selectedMeasureIndex].Cells[5].Value = newMeasureID.ToString();
+            resultDataGridView.Rows[selectedMeasureIndex].Cells[6].Value = view.ToString();
 
 
             resultDataGridView.Rows[selectedMeasureIndex].Cells[2].Style.BackColor = PartList[newPartID].partColor;
@@ -474,9 +474,9 @@ namespace TORDAFEN
                 {
                     writeLog("-- File Name:" + saveFileDialog1.FileName);
                     // Any extension other than .pdf, including none, is saved as CSV.
-                    string ex = Path.GetExtension(saveFileDialog1.FileName).ToLowerInvariant();
+                    string extension = Path.GetExtension(saveFileDialog1.FileName).ToLowerInvariant();
 
-                    if (ex != ".pdf")
+                    if (extension != ".pdf")
                     {
                         saveDetailedCSV(saveFileDialog1.FileName);
                     }
@@ -675,14 +675,14 @@ namespace TORDAFEN
 
             float px = 30f;
 
-            PDFjet.NET.Image imageS = null;
-            PDFjet.NET.Page pageS = null;
+            PDFjet.NET.Image imageSingle = null;
+            PDFjet.NET.Page pageSingle = null;
 
             PDFjet.NET.Image imageN = null;
             PDFjet.NET.Page pageN = null;
 
-            PDFjet.NET.Image imageSo = null;
-            PDFjet.NET.Page pageSo = null;
+            PDFjet.NET.Image imageSouth = null;
+            PDFjet.NET.Page pageSouth = null;
 
             PDFjet.NET.Image imageE = null;
             PDFjet.NET.Page pageE = null;
@@ -697,23 +697,23 @@ namespace TORDAFEN
             float scale = 0.5f;
             if (SinglePicture != null)
             {
-                pageS = new PDFjet.NET.Page(pdf, PDFjet.NET.A4.PORTRAIT);
+                pageSingle = new PDFjet.NET.Page(pdf, PDFjet.NET.A4.PORTRAIT);
                 var ms = new MemoryStream();
                 // The coloured image is encoded as JPEG in memory and rewound so PDFjet reads it
                 // from the start.
                 ColoredImageForView(ViewType.None).Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                 ms.Position = 0;
-                imageS = new PDFjet.NET.Image(pdf, ms, PDFjet.NET.ImageType.JPG);
+                imageSingle = new PDFjet.NET.Image(pdf, ms, PDFjet.NET.ImageType.JPG);
                 scale = (PDFjet.NET.A4.PORTRAIT[1] / 2) / SinglePicture.Height;
-                imageS.ScaleBy(scale);
+                imageSingle.ScaleBy(scale);
                 // The scaled picture is centred horizontally at the top of the page.
-                imageS.SetLocation((PDFjet.NET.A4.PORTRAIT[0] / 2) - SinglePicture.Width * scale / 2, 0f);
+                imageSingle.SetLocation((PDFjet.NET.A4.PORTRAIT[0] / 2) - SinglePicture.Width * scale / 2, 0f);
                 // DrawOn returns the bottom corner of the image, and the result table starts just
                 // below it.
-                float[] pos = imageS.DrawOn(pageS);
+                float[] pos = imageSingle.DrawOn(pageSingle);
                 PDFjet.NET.Table t = TableOfResultsInPDFForViewFromStartRow(pdf, ViewType.None, 0);
                 t.SetLocation(px, pos[1]);
-                t.DrawOn(pageS);
+                t.DrawOn(pageSingle);
                 int t2Row = 0;
                 // NumberOfRowForView sets t2Row to the row where a second table continues.
                 int rowCount = NumberOfRowForView(ViewType.None, ref t2Row);
@@ -722,8 +722,8 @@ namespace TORDAFEN
                 if (rowCount > 15)
                 {
                     PDFjet.NET.Table t2 = TableOfResultsInPDFForViewFromStartRow(pdf, ViewType.None, t2Row);
-                    t2.SetLocation(pageS.width - px - t2.GetWidth(), pos[1]);
-                    t2.DrawOn(pageS);
+                    t2.SetLocation(pageSingle.width - px - t2.GetWidth(), pos[1]);
+                    t2.DrawOn(pageSingle);
                 }
             }
             // Each compass view that has a picture gets its own page, in north, south, east, west
@@ -753,25 +753,25 @@ namespace TORDAFEN
             }
             if (SouthPicture != null)
             {
-                pageSo = new PDFjet.NET.Page(pdf, PDFjet.NET.A4.PORTRAIT);
+                pageSouth = new PDFjet.NET.Page(pdf, PDFjet.NET.A4.PORTRAIT);
                 var ms = new MemoryStream();
                 ColoredImageForView(ViewType.South).Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                 ms.Position = 0;
-                imageSo = new PDFjet.NET.Image(pdf, ms, PDFjet.NET.ImageType.JPG);
+                imageSouth = new PDFjet.NET.Image(pdf, ms, PDFjet.NET.ImageType.JPG);
                 scale = (PDFjet.NET.A4.PORTRAIT[1] / 2) / SouthPicture.Height;
-                imageSo.ScaleBy(scale);
-                imageSo.SetLocation((PDFjet.NET.A4.PORTRAIT[0] / 2) - SouthPicture.Width * scale / 2, 0f);
-                float[] pos = imageSo.DrawOn(pageSo);
+                imageSouth.ScaleBy(scale);
+                imageSouth.SetLocation((PDFjet.NET.A4.PORTRAIT[0] / 2) - SouthPicture.Width * scale / 2, 0f);
+                float[] pos = imageSouth.DrawOn(pageSouth);
                 PDFjet.NET.Table t = TableOfResultsInPDFForViewFromStartRow(pdf, ViewType.South, 0);
                 t.SetLocation(px, pos[1]);
-                t.DrawOn(pageSo);
+                t.DrawOn(pageSouth);
                 int t2Row = 0;
                 int rowCount = NumberOfRowForView(ViewType.South, ref t2Row);
                 if (rowCount > 15)
                 {
                     PDFjet.NET.Table t2 = TableOfResultsInPDFForViewFromStartRow(pdf, ViewType.South, t2Row);
-                    t2.SetLocation(pageSo.width - px - t2.GetWidth(), pos[1]);
-                    t2.DrawOn(pageSo);
+                    t2.SetLocation(pageSouth.width - px - t2.GetWidth(), pos[1]);
+                    t2.DrawOn(pageSouth);
                 }
             }
             if (EastPicture != null)

@@ -292,11 +292,10 @@ namespace TORDAFEN
 			if (this.activeControl != null && this.activeControl == sender as Control)
 			{
 				Point newLocation = this.activeControl.Location;
-				Point nL1 = e.Location;
 				// Each move is offset from the press point. This works because the press point
 				// stays fixed relative to the panel as the panel moves with the mouse. Example:
 				// pressing at (10,10) and moving to (15,12) shifts the panel by (5,2).
-				newLocation.Offset(nL1.X - this.previousLocation.X, e.Location.Y - this.previousLocation.Y);
+				newLocation.Offset(e.Location.X - this.previousLocation.X, e.Location.Y - this.previousLocation.Y);
 				this.activeControl.Location = newLocation;
 			}
 		} // End panelPerspective_MouseMove
@@ -465,20 +464,20 @@ namespace TORDAFEN
 		{
 			// Used for calcules
 			this.PRegions = new PictureRegions(AreaRemColor);
-			Point auxP11, auxP22;
+			Point perspPoint, regionPoint;
 			for (int j = 0; j< FArea.Points.Count; j++)
 			{
-				auxP11 = Utils.TransformPointWithMatrix_Min((Point)FArea.Points[j], TMatrix_OrigToPersp, MinX_PerspPicture, MinY_PerspPicture);
-				auxP22 = System.Drawing.Point.Empty;
+				perspPoint = Utils.TransformPointWithMatrix_Min(FArea.Points[j], TMatrix_OrigToPersp, MinX_PerspPicture, MinY_PerspPicture);
+				regionPoint = System.Drawing.Point.Empty;
 				if (this.IsBigPersp)
 				{
-					auxP22 = Utils.TransformPointWithMatrix(auxP11, TMatrix_BigToSmallPersp);
+					regionPoint = Utils.TransformPointWithMatrix(perspPoint, TMatrix_BigToSmallPersp);
 				}
 				else
 				{
-					auxP22 = auxP11;
+					regionPoint = perspPoint;
 				}
-				this.PRegions.Limits.AddPoint((int)auxP22.X, (int)auxP22.Y);
+				this.PRegions.Limits.AddPoint(regionPoint.X, regionPoint.Y);
 			}
 
 			

@@ -91,7 +91,7 @@ namespace TORDAFEN
             updatePartListWithPartList(RForm.partDataList);
 
             String strUnitName = "";
-            Double[] drg = null;
+            Double[] removedValues = null;
             Int32[] idList = null;
             String roofStr = "";
             // Issued per part by issueResultID, so it is unique only within that part. Lookups
@@ -114,7 +114,7 @@ namespace TORDAFEN
                 if (RForm.showRemovedArea) {
                     Color col = RForm.partDataList[RForm.removedAreaPartIndex].partColor;
                     idList = new int[aR.AreaList.Count];
-                    drg = new double[aR.AreaList.Count];
+                    removedValues = new double[aR.AreaList.Count];
                     for (i = 0; i < aR.AreaList.Count; i++) {
                         idList[i] = PartList[RForm.removedAreaPartIndex].issueResultID();
                         //除外する長さを登録する時
@@ -137,7 +137,7 @@ namespace TORDAFEN
                                 line.TransformPoints(TMatrix_OrigToPersp, MinX_PerspPicture, MinY_PerspPicture, IsBigPersp, TMatrix_BigToSmallPersp);
                                 line.CalculateDistance(fo, TMatrix_OrigToPersp, MinX_PerspPicture, MinY_PerspPicture);
                             }
-                            drg[i] = line.GetLastDistance();
+                            removedValues[i] = line.GetLastDistance();
                             line.View = v;
                             line.LineColor = col;
                             // Names are the exclusion name plus "_D" and the running index, e.g.
@@ -153,7 +153,7 @@ namespace TORDAFEN
                                 // A copy is made, so the part owns its own instance, separate from
                                 // the shape held in aR.
                                 MeasureAreaPolygon mArea = new MeasureAreaPolygon((MeasureAreaPolygon)aR.AreaList[i]);
-                                drg[i] = mArea.AreaValue;
+                                removedValues[i] = mArea.AreaValue;
                                 mArea.isDisplay = true;
                                 mArea.View = v;
                                 mArea.AreaColor = col;
@@ -163,7 +163,7 @@ namespace TORDAFEN
                                 mArea = null;
                             } else {
                                 MeasureAreaRectangle mArea = new MeasureAreaRectangle((MeasureAreaRectangle)aR.AreaList[i]);
-                                drg[i] = mArea.AreaValue;
+                                removedValues[i] = mArea.AreaValue;
                                 mArea.isDisplay = true;
                                 mArea.View = v;
                                 mArea.AreaColor = col;
@@ -240,12 +240,12 @@ namespace TORDAFEN
                 }
             }
 
-            // Adds grid rows for the exclusion results registered above. It uses drg and idList in
+            // Adds grid rows for the exclusion results registered above. It uses removedValues and idList in
             // the same order, so row i matches the shape i stored in PartList.
             if (RForm.showRemovedArea) {
                 //除外長さ又は除外面積を登録する
                 Color col = RForm.partDataList[RForm.removedAreaPartIndex].partColor;
-                int cint = -1;
+                int resultKind = -1;
                 fNum = 0;
                 for (i = 0; i < aR.AreaList.Count; i++) {
                     fNum = resultDataGridView.Rows.Count;
@@ -255,20 +255,20 @@ namespace TORDAFEN
                         resultDataGridView.Rows.Add(new Object[] { RForm.removedAreaName + "_D" + i.ToString("D") });
                         // Exclusions are recorded with the distance (7) or area (6) code, so later
                         // lookups search the right list of the exclusion part.
-                        cint = 7;
+                        resultKind = 7;
                     } else {
                         //除外する面積を登録する時
                         strUnitName = " ㎡ ";
                         resultDataGridView.Rows.Add(new Object[] { RForm.removedAreaName + "_A" + i.ToString("D") });
-                        cint = 6;
+                        resultKind = 6;
                     }
-                    resultDataGridView.Rows[fNum].Cells[1].Value = drg[i].ToString("F") + strUnitName;
+                    resultDataGridView.Rows[fNum].Cells[1].Value = removedValues[i].ToString("F") + strUnitName;
                     resultDataGridView.Rows[fNum].Cells[2].Style.BackColor = col;
                     resultDataGridView.Rows[fNum].Cells[0].Style.SelectionBackColor = col;
                     resultDataGridView.Rows[fNum].Cells[1].Style.SelectionBackColor = col;
                     resultDataGridView.Rows[fNum].Cells[2].Style.SelectionBackColor = col;
                     resultDataGridView.Rows[fNum].Cells[3].Value = PartList[RForm.removedAreaPartIndex].partID.ToString();
-                    resultDataGridView.Rows[fNum].Cells[4].Value = cint.ToString();
+                    resultDataGridView.Rows[fNum].Cells[4].Value = resultKind.ToString();
                     resultDataGridView.Rows[fNum].Cells[5].Value = idList[i].ToString();
                     resultDataGridView.Rows[fNum].Cells[6].Value = v.ToString();
                     if (PartList[RForm.removedAreaPartIndex].targetAreaList.Count > 0) {
@@ -379,7 +379,7 @@ namespace TORDAFEN
         {
             // Cell 3 is used as an index into PartList.
             int pIndex = int.Parse((String)resultDataGridView.Rows[index].Cells[3].Value);
-            int aIndex = int.Parse((String)resultDataGridView.Rows[index].Cells[4].Value);
+            int resultKind = int.Parse((String)resultDataGridView.Rows[index].Cells[4].Value);
             int rIndex = int.Parse((String)resultDataGridView.Rows[index].Cells[5].Value);
             string cViewType = (String)resultDataGridView.Rows[index].Cells[6].Value;
             ViewType cType = (ViewType)Enum.Parse(typeof(ViewType), cViewType, true);
@@ -390,7 +390,7 @@ namespace TORDAFEN
                 PartList[pIndex].isDisplay = true;
             }
 
-            if (aIndex == 6)
+            if (resultKind == 6)
             {
                 // Kind 0 searches the area list and 1 the distance list. The same index is used
                 // for removeAreaList because the two lists are kept in step.

@@ -589,7 +589,7 @@ namespace TORDAFEN
 				// In Location mode points are used as drawn; in Photo mode they are first mapped
 				// into the corrected picture.
 				List<Point> pointInPerspective = null;
-				List<Point> pointInParkingImage = null;
+				List<Point> areaPointsInPerspective = null;
 
 				// Variable to keep the Perspective coordinates
 				if (CurrentMenuType == MenuType.Drawing)
@@ -606,12 +606,12 @@ namespace TORDAFEN
 
 				// Obtaining the coordinates of the area
 				if (CurrentMenuType == MenuType.Drawing)
-					pointInParkingImage = fa.Points;
+					areaPointsInPerspective = fa.Points;
 				else if (CurrentMenuType == MenuType.Photo)
-					pointInParkingImage = fa.TransformPoints(TMatrix_OrigToPersp, MinX_PerspPicture, MinY_PerspPicture, IsBigPersp, TMatrix_BigToSmallPersp);
+					areaPointsInPerspective = fa.TransformPoints(TMatrix_OrigToPersp, MinX_PerspPicture, MinY_PerspPicture, IsBigPersp, TMatrix_BigToSmallPersp);
 
 				// Calculate the area
-				fa.CalculateRealArea(fo.AreaValue, gArea, pointInParkingImage);
+				fa.CalculateRealArea(fo.AreaValue, gArea, areaPointsInPerspective);
 
                 // The removals take the view of the reference, so they are scored against the same
                 // side of the building.
