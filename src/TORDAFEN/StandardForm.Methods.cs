@@ -663,7 +663,7 @@ namespace TORDAFEN
         /// </summary>
         private void textBoxResults_MouseClick(Object sender, MouseEventArgs e)
         {
-            Control c = this.GetNextControl((Control)textBoxResults, true);
+            Control c = this.GetNextControl(textBoxResults, true);
 
             c.Focus();
         }

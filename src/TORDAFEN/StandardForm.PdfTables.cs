@@ -268,7 +268,7 @@ namespace TORDAFEN {
                     // Once 15 matching rows have been counted, Fifthteen is set to the grid index
                     // of the 15th match. If fewer than 15 rows match, it stays 0, so callers
                     // cannot tell "fewer than 15" apart from "the 15th is row 0".
-                    if (count == 0xf) {
+                    if (count == 15) {
                         Fifthteen = row;
                     }
                 }
