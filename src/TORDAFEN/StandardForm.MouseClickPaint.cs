@@ -409,7 +409,7 @@ namespace TORDAFEN
 							// ref field would otherwise drop the only reference to it.
 							thePicture?.Dispose();
 							thePicture = new Bitmap(ActualPicture);
-							pictureBoxImage.Image = (Image)ActualPicture;
+							pictureBoxImage.Image = ActualPicture;
 							if (panelPerspective.Visible)
 								ShowPerspectivePictureBox(false);
 						}

@@ -668,7 +668,7 @@ namespace TORDAFEN
 						// tool still resets.
 						if (dist != 0)
 						{
-							float angleR = (float)Math.Asin((double)((double)Y1 - Y2) / dist);
+							float angleR = (float)Math.Asin(((double)Y1 - Y2) / dist);
 							// 57.29578 is 180/pi, which converts radians to degrees.
 							float angleD = 57.29578f * angleR;
 							if (X2 < X1)
