@@ -21,15 +21,15 @@ namespace TORDAFEN {
             // The points are mapped from the original picture into zoom space first and only then
             // into the perspective view. Swapping the two transforms would apply the perspective
             // matrix to coordinates it was not built for.
-            var list = Utils.TransformPointListWithMatrix(this.FObject.Points, this.TMatrix_OrigToZoomPoints);
-            var canvas = Utils.TransformPointListWithMatrix(list, this.TMatrix_OrigToPersp);
+            var objectZoomPoints = Utils.TransformPointListWithMatrix(this.FObject.Points, this.TMatrix_OrigToZoomPoints);
+            var objectPerspPoints = Utils.TransformPointListWithMatrix(objectZoomPoints, this.TMatrix_OrigToPersp);
             this.FObject.CalculateRealArea();
             // The reference area has to be computed in the same coordinate space as the target
             // points, because the real area is scaled from the ratio between the two.
-            var objectGreenArea = this.FObject.CalculateGreenArea(canvas);
-            var source = Utils.TransformPointListWithMatrix(this.FArea.Points, this.TMatrix_OrigToZoomPoints);
-            var points = Utils.TransformPointListWithMatrix(source, this.TMatrix_OrigToPersp);
-            this.FArea.CalculateRealArea(this.FObject.AreaValue, objectGreenArea, points);
+            var objectGreenArea = this.FObject.CalculateGreenArea(objectPerspPoints);
+            var areaZoomPoints = Utils.TransformPointListWithMatrix(this.FArea.Points, this.TMatrix_OrigToZoomPoints);
+            var areaPerspPoints = Utils.TransformPointListWithMatrix(areaZoomPoints, this.TMatrix_OrigToPersp);
+            this.FArea.CalculateRealArea(this.FObject.AreaValue, objectGreenArea, areaPerspPoints);
             this.Measurements.AddMeasureResult(Path.GetFileName(PictureName + "_Persp.jpg"));
             // GetLast must come right after AddMeasureResult so the area result is attached to the
             // entry just created for this image.
@@ -38,8 +38,8 @@ namespace TORDAFEN {
             this.writeLog("-- Area Results(Zoom): " + this.FArea.AreaValue.ToString() + " ㎡");
             var bitmap = Utils.MakePerspectivePicture(this.ZoomPicture, this.TMatrix_PerspToOrig, this.FObject, this.MinX_PerspPicture, this.MinY_PerspPicture, this.MaxX_PerspPicture, this.MaxY_PerspPicture);
             var graphics = Graphics.FromImage(bitmap);
-            Utils.PaintPointList(graphics, canvas, this.FObject.ObjectColor);
-            Utils.PaintPointList(graphics, points, this.FArea.AreaColor);
+            Utils.PaintPointList(graphics, objectPerspPoints, this.FObject.ObjectColor);
+            Utils.PaintPointList(graphics, areaPerspPoints, this.FArea.AreaColor);
             graphics.Dispose();
             bitmap.Save(PictureName + "_Persp.jpg", ImageFormat.Jpeg);
             bitmap.Dispose();
@@ -48,8 +48,8 @@ namespace TORDAFEN {
             var objectPoints = Utils.TransformPointListWithMatrix(this.FObject.Points, this.TMatrix_OrigToZoomPoints);
             this.FObject.CalculateRealArea();
             objectGreenArea = this.FObject.CalculateGreenArea(objectPoints);
-            var point = Utils.TransformPointListWithMatrix(this.FArea.Points, this.TMatrix_OrigToZoomPoints);
-            this.FArea.CalculateRealArea(this.FObject.AreaValue, objectGreenArea, point);
+            var areaPoints = Utils.TransformPointListWithMatrix(this.FArea.Points, this.TMatrix_OrigToZoomPoints);
+            this.FArea.CalculateRealArea(this.FObject.AreaValue, objectGreenArea, areaPoints);
             this.Measurements.AddMeasureResult(Path.GetFileName(PictureName + "_Orig.jpg"));
             last = this.Measurements.GetLast();
             last.AddAreaResult(AreaName, this.FArea.AreaValue);
@@ -57,7 +57,7 @@ namespace TORDAFEN {
             var image = new Bitmap(this.ZoomPicture);
             graphics = Graphics.FromImage(image);
             Utils.PaintPointList(graphics, objectPoints, this.FObject.ObjectColor);
-            Utils.PaintPointList(graphics, point, this.FArea.AreaColor);
+            Utils.PaintPointList(graphics, areaPoints, this.FArea.AreaColor);
             graphics.Dispose();
             image.Save(PictureName + "_Orig.jpg", ImageFormat.Jpeg);
             image.Dispose();

@@ -476,8 +476,7 @@ namespace TORDAFEN
                         partsColorDataGridView1.Rows[selectedPartIndex].Selected = false;
                     }
 
-                    int parentIndex = int.Parse(resultDataGridView.Rows[selectedMeasureIndex].Cells[3].Value.ToString());
-                    selectedPartIndex = parentIndex;
+                    selectedPartIndex = int.Parse(resultDataGridView.Rows[selectedMeasureIndex].Cells[3].Value.ToString());
 
                     partsColorDataGridView1.Rows[selectedPartIndex].Selected = true;
                     // Unticks the part's column 0 checkbox. Through CellValueChanged, this also
