@@ -523,7 +523,7 @@ namespace TORDAFEN
 
                     mDimentions.Fig = FObject;
 
-                    mDimentions.DesktopLocation = Utils.DimentionFormLocation_Zoom(panelZoom, pictureBoxZoom, (MeasureFigure)FObject, mDimentions.Width, mDimentions.Height, TMatrix_OrigToZoomPoints);
+                    mDimentions.DesktopLocation = Utils.DimentionFormLocation_Zoom(panelZoom, pictureBoxZoom, FObject, mDimentions.Width, mDimentions.Height, TMatrix_OrigToZoomPoints);
 
                     DialogResult Result = mDimentions.ShowDialog(this);
 
@@ -636,7 +636,7 @@ namespace TORDAFEN
 
                         mDimentions.Fig = FObject;
 
-                        mDimentions.DesktopLocation = Utils.DimentionFormLocation_Zoom(panelZoom, pictureBoxZoom, (MeasureFigure)FObject, mDimentions.Width, mDimentions.Height, TMatrix_OrigToZoomPoints);
+                        mDimentions.DesktopLocation = Utils.DimentionFormLocation_Zoom(panelZoom, pictureBoxZoom, FObject, mDimentions.Width, mDimentions.Height, TMatrix_OrigToZoomPoints);
 
                         DialogResult Result = mDimentions.ShowDialog(this);
 

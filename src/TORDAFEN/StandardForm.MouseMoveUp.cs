@@ -514,7 +514,7 @@ namespace TORDAFEN
 							rotateFreeToolStripButton.Enabled = false;
 							DimensionForm dimForm = new DimensionForm();
 							dimForm.Fig = fo;
-							dimForm.DesktopLocation = Utils.DimentionFormLocation_Zoom(this.panelZoom, this.pictureBoxZoom, (MeasureFigure)fo, dimForm.Width, dimForm.Height, TMatrix_OrigToZoomPoints);
+							dimForm.DesktopLocation = Utils.DimentionFormLocation_Zoom(this.panelZoom, this.pictureBoxZoom, fo, dimForm.Width, dimForm.Height, TMatrix_OrigToZoomPoints);
 							// A modal dialog asks for the real dimensions. On Cancel the figure is
 							// discarded and the tool is reset to FUNCTION_NOTHING.
 							DialogResult res = dimForm.ShowDialog();
