@@ -740,24 +740,24 @@ namespace TORDAFEN
 			{
 				try
 				{
-					Color selC = frm.selectedColor;
-					string selN = frm.newName;
+					Color newPartColor = frm.selectedColor;
+					string newPartName = frm.newName;
 
 					int lastRow = 0;
 					// The row count taken before Add is the index of the new row.
 					lastRow = this.partsColorDataGridView1.Rows.Count;
-					this.partsColorDataGridView1.Rows.Add(new Object[] { false, selN });
+					this.partsColorDataGridView1.Rows.Add(new Object[] { false, newPartName });
 					// The check cell's selection colour is set equal to its background, so
 					// selecting the row does not highlight it; the name and colour cells show the
 					// part colour.
 					this.partsColorDataGridView1.Rows[lastRow].Cells[0].Style.SelectionBackColor = this.partsColorDataGridView1.Rows[lastRow].Cells[0].Style.SelectionBackColor = this.partsColorDataGridView1.Rows[lastRow].Cells[0].Style.BackColor;
-					this.partsColorDataGridView1.Rows[lastRow].Cells[1].Style.SelectionBackColor = selC;
-					this.partsColorDataGridView1.Rows[lastRow].Cells[2].Style.SelectionBackColor = selC;
-					this.partsColorDataGridView1.Rows[lastRow].Cells[2].Style.BackColor = selC;
+					this.partsColorDataGridView1.Rows[lastRow].Cells[1].Style.SelectionBackColor = newPartColor;
+					this.partsColorDataGridView1.Rows[lastRow].Cells[2].Style.SelectionBackColor = newPartColor;
+					this.partsColorDataGridView1.Rows[lastRow].Cells[2].Style.BackColor = newPartColor;
 					this.partsColorDataGridView1.ClearSelection();
 					// The new part's index is the list count before it is added, so grid rows and
 					// parts line up only while the two stay in step.
-					addBuildingPart(selC, frm.newName, PartList.Count); //PartList.Count is the new index with the new part added
+					addBuildingPart(newPartColor, frm.newName, PartList.Count); //PartList.Count is the new index with the new part added
 				}
 				catch (System.IndexOutOfRangeException exc)
 				{
