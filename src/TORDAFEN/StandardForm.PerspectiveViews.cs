@@ -895,10 +895,10 @@ namespace TORDAFEN
 			DeclarationList.TotalHeader = rm.GetString("String167", CultureClass.culture);
 
 			MeasureResultFile mRFile = GetMeasureResultFileWithData();
-			string path2 = rm.GetString("String170", CultureClass.culture);
+			string declarationTitle = rm.GetString("String170", CultureClass.culture);
 			// The declaration is passed to the form and kept only when the dialog returns OK. On
 			// cancel, the new empty declaration created above remains in DeclarationList.
-			DeclarationForm fm2 = new DeclarationForm(path2, mRFile, this.Measurements, DeclarationList, PictureFileNameSingle, (int)CurrentMenuType, AppSettings);
+			DeclarationForm fm2 = new DeclarationForm(declarationTitle, mRFile, this.Measurements, DeclarationList, PictureFileNameSingle, (int)CurrentMenuType, AppSettings);
 			DialogResult rs2 = fm2.ShowDialog();
 			if (rs2 == DialogResult.OK)
 			{
@@ -922,8 +922,8 @@ namespace TORDAFEN
 				DeclarationList.TotalHeader = rm.GetString("String167", CultureClass.culture);
 
 				MeasureResultFile mRFile = GetMeasureResultFileWithData();
-				string path2 = rm.GetString("String170", CultureClass.culture);
-				DeclarationForm fm2 = new DeclarationForm(path2, mRFile, this.Measurements, DeclarationList, PictureFileNameSingle, (int)CurrentMenuType, AppSettings);
+				string declarationTitle = rm.GetString("String170", CultureClass.culture);
+				DeclarationForm fm2 = new DeclarationForm(declarationTitle, mRFile, this.Measurements, DeclarationList, PictureFileNameSingle, (int)CurrentMenuType, AppSettings);
 				DialogResult rs2 = fm2.ShowDialog();
 				if (rs2 == DialogResult.OK)
 				{
