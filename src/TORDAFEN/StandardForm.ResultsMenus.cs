@@ -820,22 +820,22 @@ namespace TORDAFEN
             }
         }
 
-        private void setPerspectiveMenuVisible(bool sw)
+        private void setPerspectiveMenuVisible(bool visible)
         {
-            showPerspectiveToolStripMenuItem.Visible = sw;
-            savePerspToolStripMenuItem.Visible = sw;
+            showPerspectiveToolStripMenuItem.Visible = visible;
+            savePerspToolStripMenuItem.Visible = visible;
         }
 
-        private void setAreaMenuEnable(bool sw)
+        private void setAreaMenuEnable(bool enabled)
         {
-            selectMeasuringAreaToolStripMenuItem.Enabled = sw;
-            selectMeasuringAreaToolStripButton.Enabled = sw;
-            selectRemovingAreaToolStripButton.Enabled = sw;
-            selectRemovingAreaToolStripMenuItem.Enabled = sw;
-            selectDistanceToolStripMenuItem.Enabled = sw;
-            selectDistanceWithPolygonToolStripMenuItem.Enabled = sw;
-            selectDistanceWithLinesToolStripMenuItem.Enabled = sw;
-            selectDistanceToolStripMenuButton.Enabled = sw;
+            selectMeasuringAreaToolStripMenuItem.Enabled = enabled;
+            selectMeasuringAreaToolStripButton.Enabled = enabled;
+            selectRemovingAreaToolStripButton.Enabled = enabled;
+            selectRemovingAreaToolStripMenuItem.Enabled = enabled;
+            selectDistanceToolStripMenuItem.Enabled = enabled;
+            selectDistanceWithPolygonToolStripMenuItem.Enabled = enabled;
+            selectDistanceWithLinesToolStripMenuItem.Enabled = enabled;
+            selectDistanceToolStripMenuButton.Enabled = enabled;
         }
 
         /// <summary>
@@ -856,7 +856,7 @@ namespace TORDAFEN
         {
             Stream myStream = Assem.GetManifestResourceStream("TORDAFEN.Resources.drawingIcon.gif");
             changeToolStripButton.BackColor = SystemColors.Control;
-            changeToolStripButton.Image = (Image)(Image.FromStream(myStream) as Bitmap);
+            changeToolStripButton.Image = Image.FromStream(myStream) as Bitmap;
             changeToolStripButton.Text = rm.GetString("String075", CultureClass.culture);
 
             openKSXToolStripButton.ToolTipText = rm.GetString("String080", CultureClass.culture);
@@ -891,7 +891,7 @@ namespace TORDAFEN
         {
             Stream myStream = Assem.GetManifestResourceStream("TORDAFEN.Resources.photoIcon.gif");
             changeToolStripButton.BackColor = SystemColors.Control;
-            changeToolStripButton.Image = (Image)(Image.FromStream(myStream) as Bitmap);
+            changeToolStripButton.Image = Image.FromStream(myStream) as Bitmap;
             changeToolStripButton.Text = rm.GetString("String039", CultureClass.culture);
 
             openKSXToolStripButton.ToolTipText = rm.GetString("String080", CultureClass.culture);
@@ -915,43 +915,43 @@ namespace TORDAFEN
             savePerspToolStripMenuItem.Visible = true;
         }
 
-        private void setRegionMenuVisible(bool sw)
+        private void setRegionMenuVisible(bool visible)
         {
             // Available is set instead of Visible, so the item is left out of the menu layout
             // completely when hidden.
-            selectRemovingAreaWithRegionToolStripMenuItem.Available = sw;
-            selectRemovingAreaWithRegionToolStripButton.Visible = sw;
-            toolsSegmentationToolStripMenuItem.Visible = sw;
-            segmentationToolStripButton.Visible = sw;
-            toolsSegmentationToolStripMenuItem.Enabled = sw;
+            selectRemovingAreaWithRegionToolStripMenuItem.Available = visible;
+            selectRemovingAreaWithRegionToolStripButton.Visible = visible;
+            toolsSegmentationToolStripMenuItem.Visible = visible;
+            segmentationToolStripButton.Visible = visible;
+            toolsSegmentationToolStripMenuItem.Enabled = visible;
         }
 
-        private void setReadWritePartMenuVisible(bool sw)
+        private void setReadWritePartMenuVisible(bool visible)
         {
-            openKSXToolStripMenuItem.Visible = sw;
-            saveKSXToolStripMenuItem.Visible = sw;
-            saveKSXToolStripButton.Visible = sw;
-            saveImageToolStripMenuItem.Visible = sw;
-            saveImageToolStripButton.Visible = sw;
+            openKSXToolStripMenuItem.Visible = visible;
+            saveKSXToolStripMenuItem.Visible = visible;
+            saveKSXToolStripButton.Visible = visible;
+            saveImageToolStripMenuItem.Visible = visible;
+            saveImageToolStripButton.Visible = visible;
 
-            declarationToolStripMenuItem.Visible = sw;
-            rotateToolStripMenuItem.Visible = sw;
+            declarationToolStripMenuItem.Visible = visible;
+            rotateToolStripMenuItem.Visible = visible;
 
-            toolStripSeparator13.Visible = sw;
-            toolStripSeparator11.Visible = sw;
-            toolStripSeparator12.Visible = sw;
-            rotateFreeToolStripButton.Visible = sw;
+            toolStripSeparator13.Visible = visible;
+            toolStripSeparator11.Visible = visible;
+            toolStripSeparator12.Visible = visible;
+            rotateFreeToolStripButton.Visible = visible;
         }
 
-        private void setRoofMenuVisible(bool sw)
+        private void setRoofMenuVisible(bool visible)
         {
-            calculateRoofAreaToolStripButton.Visible = sw;
-            calculateRoofAreaToolStripMenuItem.Visible = sw;
+            calculateRoofAreaToolStripButton.Visible = visible;
+            calculateRoofAreaToolStripMenuItem.Visible = visible;
         }
 
-        private void setReadResultMenuVisible(bool sw)
+        private void setReadResultMenuVisible(bool visible)
         {
-            openResultsToolStripMenuItem.Visible = sw;
+            openResultsToolStripMenuItem.Visible = visible;
         }
 
         private void changeDrawingToolStripButton_Click(System.Object sender, System.EventArgs e)
@@ -968,14 +968,14 @@ namespace TORDAFEN
         /// Turns the change-part and delete-result controls on or off. They only make sense while a
         /// result row is selected.
         /// </summary>
-        private void setTabButtonMenuEnabled(bool sw)
+        private void setTabButtonMenuEnabled(bool enabled)
         {
             //scaleTab
-            changePartButton1.Enabled = sw;
-            changePartComboBox1.Enabled = sw;
-            changePartLabel.Enabled = sw;
-            deleteResultButton.Enabled = sw;
-            deleteResultLabel.Enabled = sw;
+            changePartButton1.Enabled = enabled;
+            changePartComboBox1.Enabled = enabled;
+            changePartLabel.Enabled = enabled;
+            deleteResultButton.Enabled = enabled;
+            deleteResultLabel.Enabled = enabled;
         }
 
         #endregion
