@@ -292,11 +292,10 @@ namespace TORDAFEN
 			if (this.activeControl != null && this.activeControl == sender as Control)
 			{
 				Point newLocation = this.activeControl.Location;
-				Point nL1 = e.Location;
 				// Each move is offset from the press point. This works because the press point
 				// stays fixed relative to the panel as the panel moves with the mouse. Example:
 				// pressing at (10,10) and moving to (15,12) shifts the panel by (5,2).
-				newLocation.Offset(nL1.X - this.previousLocation.X, e.Location.Y - this.previousLocation.Y);
+				newLocation.Offset(e.Location.X - this.previousLocation.X, e.Location.Y - this.previousLocation.Y);
 				this.activeControl.Location = newLocation;
 			}
 		} // End panelPerspective_MouseMove
@@ -465,20 +464,20 @@ namespace TORDAFEN
 		{
 			// Used for calcules
 			this.PRegions = new PictureRegions(AreaRemColor);
-			Point auxP11, auxP22;
+			Point perspPoint, regionPoint;
 			for (int j = 0; j< FArea.Points.Count; j++)
 			{
-				auxP11 = Utils.TransformPointWithMatrix_Min((Point)FArea.Points[j], TMatrix_OrigToPersp, MinX_PerspPicture, MinY_PerspPicture);
-				auxP22 = System.Drawing.Point.Empty;
+				perspPoint = Utils.TransformPointWithMatrix_Min(FArea.Points[j], TMatrix_OrigToPersp, MinX_PerspPicture, MinY_PerspPicture);
+				regionPoint = System.Drawing.Point.Empty;
 				if (this.IsBigPersp)
 				{
-					auxP22 = Utils.TransformPointWithMatrix(auxP11, TMatrix_BigToSmallPersp);
+					regionPoint = Utils.TransformPointWithMatrix(perspPoint, TMatrix_BigToSmallPersp);
 				}
 				else
 				{
-					auxP22 = auxP11;
+					regionPoint = perspPoint;
 				}
-				this.PRegions.Limits.AddPoint((int)auxP22.X, (int)auxP22.Y);
+				this.PRegions.Limits.AddPoint(regionPoint.X, regionPoint.Y);
 			}
 
 			
@@ -543,7 +542,7 @@ namespace TORDAFEN
 				// On cancel, the regions and the straightened image are discarded and the tool
 				// mode is reset, so no partial segmentation remains.
 				if (PRegions != null) PRegions.DeleteAll();
-				this.FunctionInt = -1;
+				this.FunctionInt = FUNCTION_NOTHING;
 				this.setCursor(Cursors.Default);
 				
 				if (PerspPicture != null)
@@ -716,7 +715,7 @@ namespace TORDAFEN
 				OpenPicture_MenuOptionsStatus();
 				this.panelPerspective.Visible = false;
 				this.setCursor(Cursors.Default);
-				this.FunctionInt = -1;
+				this.FunctionInt = FUNCTION_NOTHING;
                 // Cleanup of stored results runs only when a view that already had a picture was
                 // replaced. A view loaded for the first time cannot have rows in the result grid,
                 // so there is nothing to remove.
@@ -769,13 +768,13 @@ namespace TORDAFEN
                                             // findResultIndex searches: 0 for the area lists, 1
                                             // for distanceList. The two RemoveAt calls depend on
                                             // the returned index being valid for both area lists.
-                                            int ind = PartList[index].findResultIndex(fIndex, 0); // we want to find removeAreaList index: 0
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Area); // we want to find removeAreaList index: 0
                                             PartList[index].targetAreaList.RemoveAt(ind);
                                             PartList[index].removeAreaList.RemoveAt(ind);
                                         }
                                         else // distance
                                         {
-                                            int ind = PartList[index].findResultIndex(fIndex, 1); // we want to find distance index :1
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Distance); // we want to find distance index :1
                                             PartList[index].distanceList.RemoveAt(ind);
                                         }
                                     }
@@ -786,13 +785,13 @@ namespace TORDAFEN
                                         this.resultDataGridView.Rows.Remove(oldRow);
                                         if (type == 6) // removeArea
                                         {
-                                            int ind = PartList[index].findResultIndex(fIndex, 0); // we want to find removeAreaList index: 0
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Area); // we want to find removeAreaList index: 0
                                             PartList[index].targetAreaList.RemoveAt(ind);
                                             PartList[index].removeAreaList.RemoveAt(ind);
                                         }
                                         else // distance
                                         {
-                                            int ind = PartList[index].findResultIndex(fIndex, 1); // we want to find distance index :1
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Distance); // we want to find distance index :1
                                             PartList[index].distanceList.RemoveAt(ind);
                                         }
                                     }
@@ -803,13 +802,13 @@ namespace TORDAFEN
                                         this.resultDataGridView.Rows.Remove(oldRow);
                                         if (type == 6) // removeArea
                                         {
-                                            int ind = PartList[index].findResultIndex(fIndex, 0); // we want to find removeAreaList index: 0
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Area); // we want to find removeAreaList index: 0
                                             PartList[index].targetAreaList.RemoveAt(ind);
                                             PartList[index].removeAreaList.RemoveAt(ind);
                                         }
                                         else // distance
                                         {
-                                            int ind = PartList[index].findResultIndex(fIndex, 1); // we want to find distance index :1
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Distance); // we want to find distance index :1
                                             PartList[index].distanceList.RemoveAt(ind);
                                         }
                                     }
@@ -820,13 +819,13 @@ namespace TORDAFEN
                                         this.resultDataGridView.Rows.Remove(oldRow);
                                         if (type == 6) // removeArea
                                         {
-                                            int ind = PartList[index].findResultIndex(fIndex, 0); // we want to find removeAreaList index: 0
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Area); // we want to find removeAreaList index: 0
                                             PartList[index].targetAreaList.RemoveAt(ind);
                                             PartList[index].removeAreaList.RemoveAt(ind);
                                         }
                                         else // distance
                                         {
-                                            int ind = PartList[index].findResultIndex(fIndex, 1); // we want to find distance index :1
+                                            int ind = PartList[index].findResultIndex(fIndex, (int)MeasureType.Distance); // we want to find distance index :1
                                             PartList[index].distanceList.RemoveAt(ind);
                                         }
                                     }
@@ -875,7 +874,7 @@ namespace TORDAFEN
 			this.textBoxBaseH.Text = "";
 			this.scaleChange.Enabled = false;
 			this.setCursor(Cursors.Default);
-			this.FunctionInt = -1;
+			this.FunctionInt = FUNCTION_NOTHING;
 			// The stored reference size is cleared because it belonged to the previous picture.
 			// Scale change remains disabled until a new reference is set.
 			pictureBoxZoom.Invalidate();  // Refresh image
@@ -896,10 +895,10 @@ namespace TORDAFEN
 			DeclarationList.TotalHeader = rm.GetString("String167", CultureClass.culture);
 
 			MeasureResultFile mRFile = GetMeasureResultFileWithData();
-			string path2 = rm.GetString("String170", CultureClass.culture);
+			string declarationTitle = rm.GetString("String170", CultureClass.culture);
 			// The declaration is passed to the form and kept only when the dialog returns OK. On
 			// cancel, the new empty declaration created above remains in DeclarationList.
-			DeclarationForm fm2 = new DeclarationForm(path2, mRFile, this.Measurements, DeclarationList, PictureFileNameSingle, (int)CurrentMenuType, AppSettings);
+			DeclarationForm fm2 = new DeclarationForm(declarationTitle, mRFile, this.Measurements, DeclarationList, PictureFileNameSingle, (int)CurrentMenuType, AppSettings);
 			DialogResult rs2 = fm2.ShowDialog();
 			if (rs2 == DialogResult.OK)
 			{
@@ -923,8 +922,8 @@ namespace TORDAFEN
 				DeclarationList.TotalHeader = rm.GetString("String167", CultureClass.culture);
 
 				MeasureResultFile mRFile = GetMeasureResultFileWithData();
-				string path2 = rm.GetString("String170", CultureClass.culture);
-				DeclarationForm fm2 = new DeclarationForm(path2, mRFile, this.Measurements, DeclarationList, PictureFileNameSingle, (int)CurrentMenuType, AppSettings);
+				string declarationTitle = rm.GetString("String170", CultureClass.culture);
+				DeclarationForm fm2 = new DeclarationForm(declarationTitle, mRFile, this.Measurements, DeclarationList, PictureFileNameSingle, (int)CurrentMenuType, AppSettings);
 				DialogResult rs2 = fm2.ShowDialog();
 				if (rs2 == DialogResult.OK)
 				{
@@ -941,7 +940,7 @@ namespace TORDAFEN
 			this.panelImage.Visible = true;
 			// FunctionInt 10 is the frame-cut mode. The previous frame is cleared and a new cyan
 			// rectangle with a width of 2 is started on the original picture.
-			this.FunctionInt = 10;
+			this.FunctionInt = FUNCTION_VIEW_RECTANGLE;
 			this.selectCutToolStripButton.Checked = true;
 			if (ViewFrame != null)
 				this.ViewFrame.DeletteAll();

@@ -91,7 +91,7 @@ namespace TORDAFEN
             updatePartListWithPartList(RForm.partDataList);
 
             String strUnitName = "";
-            Double[] drg = null;
+            Double[] removedValues = null;
             Int32[] idList = null;
             String roofStr = "";
             // Issued per part by issueResultID, so it is unique only within that part. Lookups
@@ -114,7 +114,7 @@ namespace TORDAFEN
                 if (RForm.showRemovedArea) {
                     Color col = RForm.partDataList[RForm.removedAreaPartIndex].partColor;
                     idList = new int[aR.AreaList.Count];
-                    drg = new double[aR.AreaList.Count];
+                    removedValues = new double[aR.AreaList.Count];
                     for (i = 0; i < aR.AreaList.Count; i++) {
                         idList[i] = PartList[RForm.removedAreaPartIndex].issueResultID();
                         //除外する長さを登録する時
@@ -137,7 +137,7 @@ namespace TORDAFEN
                                 line.TransformPoints(TMatrix_OrigToPersp, MinX_PerspPicture, MinY_PerspPicture, IsBigPersp, TMatrix_BigToSmallPersp);
                                 line.CalculateDistance(fo, TMatrix_OrigToPersp, MinX_PerspPicture, MinY_PerspPicture);
                             }
-                            drg[i] = line.GetLastDistance();
+                            removedValues[i] = line.GetLastDistance();
                             line.View = v;
                             line.LineColor = col;
                             // Names are the exclusion name plus "_D" and the running index, e.g.
@@ -153,7 +153,7 @@ namespace TORDAFEN
                                 // A copy is made, so the part owns its own instance, separate from
                                 // the shape held in aR.
                                 MeasureAreaPolygon mArea = new MeasureAreaPolygon((MeasureAreaPolygon)aR.AreaList[i]);
-                                drg[i] = mArea.AreaValue;
+                                removedValues[i] = mArea.AreaValue;
                                 mArea.isDisplay = true;
                                 mArea.View = v;
                                 mArea.AreaColor = col;
@@ -163,7 +163,7 @@ namespace TORDAFEN
                                 mArea = null;
                             } else {
                                 MeasureAreaRectangle mArea = new MeasureAreaRectangle((MeasureAreaRectangle)aR.AreaList[i]);
-                                drg[i] = mArea.AreaValue;
+                                removedValues[i] = mArea.AreaValue;
                                 mArea.isDisplay = true;
                                 mArea.View = v;
                                 mArea.AreaColor = col;
@@ -240,12 +240,12 @@ namespace TORDAFEN
                 }
             }
 
-            // Adds grid rows for the exclusion results registered above. It uses drg and idList in
+            // Adds grid rows for the exclusion results registered above. It uses removedValues and idList in
             // the same order, so row i matches the shape i stored in PartList.
             if (RForm.showRemovedArea) {
                 //除外長さ又は除外面積を登録する
                 Color col = RForm.partDataList[RForm.removedAreaPartIndex].partColor;
-                int cint = -1;
+                int resultKind = -1;
                 fNum = 0;
                 for (i = 0; i < aR.AreaList.Count; i++) {
                     fNum = resultDataGridView.Rows.Count;
@@ -255,20 +255,20 @@ namespace TORDAFEN
                         resultDataGridView.Rows.Add(new Object[] { RForm.removedAreaName + "_D" + i.ToString("D") });
                         // Exclusions are recorded with the distance (7) or area (6) code, so later
                         // lookups search the right list of the exclusion part.
-                        cint = 7;
+                        resultKind = 7;
                     } else {
                         //除外する面積を登録する時
                         strUnitName = " ㎡ ";
                         resultDataGridView.Rows.Add(new Object[] { RForm.removedAreaName + "_A" + i.ToString("D") });
-                        cint = 6;
+                        resultKind = 6;
                     }
-                    resultDataGridView.Rows[fNum].Cells[1].Value = drg[i].ToString("F") + strUnitName;
+                    resultDataGridView.Rows[fNum].Cells[1].Value = removedValues[i].ToString("F") + strUnitName;
                     resultDataGridView.Rows[fNum].Cells[2].Style.BackColor = col;
                     resultDataGridView.Rows[fNum].Cells[0].Style.SelectionBackColor = col;
                     resultDataGridView.Rows[fNum].Cells[1].Style.SelectionBackColor = col;
                     resultDataGridView.Rows[fNum].Cells[2].Style.SelectionBackColor = col;
                     resultDataGridView.Rows[fNum].Cells[3].Value = PartList[RForm.removedAreaPartIndex].partID.ToString();
-                    resultDataGridView.Rows[fNum].Cells[4].Value = cint.ToString();
+                    resultDataGridView.Rows[fNum].Cells[4].Value = resultKind.ToString();
                     resultDataGridView.Rows[fNum].Cells[5].Value = idList[i].ToString();
                     resultDataGridView.Rows[fNum].Cells[6].Value = v.ToString();
                     if (PartList[RForm.removedAreaPartIndex].targetAreaList.Count > 0) {
@@ -379,7 +379,7 @@ namespace TORDAFEN
         {
             // Cell 3 is used as an index into PartList.
             int pIndex = int.Parse((String)resultDataGridView.Rows[index].Cells[3].Value);
-            int aIndex = int.Parse((String)resultDataGridView.Rows[index].Cells[4].Value);
+            int resultKind = int.Parse((String)resultDataGridView.Rows[index].Cells[4].Value);
             int rIndex = int.Parse((String)resultDataGridView.Rows[index].Cells[5].Value);
             string cViewType = (String)resultDataGridView.Rows[index].Cells[6].Value;
             ViewType cType = (ViewType)Enum.Parse(typeof(ViewType), cViewType, true);
@@ -390,17 +390,17 @@ namespace TORDAFEN
                 PartList[pIndex].isDisplay = true;
             }
 
-            if (aIndex == 6)
+            if (resultKind == 6)
             {
                 // Kind 0 searches the area list and 1 the distance list. The same index is used
                 // for removeAreaList because the two lists are kept in step.
-                arrIndex = PartList[pIndex].findResultIndex(rIndex, 0);
+                arrIndex = PartList[pIndex].findResultIndex(rIndex, (int)MeasureType.Area);
                 PartList[pIndex].targetAreaList[arrIndex].isDisplay = status;
                 PartList[pIndex].removeAreaList[arrIndex].isDisplay = status;
             }
             else
             {
-                arrIndex = PartList[pIndex].findResultIndex(rIndex, 1);
+                arrIndex = PartList[pIndex].findResultIndex(rIndex, (int)MeasureType.Distance);
                 PartList[pIndex].distanceList[arrIndex].isDisplay = status;
             }
 
@@ -476,8 +476,7 @@ namespace TORDAFEN
                         partsColorDataGridView1.Rows[selectedPartIndex].Selected = false;
                     }
 
-                    int parentIndex = int.Parse(resultDataGridView.Rows[selectedMeasureIndex].Cells[3].Value.ToString());
-                    selectedPartIndex = parentIndex;
+                    selectedPartIndex = int.Parse(resultDataGridView.Rows[selectedMeasureIndex].Cells[3].Value.ToString());
 
                     partsColorDataGridView1.Rows[selectedPartIndex].Selected = true;
                     // Unticks the part's column 0 checkbox. Through CellValueChanged, this also
@@ -656,7 +655,7 @@ namespace TORDAFEN
         /// </summary>
         private void clearCurrentDataForSingleImage()
         {
-            FunctionInt = -1;
+            FunctionInt = FUNCTION_NOTHING;
 
             if (panelPerspective.Visible) {
                 HidePerspectivePictureBox();
@@ -704,7 +703,7 @@ namespace TORDAFEN
         private void clearCurrentDataFor4Views()
         {
 
-            FunctionInt = -1;
+            FunctionInt = FUNCTION_NOTHING;
 
             if (panelPerspective.Visible) {
                 HidePerspectivePictureBox();
@@ -821,22 +820,22 @@ namespace TORDAFEN
             }
         }
 
-        private void setPerspectiveMenuVisible(bool sw)
+        private void setPerspectiveMenuVisible(bool visible)
         {
-            showPerspectiveToolStripMenuItem.Visible = sw;
-            savePerspToolStripMenuItem.Visible = sw;
+            showPerspectiveToolStripMenuItem.Visible = visible;
+            savePerspToolStripMenuItem.Visible = visible;
         }
 
-        private void setAreaMenuEnable(bool sw)
+        private void setAreaMenuEnable(bool enabled)
         {
-            selectMeasuringAreaToolStripMenuItem.Enabled = sw;
-            selectMeasuringAreaToolStripButton.Enabled = sw;
-            selectRemovingAreaToolStripButton.Enabled = sw;
-            selectRemovingAreaToolStripMenuItem.Enabled = sw;
-            selectDistanceToolStripMenuItem.Enabled = sw;
-            selectDistanceWithPolygonToolStripMenuItem.Enabled = sw;
-            selectDistanceWithLinesToolStripMenuItem.Enabled = sw;
-            selectDistanceToolStripMenuButton.Enabled = sw;
+            selectMeasuringAreaToolStripMenuItem.Enabled = enabled;
+            selectMeasuringAreaToolStripButton.Enabled = enabled;
+            selectRemovingAreaToolStripButton.Enabled = enabled;
+            selectRemovingAreaToolStripMenuItem.Enabled = enabled;
+            selectDistanceToolStripMenuItem.Enabled = enabled;
+            selectDistanceWithPolygonToolStripMenuItem.Enabled = enabled;
+            selectDistanceWithLinesToolStripMenuItem.Enabled = enabled;
+            selectDistanceToolStripMenuButton.Enabled = enabled;
         }
 
         /// <summary>
@@ -857,7 +856,7 @@ namespace TORDAFEN
         {
             Stream myStream = Assem.GetManifestResourceStream("TORDAFEN.Resources.drawingIcon.gif");
             changeToolStripButton.BackColor = SystemColors.Control;
-            changeToolStripButton.Image = (Image)(Image.FromStream(myStream) as Bitmap);
+            changeToolStripButton.Image = Image.FromStream(myStream) as Bitmap;
             changeToolStripButton.Text = rm.GetString("String075", CultureClass.culture);
 
             openKSXToolStripButton.ToolTipText = rm.GetString("String080", CultureClass.culture);
@@ -892,7 +891,7 @@ namespace TORDAFEN
         {
             Stream myStream = Assem.GetManifestResourceStream("TORDAFEN.Resources.photoIcon.gif");
             changeToolStripButton.BackColor = SystemColors.Control;
-            changeToolStripButton.Image = (Image)(Image.FromStream(myStream) as Bitmap);
+            changeToolStripButton.Image = Image.FromStream(myStream) as Bitmap;
             changeToolStripButton.Text = rm.GetString("String039", CultureClass.culture);
 
             openKSXToolStripButton.ToolTipText = rm.GetString("String080", CultureClass.culture);
@@ -916,43 +915,43 @@ namespace TORDAFEN
             savePerspToolStripMenuItem.Visible = true;
         }
 
-        private void setRegionMenuVisible(bool sw)
+        private void setRegionMenuVisible(bool visible)
         {
             // Available is set instead of Visible, so the item is left out of the menu layout
             // completely when hidden.
-            selectRemovingAreaWithRegionToolStripMenuItem.Available = sw;
-            selectRemovingAreaWithRegionToolStripButton.Visible = sw;
-            toolsSegmentationToolStripMenuItem.Visible = sw;
-            segmentationToolStripButton.Visible = sw;
-            toolsSegmentationToolStripMenuItem.Enabled = sw;
+            selectRemovingAreaWithRegionToolStripMenuItem.Available = visible;
+            selectRemovingAreaWithRegionToolStripButton.Visible = visible;
+            toolsSegmentationToolStripMenuItem.Visible = visible;
+            segmentationToolStripButton.Visible = visible;
+            toolsSegmentationToolStripMenuItem.Enabled = visible;
         }
 
-        private void setReadWritePartMenuVisible(bool sw)
+        private void setReadWritePartMenuVisible(bool visible)
         {
-            openKSXToolStripMenuItem.Visible = sw;
-            saveKSXToolStripMenuItem.Visible = sw;
-            saveKSXToolStripButton.Visible = sw;
-            saveImageToolStripMenuItem.Visible = sw;
-            saveImageToolStripButton.Visible = sw;
+            openKSXToolStripMenuItem.Visible = visible;
+            saveKSXToolStripMenuItem.Visible = visible;
+            saveKSXToolStripButton.Visible = visible;
+            saveImageToolStripMenuItem.Visible = visible;
+            saveImageToolStripButton.Visible = visible;
 
-            declarationToolStripMenuItem.Visible = sw;
-            rotateToolStripMenuItem.Visible = sw;
+            declarationToolStripMenuItem.Visible = visible;
+            rotateToolStripMenuItem.Visible = visible;
 
-            toolStripSeparator13.Visible = sw;
-            toolStripSeparator11.Visible = sw;
-            toolStripSeparator12.Visible = sw;
-            rotateFreeToolStripButton.Visible = sw;
+            toolStripSeparator13.Visible = visible;
+            toolStripSeparator11.Visible = visible;
+            toolStripSeparator12.Visible = visible;
+            rotateFreeToolStripButton.Visible = visible;
         }
 
-        private void setRoofMenuVisible(bool sw)
+        private void setRoofMenuVisible(bool visible)
         {
-            calculateRoofAreaToolStripButton.Visible = sw;
-            calculateRoofAreaToolStripMenuItem.Visible = sw;
+            calculateRoofAreaToolStripButton.Visible = visible;
+            calculateRoofAreaToolStripMenuItem.Visible = visible;
         }
 
-        private void setReadResultMenuVisible(bool sw)
+        private void setReadResultMenuVisible(bool visible)
         {
-            openResultsToolStripMenuItem.Visible = sw;
+            openResultsToolStripMenuItem.Visible = visible;
         }
 
         private void changeDrawingToolStripButton_Click(System.Object sender, System.EventArgs e)
@@ -969,14 +968,14 @@ namespace TORDAFEN
         /// Turns the change-part and delete-result controls on or off. They only make sense while a
         /// result row is selected.
         /// </summary>
-        private void setTabButtonMenuEnabled(bool sw)
+        private void setTabButtonMenuEnabled(bool enabled)
         {
             //scaleTab
-            changePartButton1.Enabled = sw;
-            changePartComboBox1.Enabled = sw;
-            changePartLabel.Enabled = sw;
-            deleteResultButton.Enabled = sw;
-            deleteResultLabel.Enabled = sw;
+            changePartButton1.Enabled = enabled;
+            changePartComboBox1.Enabled = enabled;
+            changePartLabel.Enabled = enabled;
+            deleteResultButton.Enabled = enabled;
+            deleteResultLabel.Enabled = enabled;
         }
 
         #endregion

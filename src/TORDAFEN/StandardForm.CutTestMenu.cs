@@ -402,7 +402,7 @@ namespace TORDAFEN
             // among the distance lines with key 1.
             if (TypeOfMeasure == 6)
             {
-                IndexFound = PartList[PartIndex].findResultIndex(ResIndex, 0);
+                IndexFound = PartList[PartIndex].findResultIndex(ResIndex, (int)MeasureType.Area);
                 PartList[PartIndex].targetAreaList[IndexFound].isDisplay = true;
                 // The target area is shown and its paired removed-area entry at the same index is
                 // hidden. This relies on both lists sharing the index that findResultIndex
@@ -411,13 +411,13 @@ namespace TORDAFEN
             }
             else
             {
-                IndexFound = PartList[PartIndex].findResultIndex(ResIndex, 1);
+                IndexFound = PartList[PartIndex].findResultIndex(ResIndex, (int)MeasureType.Distance);
                 PartList[PartIndex].distanceList[IndexFound].isDisplay = true;
             }
 
             // Sets the edit mode before the per-view lists are cleared and the menu state is
             // refreshed.
-            FunctionInt = 2;
+            FunctionInt = FUNCTION_AREA_SELECTION;
 
             // Only the lists for the view now on screen are cleared. The four-view mode clears
             // nothing.
@@ -508,7 +508,7 @@ namespace TORDAFEN
                 OpenPicture_MenuOptionsStatus();
 
                 setCursor(Cursors.Default);
-                FunctionInt = -1;
+                FunctionInt = FUNCTION_NOTHING;
 
                 bool Completed = testOpenPictureAndLoadPoints(PictureFileNameList[0]);
 
@@ -523,7 +523,7 @@ namespace TORDAFEN
 
                     mDimentions.Fig = FObject;
 
-                    mDimentions.DesktopLocation = Utils.DimentionFormLocation_Zoom(panelZoom, pictureBoxZoom, (MeasureFigure)FObject, mDimentions.Width, mDimentions.Height, TMatrix_OrigToZoomPoints);
+                    mDimentions.DesktopLocation = Utils.DimentionFormLocation_Zoom(panelZoom, pictureBoxZoom, FObject, mDimentions.Width, mDimentions.Height, TMatrix_OrigToZoomPoints);
 
                     DialogResult Result = mDimentions.ShowDialog(this);
 
@@ -585,7 +585,7 @@ namespace TORDAFEN
                             // the mode.
                             FObject.DeletteAll();
                             FObject = null;
-                            FunctionInt = -1;
+                            FunctionInt = FUNCTION_NOTHING;
                             pictureBoxZoom.Invalidate();
                             break;
                     }
@@ -622,7 +622,7 @@ namespace TORDAFEN
                 // to default on each accepted picture.
                 Cursor = Cursors.WaitCursor;
 
-                FunctionInt = -1;
+                FunctionInt = FUNCTION_NOTHING;
 
                 int i;
                 for (i = 0; i < PictureFileNameList.Count; i++)
@@ -636,7 +636,7 @@ namespace TORDAFEN
 
                         mDimentions.Fig = FObject;
 
-                        mDimentions.DesktopLocation = Utils.DimentionFormLocation_Zoom(panelZoom, pictureBoxZoom, (MeasureFigure)FObject, mDimentions.Width, mDimentions.Height, TMatrix_OrigToZoomPoints);
+                        mDimentions.DesktopLocation = Utils.DimentionFormLocation_Zoom(panelZoom, pictureBoxZoom, FObject, mDimentions.Width, mDimentions.Height, TMatrix_OrigToZoomPoints);
 
                         DialogResult Result = mDimentions.ShowDialog(this);
 
@@ -698,7 +698,7 @@ namespace TORDAFEN
 
                                 FObject.DeletteAll();
                                 FObject = null;
-                                FunctionInt = -1;
+                                FunctionInt = FUNCTION_NOTHING;
                                 pictureBoxZoom.Invalidate();
                                 break;
                         }
@@ -878,7 +878,7 @@ namespace TORDAFEN
 
             saveTestResultsToolStripMenuItem_Click(sender,e);
 
-            FunctionInt = -1;
+            FunctionInt = FUNCTION_NOTHING;
             AreaCalculation_MenuOptionsStatus();
         }
 
@@ -893,7 +893,7 @@ namespace TORDAFEN
 
             Cursor = Cursors.WaitCursor;
 
-            List<Point> Lista = new List<Point>();
+            List<Point> ListP = new List<Point>();
             double SumPersp;
             List<Point> ListA = new List<Point>();
 
@@ -905,12 +905,12 @@ namespace TORDAFEN
                 // whole name. For example, "a.bmp" gives "a.bmp_Persp.jpg".
                 Measurements.AddMeasureResult(Path.GetFileName(PictureName + "_Persp.jpg"));
 
-                Lista = Utils.TransformPointListWithMatrix(FObject.Points, TMatrix_OrigToPersp);
+                ListP = Utils.TransformPointListWithMatrix(FObject.Points, TMatrix_OrigToPersp);
                 //Realwidth & RealHeight
 
                 FObject.CalculateRealArea();
 
-                SumPersp = FObject.CalculateGreenArea(Lista);
+                SumPersp = FObject.CalculateGreenArea(ListP);
 
                 ListA = Utils.TransformPointListWithMatrix(FArea.Points, TMatrix_OrigToPersp);
                 FArea.CalculateRealArea(FObject.AreaValue, SumPersp, ListA);
@@ -926,7 +926,7 @@ namespace TORDAFEN
                     Pic = Utils.MakePerspectivePicture(OriginalPicture, TMatrix_PerspToOrig, FObject, MinX_PerspPicture, MinY_PerspPicture, MaxX_PerspPicture, MaxY_PerspPicture);
 
                 Graphics PGr = Graphics.FromImage(Pic);
-                Utils.PaintPointList(PGr, Lista, FObject.ObjectColor);
+                Utils.PaintPointList(PGr, ListP, FObject.ObjectColor);
                 Utils.PaintPointList(PGr, ListA, FArea.AreaColor);
                 PGr.Dispose();
 
@@ -1001,7 +1001,7 @@ namespace TORDAFEN
 
             saveTestResultsToolStripMenuItem_Click(sender, e);
 
-            FunctionInt = -1;
+            FunctionInt = FUNCTION_NOTHING;
             AreaCalculation_MenuOptionsStatus();
 
             setCursor(Cursors.Default);

@@ -12,7 +12,7 @@ namespace TORDAFEN
 		// The mouse tools by name, each equal to its FunctionInt number; AR_ ones are AreaRemFunctionInt.
 		private const int FUNCTION_NOTHING = -1, FUNCTION_RECTANGLE_SELECTION = 1, FUNCTION_AREA_SELECTION = 2,
 			FUNCTION_AREA_REMOVING = 3, FUNCTION_INCLINATION_LENGHT = 5, FUNCTION_ROTATE_PICTURE_FREE = 8,
-			FUNCTION_ROTATE_PICTURE_BY_LINE = 9, aMEASURE = 10, FUNCTION_INCLINATION_ANGLE = 11;
+			FUNCTION_ROTATE_PICTURE_BY_LINE = 9, FUNCTION_VIEW_RECTANGLE = 10, FUNCTION_INCLINATION_ANGLE = 11;
 		private const int AR_FUNCTION_POLYGON = 0, AR_FUNCTION_RECTANGLE = 1;
 
 		/// <summary>
@@ -61,7 +61,7 @@ namespace TORDAFEN
 			else
 			switch (FunctionInt)
 			{
-				case aMEASURE:
+				case FUNCTION_VIEW_RECTANGLE:
 					this.pictureBoxZoom.Invalidate();
 					if (ViewFrame != null && ViewFrame.IsPainting)
 					{
@@ -474,7 +474,7 @@ namespace TORDAFEN
 			}
 			switch (FunctionInt)
 			{
-				case aMEASURE:
+				case FUNCTION_VIEW_RECTANGLE:
 					if (ViewFrame != null && ViewFrame.IsPainting)
 					{
 						ViewFrame.IsPainting = false;
@@ -514,7 +514,7 @@ namespace TORDAFEN
 							rotateFreeToolStripButton.Enabled = false;
 							DimensionForm dimForm = new DimensionForm();
 							dimForm.Fig = fo;
-							dimForm.DesktopLocation = Utils.DimentionFormLocation_Zoom(this.panelZoom, this.pictureBoxZoom, (MeasureFigure)fo, dimForm.Width, dimForm.Height, TMatrix_OrigToZoomPoints);
+							dimForm.DesktopLocation = Utils.DimentionFormLocation_Zoom(this.panelZoom, this.pictureBoxZoom, fo, dimForm.Width, dimForm.Height, TMatrix_OrigToZoomPoints);
 							// A modal dialog asks for the real dimensions. On Cancel the figure is
 							// discarded and the tool is reset to FUNCTION_NOTHING.
 							DialogResult res = dimForm.ShowDialog();
@@ -668,7 +668,7 @@ namespace TORDAFEN
 						// tool still resets.
 						if (dist != 0)
 						{
-							float angleR = (float)Math.Asin((double)((double)Y1 - Y2) / dist);
+							float angleR = (float)Math.Asin(((double)Y1 - Y2) / dist);
 							// 57.29578 is 180/pi, which converts radians to degrees.
 							float angleD = 57.29578f * angleR;
 							if (X2 < X1)
@@ -686,8 +686,8 @@ namespace TORDAFEN
 						// Redefinimos la imagen entera (se han modificado los valores)
 						if (thePicture != null)
 							thePicture.Dispose();
-						thePicture = new Bitmap((Image)ActualPicture);
-						pictureBoxImage.Image = (Image)ActualPicture;
+						thePicture = new Bitmap(ActualPicture);
+						pictureBoxImage.Image = ActualPicture;
 						OptionsAfterRotation();
 					}
 					break;
@@ -740,24 +740,24 @@ namespace TORDAFEN
 			{
 				try
 				{
-					Color selC = frm.selectedColor;
-					string selN = frm.newName;
+					Color newPartColor = frm.selectedColor;
+					string newPartName = frm.newName;
 
 					int lastRow = 0;
 					// The row count taken before Add is the index of the new row.
 					lastRow = this.partsColorDataGridView1.Rows.Count;
-					this.partsColorDataGridView1.Rows.Add(new Object[] { false, selN });
+					this.partsColorDataGridView1.Rows.Add(new Object[] { false, newPartName });
 					// The check cell's selection colour is set equal to its background, so
 					// selecting the row does not highlight it; the name and colour cells show the
 					// part colour.
 					this.partsColorDataGridView1.Rows[lastRow].Cells[0].Style.SelectionBackColor = this.partsColorDataGridView1.Rows[lastRow].Cells[0].Style.SelectionBackColor = this.partsColorDataGridView1.Rows[lastRow].Cells[0].Style.BackColor;
-					this.partsColorDataGridView1.Rows[lastRow].Cells[1].Style.SelectionBackColor = selC;
-					this.partsColorDataGridView1.Rows[lastRow].Cells[2].Style.SelectionBackColor = selC;
-					this.partsColorDataGridView1.Rows[lastRow].Cells[2].Style.BackColor = selC;
+					this.partsColorDataGridView1.Rows[lastRow].Cells[1].Style.SelectionBackColor = newPartColor;
+					this.partsColorDataGridView1.Rows[lastRow].Cells[2].Style.SelectionBackColor = newPartColor;
+					this.partsColorDataGridView1.Rows[lastRow].Cells[2].Style.BackColor = newPartColor;
 					this.partsColorDataGridView1.ClearSelection();
 					// The new part's index is the list count before it is added, so grid rows and
 					// parts line up only while the two stay in step.
-					addBuildingPart(selC, frm.newName, PartList.Count); //PartList.Count is the new index with the new part added
+					addBuildingPart(newPartColor, frm.newName, PartList.Count); //PartList.Count is the new index with the new part added
 				}
 				catch (System.IndexOutOfRangeException exc)
 				{
