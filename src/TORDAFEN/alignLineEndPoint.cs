@@ -43,18 +43,18 @@ namespace TORDAFEN
     class alignLineEndPoint
     {
         // 計算の基準点から終点に引いたベクトルが、どの範囲にあるかを検索する
-        private static List<alignPointUnit> _mPaintList;
+        private static List<alignPointUnit> _mUnitList;
         static alignLineEndPoint()
         {
-            _mPaintList = new List<alignPointUnit>();
+            _mUnitList = new List<alignPointUnit>();
             // This is the 15° step between snap directions; the range edges sit halfway between
             // them.
-            double fArcHalf = 15.0 * Math.PI / 180.0;
+            double fArcStep = 15.0 * Math.PI / 180.0;
             double fLowerBound = 0.0;
             double fUpperBound = 1.0;
             alignPointUnit eU;
             // 15度ずつずらしながら移動する座標
-            fLowerBound = fArcHalf / 2;
+            fLowerBound = fArcStep / 2;
             // Builds directions 0° to 75° in 15° steps, each covering ±7.5°. The first range runs
             // from cos 7.5° up to 1.
             double fArcDir = 0.0;
@@ -67,9 +67,9 @@ namespace TORDAFEN
                 // Each range starts where the previous one ended, so cosines from 0 to 1 are
                 // covered with no gaps.
                 fUpperBound = eU.lowerBound;
-                fLowerBound += fArcHalf;
-                fArcDir += fArcHalf;
-                _mPaintList.Add(eU);
+                fLowerBound += fArcStep;
+                fArcDir += fArcStep;
+                _mUnitList.Add(eU);
             }
             // The last range, from 0 up to cos 82.5°, snaps straight along the Y axis.
             eU = new alignPointUnit();
@@ -77,7 +77,7 @@ namespace TORDAFEN
             eU.upperBound = fUpperBound;
             eU.dirX = 0.0;
             eU.dirY = 1.0;
-            _mPaintList.Add(eU);
+            _mUnitList.Add(eU);
         }
         // ベクトルから計算した結果を返す
         public static int calcAlignedPoint(Point originePoint, Point endPoint, ref int endX, ref int endY)
@@ -111,7 +111,7 @@ namespace TORDAFEN
             // The first matching range wins, so a value exactly on a shared bound goes to the
             // smaller angle. For example, (0,0)→(10,-6) has length 11.66 and an angle of about
             // 31°, snaps to 30°, and ends at (10,-5).
-            foreach (alignPointUnit unit in _mPaintList) {
+            foreach (alignPointUnit unit in _mUnitList) {
                 if (unit.isInBound(costheta)) {
                     unit.calcNewPoint(originePoint, Math.Sqrt(sqDist), bRevX, bRevY, ref endX, ref endY);
                     bNear = true;
