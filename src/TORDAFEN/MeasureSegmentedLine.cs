@@ -156,9 +156,9 @@ namespace TORDAFEN
             System.Drawing.Point TransfObjPoint2 = TransfObjPoints[1],
                 TransfObjPoint3 = TransfObjPoints[2],
                 TransfObjPoint4 = TransfObjPoints[3];
-            double WPixels = 0;
-            double HPixels = 0;
-            double DependsOfPitch = 0;
+            double horizontal = 0;
+            double vertical = 0;
+            double distance = 0;
             double totalDistance = 0.0;
             List<System.Drawing.Point> TransfPoints = Utils.TransformPointListWithMatrix_Min(Points, PerspMatrix, MinX, MinY);
             // Earlier results are cleared, so repeated calls replace them rather than appending.
@@ -167,15 +167,14 @@ namespace TORDAFEN
             for (int counter = 0; counter < (TransfPoints.Count - 1); counter += 2)
             {
                 // Example: 50 pixels across, reference Width 1.0 over 200 pixels gives 0.25.
-                WPixels = (Math.Abs(TransfPoints[counter].X - TransfPoints[counter + 1].X)) * FObject.Width / Math.Abs(TransfObjPoint3.X - TransfObjPoint4.X);
-                HPixels = (Math.Abs(TransfPoints[counter].Y - TransfPoints[counter + 1].Y)) * FObject.Height / Math.Abs(TransfObjPoint2.Y - TransfObjPoint3.Y);
-                DependsOfPitch = Math.Sqrt(WPixels * WPixels + HPixels * HPixels);
+                horizontal = (Math.Abs(TransfPoints[counter].X - TransfPoints[counter + 1].X)) * FObject.Width / Math.Abs(TransfObjPoint3.X - TransfObjPoint4.X);
+                vertical = (Math.Abs(TransfPoints[counter].Y - TransfPoints[counter + 1].Y)) * FObject.Height / Math.Abs(TransfObjPoint2.Y - TransfObjPoint3.Y);
+                distance = Math.Sqrt(horizontal * horizontal + vertical * vertical);
                 
                 if (PitchOfRoof.Length > 0)
                 {
                     String[] pitchOfRoofList = PitchOfRoof.Split(new[] { ' ' });
-                    double angle = RoofAngle;
-                    double angleRad = Math.PI * angle / 180.0;
+                    double angleRad = Math.PI * RoofAngle / 180.0;
 
                     double x1 = TransfPoints[counter].X;
                     double y1 = TransfPoints[counter].Y;
@@ -192,9 +191,7 @@ namespace TORDAFEN
                         double a1 = (Math.Pow((y1 - y2) / (TransfObjPoint2.Y - TransfObjPoint3.Y), 2)) * FObject.Height * FObject.Height * (100.0 / (ig * ig) + 1);
                         double a2 = (Math.Pow((x1 - x2) / (TransfObjPoint3.X - TransfObjPoint4.X), 2)) * FObject.Width * FObject.Width;
 
-                        double a3 = a1 + a2;
-
-                        DependsOfPitch = Math.Sqrt(a3);
+                        distance = Math.Sqrt(a1 + a2);
                     }
                     else
                     {
@@ -203,14 +200,12 @@ namespace TORDAFEN
                         double a1 = (Math.Pow((y1 - y2) / (TransfObjPoint2.Y - TransfObjPoint3.Y), 2)) * FObject.Height * FObject.Height * (ig * ig / 100.0 + 1);
                         double a2 = (Math.Pow((x1 - x2) / (TransfObjPoint3.X - TransfObjPoint4.X), 2)) * FObject.Width * FObject.Width;
 
-                        double a3 = a1 + a2;
-
-                        DependsOfPitch = Math.Sqrt(a3);
+                        distance = Math.Sqrt(a1 + a2);
                     }
                 }
 
-                DistanceList.Add(DependsOfPitch);
-                totalDistance += DependsOfPitch;
+                DistanceList.Add(distance);
+                totalDistance += distance;
             }
             DistanceList.Add(totalDistance);
             View = FObject.View;
@@ -223,24 +218,23 @@ namespace TORDAFEN
             System.Drawing.Point TransfObjPoint2 = FO.Points[1],
                 TransfObjPoint3 = FO.Points[2],
                 TransfObjPoint4 = FO.Points[3];
-            double WPixels = 0;
-            double HPixels = 0;
-            double DependsOfPitch = 0;
+            double horizontal = 0;
+            double vertical = 0;
+            double distance = 0;
             double totalDistance = 0.0;
             // Cleared here, as in the perspective variant, so the list holds only this run's
             // segments and total.
             DistanceList.Clear();
             for (int counter = 0; counter < (Points.Count - 1); counter += 2)
             {
-                WPixels = (Math.Abs(Points[counter].X - Points[counter + 1].X)) * FO.Width / Math.Abs(TransfObjPoint3.X - TransfObjPoint4.X);
-                HPixels = (Math.Abs(Points[counter].Y - Points[counter + 1].Y)) * FO.Height / Math.Abs(TransfObjPoint2.Y - TransfObjPoint3.Y);
-                DependsOfPitch = Math.Sqrt(WPixels * WPixels + HPixels * HPixels);
+                horizontal = (Math.Abs(Points[counter].X - Points[counter + 1].X)) * FO.Width / Math.Abs(TransfObjPoint3.X - TransfObjPoint4.X);
+                vertical = (Math.Abs(Points[counter].Y - Points[counter + 1].Y)) * FO.Height / Math.Abs(TransfObjPoint2.Y - TransfObjPoint3.Y);
+                distance = Math.Sqrt(horizontal * horizontal + vertical * vertical);
                 
                 if (PitchOfRoof.Length > 0)
                 {
                     String[] pitchOfRoofList = PitchOfRoof.Split(new[] { ' ' });
-                    double angle = RoofAngle;
-                    double angleRad = Math.PI * angle / 180.0;
+                    double angleRad = Math.PI * RoofAngle / 180.0;
 
                     double x1 = Points[counter].X;
                     double y1 = Points[counter].Y;
@@ -254,23 +248,19 @@ namespace TORDAFEN
                         double a1 = (Math.Pow((y1 - y2) / (TransfObjPoint2.Y - TransfObjPoint3.Y), 2)) * FO.Height * FO.Height * (100.0 / (ig * ig) + 1);
                         double a2 = (Math.Pow((x1 - x2) / (TransfObjPoint3.X - TransfObjPoint4.X), 2)) * FO.Width * FO.Width;
 
-                        double a3 = a1 + a2;
-
-                        DependsOfPitch = Math.Sqrt(a3);
+                        distance = Math.Sqrt(a1 + a2);
                     }
                     else
                     {
                         double a1 = (Math.Pow((y1 - y2) / (TransfObjPoint2.Y - TransfObjPoint3.Y), 2)) * FO.Height * FO.Height * (ig * ig / 100.0 + 1);
                         double a2 = (Math.Pow((x1 - x2) / (TransfObjPoint3.X - TransfObjPoint4.X), 2)) * FO.Width * FO.Width;
 
-                        double a3 = a1 + a2;
-
-                        DependsOfPitch = Math.Sqrt(a3);
+                        distance = Math.Sqrt(a1 + a2);
                     }
                 }
                 
-                DistanceList.Add(DependsOfPitch);
-                totalDistance += DependsOfPitch;
+                DistanceList.Add(distance);
+                totalDistance += distance;
             }
             DistanceList.Add(totalDistance);
             View = FO.View;
