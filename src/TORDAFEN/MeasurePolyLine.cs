@@ -194,8 +194,7 @@ namespace TORDAFEN
                 if(PitchOfRoof.Length > 0)
                 {
                     string[] Strs = PitchOfRoof.Split(' ');
-                    double angle = this.RoofAngle;
-                    double angleRadion = Math.PI * angle / 180;
+                    double angleRadion = Math.PI * this.RoofAngle / 180;
                     double x1 = P_TransPointList[i].X;
                     double y1 = P_TransPointList[i].Y;
                     double x2 = P_TransPointList[i + 1].X;
@@ -209,13 +208,11 @@ namespace TORDAFEN
                     {
                         // The factor 100/m² + 1 equals 1/sin². An angle of 0 makes m zero and the
                         // result infinite.
-                        double value = Math.Pow(((y1 - y2) / (PT1.Y - PT2.Y)), 2) * FObject.Height * FObject.Height * (100 / (m * m) + 1) + Math.Pow((x1 - x2) / (PT2.X - PT3.X), 2) * FObject.Width * FObject.Width;
-                        single = Math.Sqrt(value);
+                        single = Math.Sqrt(Math.Pow(((y1 - y2) / (PT1.Y - PT2.Y)), 2) * FObject.Height * FObject.Height * (100 / (m * m) + 1) + Math.Pow((x1 - x2) / (PT2.X - PT3.X), 2) * FObject.Width * FObject.Width);
                     }
                     else
                     {
-                        double value = Math.Pow(((y1 - y2) / (PT1.Y - PT2.Y)), 2) * FObject.Height * FObject.Height * (m * m / 100 + 1) + Math.Pow((x1 - x2) / (PT2.X - PT3.X), 2) * FObject.Width * FObject.Width;
-                        single = Math.Sqrt(value);                        
+                        single = Math.Sqrt(Math.Pow(((y1 - y2) / (PT1.Y - PT2.Y)), 2) * FObject.Height * FObject.Height * (m * m / 100 + 1) + Math.Pow((x1 - x2) / (PT2.X - PT3.X), 2) * FObject.Width * FObject.Width);
                     }
                 }
                 
@@ -261,8 +258,7 @@ namespace TORDAFEN
                 if (PitchOfRoof.Length > 0)
                 {
                     string[] Strs = PitchOfRoof.Split(' ');
-                    double angle = this.RoofAngle;
-                    double angleRadion = Math.PI * angle / 180;
+                    double angleRadion = Math.PI * this.RoofAngle / 180;
                     double x1 = Points[i].X;
                     double y1 = Points[i].Y;
                     double x2 = Points[i + 1].X;
@@ -273,13 +269,11 @@ namespace TORDAFEN
 
                     if (Strs[0] == "立")
                     {
-                        double value = Math.Pow(((y1 - y2) / (PT1.Y - PT2.Y)), 2) * FO.Height * FO.Height * (100 / (m * m) + 1) + Math.Pow((x1 - x2) / (PT2.X - PT3.X), 2) * FO.Width * FO.Width;
-                        single = Math.Sqrt(value);
+                        single = Math.Sqrt(Math.Pow(((y1 - y2) / (PT1.Y - PT2.Y)), 2) * FO.Height * FO.Height * (100 / (m * m) + 1) + Math.Pow((x1 - x2) / (PT2.X - PT3.X), 2) * FO.Width * FO.Width);
                     }
                     else
                     {
-                        double value = Math.Pow(((y1 - y2) / (PT1.Y - PT2.Y)), 2) * FO.Height * FO.Height * (m * m / 100 + 1) + Math.Pow((x1 - x2) / (PT2.X - PT3.X), 2) * FO.Width * FO.Width;
-                        single = Math.Sqrt(value);
+                        single = Math.Sqrt(Math.Pow(((y1 - y2) / (PT1.Y - PT2.Y)), 2) * FO.Height * FO.Height * (m * m / 100 + 1) + Math.Pow((x1 - x2) / (PT2.X - PT3.X), 2) * FO.Width * FO.Width);
                     }
                 }
 
