@@ -101,12 +101,12 @@ namespace TORDAFEN
             OverlapMatrix.Clear();
             for (int a = 0; a < AreaList.Count; a++)
             {
-                List<bool> somelist = new List<bool>();
+                List<bool> row = new List<bool>();
                 for (int b = 0; b < AreaList.Count; b++)
                 {
-                    somelist.Add(false);
+                    row.Add(false);
                 }
-                OverlapMatrix.Add(somelist);
+                OverlapMatrix.Add(row);
             }
             Overlap = false;
             // With zero or one area there is nothing to compare, so the matrix stays all false and
@@ -161,8 +161,7 @@ namespace TORDAFEN
                             // overlapped points gives 2.0 * 500 / 10000 = 0.1.
                             double overlappingRealArea = ObjectRealArea * countOfOverlappedPoints / ObjectPixelsCount;
                             String[] pitchOfRoofList = AreaList[a].PitchOfRoof.Split(new[] { ' ' });
-                            double angle = AreaList[a].RoofAngle;
-                            double angleRad = Math.PI * angle / 180.0;
+                            double angleRad = Math.PI * AreaList[a].RoofAngle / 180.0;
 
                             if (pitchOfRoofList[0] == "立")
                             {
@@ -305,17 +304,17 @@ namespace TORDAFEN
         /// </summary>
         public bool IsMouseNearOfPoint(System.Drawing.Point P, int Threshold)
         {
-            bool AnswerToOther = false;
-            for (int a = 0; ((a < AreaList.Count) && !AnswerToOther); a++)
+            bool Near = false;
+            for (int a = 0; ((a < AreaList.Count) && !Near); a++)
             {
-                AnswerToOther = AreaList[a].IsMouseNearOfPoint(P, Threshold);
-                if (AnswerToOther)
+                Near = AreaList[a].IsMouseNearOfPoint(P, Threshold);
+                if (Near)
                 {
                     IndexOfAreaRemToChange = a;
                 }
             }
 
-            return AnswerToOther;
+            return Near;
         }
 
         /// <summary>
@@ -324,8 +323,7 @@ namespace TORDAFEN
         /// </summary>
         public bool IsMouseNearOfPointFromZoom(System.Drawing.Point P, int Threshold, double[,] TMatrix_ZoomToOrig)
         {
-            System.Drawing.Point TrP = Utils.TransformPoint_ZoomToOrig(P, TMatrix_ZoomToOrig);
-            return IsMouseNearOfPoint(TrP, Threshold);
+            return IsMouseNearOfPoint(Utils.TransformPoint_ZoomToOrig(P, TMatrix_ZoomToOrig), Threshold);
         }
 
         /// <summary>
@@ -394,8 +392,7 @@ namespace TORDAFEN
                     if (AreaList[counter].PitchOfRoof.Length > 0)
                     {
                         String[] pitchOfRoofList = AreaList[counter].PitchOfRoof.Split(new[] {' '});
-                        double angle = AreaList[counter].RoofAngle;
-                        double angleRad = Math.PI * angle / 180.0;
+                        double angleRad = Math.PI * AreaList[counter].RoofAngle / 180.0;
 
                         if (pitchOfRoofList[0] == "立")
                         {
@@ -429,14 +426,12 @@ namespace TORDAFEN
             {
                 if (AreaList[counter].View == v)
                 {
-                    List<System.Drawing.Point> TransfPointList = AreaList[counter].Points;
-                    AreaList[counter].CalculateRealArea(ObjectRealArea, ObjectGreenArea, TransfPointList);
+                    AreaList[counter].CalculateRealArea(ObjectRealArea, ObjectGreenArea, AreaList[counter].Points);
                     
                     if (AreaList[counter].PitchOfRoof.Length > 0)
                     {
                         String[] pitchOfRoofList = AreaList[counter].PitchOfRoof.Split(new[] {' '});
-                        double angle = AreaList[counter].RoofAngle;
-                        double angleRad = Math.PI * angle / 180.0;
+                        double angleRad = Math.PI * AreaList[counter].RoofAngle / 180.0;
 
                         if (pitchOfRoofList[0] == "立")
                         {
