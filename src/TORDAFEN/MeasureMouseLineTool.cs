@@ -311,10 +311,8 @@ namespace TORDAFEN
                             g.DrawLine(pn, Points[i - 1].X, Points[i - 1].Y, Points[0].X, Points[0].Y);
 
                             // drawing a color filter at the time of an area selection based on setting density
-                            var selectArea = Color.FromArgb(this.TransParent, this.AreaColor);
-                            SolidBrush myBrush = new SolidBrush(selectArea);
-                            Point[] myPolygon = Points.ToArray();
-                            g.FillPolygon(myBrush, myPolygon);
+                            SolidBrush myBrush = new SolidBrush(Color.FromArgb(this.TransParent, this.AreaColor));
+                            g.FillPolygon(myBrush, Points.ToArray());
                             myBrush.Dispose();
                         }
                     }
@@ -367,10 +365,8 @@ namespace TORDAFEN
                             g.DrawLine(pn, TPoints[i - 1].X, TPoints[i - 1].Y, TPoints[0].X, TPoints[0].Y);
 
                             // drawing a color filter at the time of an area selection based on setting density
-                            var selectArea = Color.FromArgb(this.TransParent, this.AreaColor);
-                            SolidBrush myBrush = new SolidBrush(selectArea);
-                            Point[] myPolygon = TPoints.ToArray();
-                            g.FillPolygon(myBrush, myPolygon);
+                            SolidBrush myBrush = new SolidBrush(Color.FromArgb(this.TransParent, this.AreaColor));
+                            g.FillPolygon(myBrush, TPoints.ToArray());
                             myBrush.Dispose();
                         }
                     }
@@ -679,8 +675,7 @@ namespace TORDAFEN
                 g.DrawRectangle(pn, rect);
 
                 // drawing a color filter at the time of an area selection based on setting density
-                var selectArea = Color.FromArgb(this.TransParent, this.AreaColor);
-                SolidBrush myBrush = new SolidBrush(selectArea);
+                SolidBrush myBrush = new SolidBrush(Color.FromArgb(this.TransParent, this.AreaColor));
                 g.FillRectangle(myBrush, rect);
                 myBrush.Dispose();
                 pn.Dispose();
@@ -723,8 +718,7 @@ namespace TORDAFEN
                 g.DrawRectangle(pn, rect);
 
                 // drawing a color filter at the time of an area selection based on setting density
-                var selectArea = Color.FromArgb(this.TransParent, this.AreaColor);
-                SolidBrush myBrush = new SolidBrush(selectArea);
+                SolidBrush myBrush = new SolidBrush(Color.FromArgb(this.TransParent, this.AreaColor));
                 g.FillRectangle(myBrush, rect);
                 myBrush.Dispose();
                 pn.Dispose();
