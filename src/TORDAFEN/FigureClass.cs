@@ -254,8 +254,7 @@ namespace TORDAFEN
 
         public virtual void AddPoint(int px, int py)
         {
-            Point P = new Point(px, py);
-            this.Points.Add(P);
+            this.Points.Add(new Point(px, py));
         }
 
         public virtual  void AddPointFromZoom(int px, int py, double[,] TMatrix_ZoomToOrigPoints)
