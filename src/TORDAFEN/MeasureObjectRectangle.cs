@@ -21,9 +21,9 @@ namespace TORDAFEN
         public override void AddPoint(int px, int py)
         {
             // The first click stores the same point four times, so every corner exists from the
-            // start; the second click appends three more, giving 1 + 3 = 4 only when the first
-            // call stored a single point. With the four-copy start, Count becomes 7 and the Count
-            // == 4 check below never passes.
+            // start and the rectangle is complete at once. While it is dragged, the caller drops
+            // corners 1 to 3 with DeletteRangeOfPoints(1, 3), and the next call appends three
+            // more, giving 1 + 3 = 4 again.
             if (Points.Count > 0)
             {
                 base.AddPoint(px, Points[0].Y);
