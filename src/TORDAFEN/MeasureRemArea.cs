@@ -263,11 +263,11 @@ namespace TORDAFEN
             }
         }
         
-        public void TransfPaint(System.Drawing.Graphics g, double[,] TMatrix_OrigToZoom, int MinX, int MinY, bool IsBigPersp, double[,] TMatrix_BigToSmallPersp)
+        public void TransfPaint(System.Drawing.Graphics g, double[,] TMatrix_OrigToPersp, int MinX, int MinY, bool IsBigPersp, double[,] TMatrix_BigToSmallPersp)
         {
             for (int a = 0; a < AreaList.Count; a++)
             {
-                AreaList[a].TransfPaint(g, TMatrix_OrigToZoom, MinX, MinY, IsBigPersp, TMatrix_BigToSmallPersp);
+                AreaList[a].TransfPaint(g, TMatrix_OrigToPersp, MinX, MinY, IsBigPersp, TMatrix_BigToSmallPersp);
             }
         }
 
