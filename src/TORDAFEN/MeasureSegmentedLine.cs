@@ -215,9 +215,9 @@ namespace TORDAFEN
         {
             //FObject.Height = La distancia del lado izquierdo
             //FObject.Width = La distancia del lado inferior
-            System.Drawing.Point TransfObjPoint2 = FO.Points[1],
-                TransfObjPoint3 = FO.Points[2],
-                TransfObjPoint4 = FO.Points[3];
+            System.Drawing.Point ObjPoint2 = FO.Points[1],
+                ObjPoint3 = FO.Points[2],
+                ObjPoint4 = FO.Points[3];
             double horizontal = 0;
             double vertical = 0;
             double distance = 0;
@@ -227,8 +227,8 @@ namespace TORDAFEN
             DistanceList.Clear();
             for (int counter = 0; counter < (Points.Count - 1); counter += 2)
             {
-                horizontal = (Math.Abs(Points[counter].X - Points[counter + 1].X)) * FO.Width / Math.Abs(TransfObjPoint3.X - TransfObjPoint4.X);
-                vertical = (Math.Abs(Points[counter].Y - Points[counter + 1].Y)) * FO.Height / Math.Abs(TransfObjPoint2.Y - TransfObjPoint3.Y);
+                horizontal = (Math.Abs(Points[counter].X - Points[counter + 1].X)) * FO.Width / Math.Abs(ObjPoint3.X - ObjPoint4.X);
+                vertical = (Math.Abs(Points[counter].Y - Points[counter + 1].Y)) * FO.Height / Math.Abs(ObjPoint2.Y - ObjPoint3.Y);
                 distance = Math.Sqrt(horizontal * horizontal + vertical * vertical);
                 
                 if (PitchOfRoof.Length > 0)
@@ -245,15 +245,15 @@ namespace TORDAFEN
 
                     if (pitchOfRoofList[0] == "立")
                     {
-                        double a1 = (Math.Pow((y1 - y2) / (TransfObjPoint2.Y - TransfObjPoint3.Y), 2)) * FO.Height * FO.Height * (100.0 / (ig * ig) + 1);
-                        double a2 = (Math.Pow((x1 - x2) / (TransfObjPoint3.X - TransfObjPoint4.X), 2)) * FO.Width * FO.Width;
+                        double a1 = (Math.Pow((y1 - y2) / (ObjPoint2.Y - ObjPoint3.Y), 2)) * FO.Height * FO.Height * (100.0 / (ig * ig) + 1);
+                        double a2 = (Math.Pow((x1 - x2) / (ObjPoint3.X - ObjPoint4.X), 2)) * FO.Width * FO.Width;
 
                         distance = Math.Sqrt(a1 + a2);
                     }
                     else
                     {
-                        double a1 = (Math.Pow((y1 - y2) / (TransfObjPoint2.Y - TransfObjPoint3.Y), 2)) * FO.Height * FO.Height * (ig * ig / 100.0 + 1);
-                        double a2 = (Math.Pow((x1 - x2) / (TransfObjPoint3.X - TransfObjPoint4.X), 2)) * FO.Width * FO.Width;
+                        double a1 = (Math.Pow((y1 - y2) / (ObjPoint2.Y - ObjPoint3.Y), 2)) * FO.Height * FO.Height * (ig * ig / 100.0 + 1);
+                        double a2 = (Math.Pow((x1 - x2) / (ObjPoint3.X - ObjPoint4.X), 2)) * FO.Width * FO.Width;
 
                         distance = Math.Sqrt(a1 + a2);
                     }
