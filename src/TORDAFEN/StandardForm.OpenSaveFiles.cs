@@ -661,7 +661,7 @@ public partial class StandardForm : Form
 			DeclarationList.TotalHeader = rm.GetString("String167", CultureClass.culture);
 		}
 		KSXFileClass.LoadKSX(fileName, ref images, ref PartList, ref measureResultFile, ref DeclarationList);
-		// A null image images means the load did not complete; nothing has been cleared yet, so the
+		// A null image list means the load did not complete; nothing has been cleared yet, so the
 		// current project stays on screen.
 		if (images == null)
 		{
