@@ -1160,7 +1160,7 @@ namespace TORDAFEN
             // ------------------------------------------------------------------------------------
             // VARIABLES
 
-            int ly = 1;
+            int SeedNumber = 1;
             int IndexRegion = GetRegionIndexByName(RegionsName);
             RegionList[IndexRegion].IsNameFixed = false;
             RegionList[IndexRegion].NameFixed = "";
@@ -1186,16 +1186,16 @@ namespace TORDAFEN
             double stepValue = 60.0 / (RegionList[IndexRegion].BoundaryPoints.Count + RegionList[IndexRegion].InsidePoints.Count);   // 60 es desde el 5 hasta el 65%
             int tempPW2 = 0;
 
-            int ForApp = 0;
+            int QueueIndex = 0;
             // The size of HolesNumber is captured before any label is taken, so newly made labels
-            // are RegionList.Count + HolesApp + ly. ly goes up by one per seed, so each part gets
-            // a distinct label.
-            int HolesApp = HolesNumber.Count;
+            // are RegionList.Count + HolesAtStart + SeedNumber. SeedNumber goes up by one per
+            // seed, so each part gets a distinct label.
+            int HolesAtStart = HolesNumber.Count;
 
             // ------------------------------------------------------------------------------------
             // PASO 1: GUARDAMOS EL NUMERO DE LA REGION ORIGINAL
 
-            int REI = Matrix[RegionList[IndexRegion].BoundaryPoints[0].Y][RegionList[IndexRegion].BoundaryPoints[0].X];
+            int OriginalRegionNumber = Matrix[RegionList[IndexRegion].BoundaryPoints[0].Y][RegionList[IndexRegion].BoundaryPoints[0].X];
 
 
 
@@ -1206,25 +1206,24 @@ namespace TORDAFEN
 
             int j;
             Point p;
-            int i, k, RowSize;
+            int i, k, QueueSize;
             // Each boundary point that is still labelled starts a flood fill. The fill removes the
             // boundary points it reaches, so a part that is already filled does not start again.
             for (j = 0; j < RegionList[IndexRegion].BoundaryPoints.Count; j++)
             {
-                RowSize = 1;
+                QueueSize = 1;
                 p = new Point(RegionList[IndexRegion].BoundaryPoints[j].X, RegionList[IndexRegion].BoundaryPoints[j].Y);
                 // i is the label being replaced. Once a pixel is relabelled it no longer matches,
                 // so the fill visits each pixel only once.
                 i = Matrix[p.Y][p.X];
                 r.Add(p);
 
-                // r works as a queue: RowSize grows as neighbours are appended, and ForApp walks
-                // it. Points in r hold X as column and Y as row, so the names RowIndex and
-                // CollIndex are swapped relative to their meaning.
-                for (ForApp = 0; ForApp < RowSize; ForApp++)
+                // r works as a queue: QueueSize grows as neighbours are appended, and QueueIndex
+                // walks it. Points in r hold X as the column and Y as the row.
+                for (QueueIndex = 0; QueueIndex < QueueSize; QueueIndex++)
                 {
-                    RowIndex = r[ForApp].X;
-                    CollIndex = r[ForApp].Y;
+                    CollIndex = r[QueueIndex].X;
+                    RowIndex = r[QueueIndex].Y;
 
                     // The nine offsets include (0,0), so the seed pixel itself is relabelled on
                     // the first pass.
@@ -1233,9 +1232,9 @@ namespace TORDAFEN
                         int o;
                         for (o = -1; o <= 1; o++)
                         {
-                            if (RowIndex + k >= 0 && RowIndex + k < Matrix[0].Count && CollIndex + o >= 0 && CollIndex + o < Matrix.Count)
+                            if (CollIndex + k >= 0 && CollIndex + k < Matrix[0].Count && RowIndex + o >= 0 && RowIndex + o < Matrix.Count)
                             {
-                                if (Matrix[CollIndex + o][RowIndex + k] == i)
+                                if (Matrix[RowIndex + o][CollIndex + k] == i)
                                 {
                                     if (HolesNumber.Count > 0)
                                     {
@@ -1243,7 +1242,7 @@ namespace TORDAFEN
                                     }
                                     else
                                     {
-                                        RegionNumber = RegionList.Count + HolesApp + ly;
+                                        RegionNumber = RegionList.Count + HolesAtStart + SeedNumber;
                                     }
 
                                     if (!EditingRegionNumber.Contains(RegionNumber))
@@ -1251,16 +1250,16 @@ namespace TORDAFEN
                                         EditingRegionNumber.Add(RegionNumber);
                                     }
 
-                                    Matrix[CollIndex + o][RowIndex + k] = RegionNumber;
+                                    Matrix[RowIndex + o][CollIndex + k] = RegionNumber;
 
-                                    r.Add(new Point(RowIndex + k, CollIndex + o));
+                                    r.Add(new Point(CollIndex + k, RowIndex + o));
 
-                                    int x = RegionList[IndexRegion].IndexOfBoundaryPoint(RowIndex + k, CollIndex + o);
-                                    if (x != -1)
+                                    int PointIndex = RegionList[IndexRegion].IndexOfBoundaryPoint(CollIndex + k, RowIndex + o);
+                                    if (PointIndex != -1)
                                     {
-                                        RegionList[IndexRegion].BoundaryPoints.RemoveAt(x);
+                                        RegionList[IndexRegion].BoundaryPoints.RemoveAt(PointIndex);
                                     }
-                                    RowSize += 1;
+                                    QueueSize += 1;
                                 }
                             }
                         }
@@ -1279,7 +1278,7 @@ namespace TORDAFEN
                     }
                 }
 
-                ly += 1;
+                SeedNumber += 1;
 
                 // A recycled label is taken out of the free list only after its part has been
                 // filled, so every pixel of that part gets the same label.
@@ -1306,7 +1305,7 @@ namespace TORDAFEN
 
             // The old label is now unused in the grid and becomes free for the next create or
             // split.
-            HolesNumber.Add(REI);
+            HolesNumber.Add(OriginalRegionNumber);
 
             // ------------------------------------------------------------------------------------
             // ELIMINAMOS LA REGION
