@@ -471,8 +471,7 @@ namespace TORDAFEN
             int t = GetRegionIndexByName(RegionName);
             if (t != -1)
             {
-                Region r = new Region(RegionList[t]);
-                return r;
+                return new Region(RegionList[t]);
             }
             return null;
         }

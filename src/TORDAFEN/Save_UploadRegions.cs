@@ -525,8 +525,7 @@ namespace TORDAFEN
 
         public void AddPoint(int x, int y)
         {
-            Point p1 = new Point(x, y);
-            Points.Add(p1);
+            Points.Add(new Point(x, y));
         }
         //Se busca el máximo y mínimo en el RomboLimits para colocar el límite de la cortina en estos puntos
         public void LimitsRect()
