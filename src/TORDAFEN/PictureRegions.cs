@@ -839,8 +839,6 @@ namespace TORDAFEN
 
             String NName;
             int v;
-            Region ri;
-            Color c;
             PointR p;
             // The scan is half-open: rows TopY..BottomY-1 and columns LeftX..RightX-1. Pixels
             // outside Limits are not assigned even if they carry a label.
@@ -868,13 +866,11 @@ namespace TORDAFEN
                         // pixels.
                         if (RegionList.Count == 0 || GetRegionIndexByName(NName) == -1)
                         {
-                            ri = new Region(NName);
-                            RegionList.Add(ri);
+                            RegionList.Add(new Region(NName));
                         }
 
                         // The pixel colour is taken from ActualPicture. PrePicture is not read.
-                        c = ActualPicture.GetPixel(lft, top);
-                        p = new PointR(lft, top, c);
+                        p = new PointR(lft, top, ActualPicture.GetPixel(lft, top));
 
                         // SegmentationAlgorithm.IfBoundaryPoint decides whether the pixel goes in
                         // the boundary list or the inside list. Later lookups that read
@@ -970,8 +966,6 @@ namespace TORDAFEN
 
             String NName;
             int v;
-            Region ri;
-            Color c;
             PointR p;
             for (top = Limits.TopY; top < Limits.BottomY; top++)
             {
@@ -992,16 +986,14 @@ namespace TORDAFEN
 
                         if (RegionList.Count == 0 || GetRegionIndexByName(NName) == -1)
                         {
-                            ri = new Region(NName);
-                            RegionList.Add(ri);
+                            RegionList.Add(new Region(NName));
                             if (EditingRegionNumber.Contains(Matrix[top][lft]))
                             {
                                 EditingRegionName.Add(NName);
                             }
                         }
 
-                        c = ActualPicture.GetPixel(lft, top);
-                        p = new PointR(lft, top, c);
+                        p = new PointR(lft, top, ActualPicture.GetPixel(lft, top));
 
                         if (SegmentationAlgorithm.IfBoundaryPoint(Matrix, top, lft))
                         {
