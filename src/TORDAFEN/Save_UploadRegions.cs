@@ -483,7 +483,7 @@ namespace TORDAFEN
             }
             return p1;
         }
-        //Se elmina la región completa sin modificar la matriz que representa al huracán
+        //Se elmina la región completa sin modificar la matriz de segmentación
         public void DeleteRegion()
         {
             this.BoundaryPoints.Clear();
@@ -492,13 +492,13 @@ namespace TORDAFEN
         #endregion;
     }
 
-    public class RegionLimits //Se utiliza para guardar los límites de la Cortina de Nubes, por lo que se tiene: 
-    {                           //Punto más a la izquierda, arriba, derecha y abajo de la región (RomboLimits)
+    public class RegionLimits //Se utiliza para guardar los límites del área medida, por lo que se tiene: 
+    {                           //Punto más a la izquierda, arriba, derecha y abajo de la región (RegionLimits)
         public int TopY;
         public int RightX;
         public int LeftX;
         public int BottomY;
-        public bool Completed;  //Se utiliza cuando el RomboLimits quedó definido y se ha completado el proceso.
+        public bool Completed;  //Se utiliza cuando el RegionLimits quedó definido y se ha completado el proceso.
         public List<Point> Points = new List<Point>();
 
         public RegionLimits()
@@ -527,7 +527,7 @@ namespace TORDAFEN
         {
             Points.Add(new Point(x, y));
         }
-        //Se busca el máximo y mínimo en el RomboLimits para colocar el límite de la cortina en estos puntos
+        //Se busca el máximo y mínimo en el RegionLimits para colocar el límite del área en estos puntos
         public void LimitsRect()
         {
             //Se comprueba que haya al menos un punto agregado a la variable
@@ -561,7 +561,7 @@ namespace TORDAFEN
             }
         }
 
-        //Método para pasar los valores de un rectangulo a un Rombo, se usa cuando se inicia Edición de nubes con un RomboLimits original
+        //Método para pasar los valores de un rectangulo a un Rombo
         public void DefaultValues(int Left, int Right, int Top, int Bottom)
         {
             //Se coloca de izquierda a derecha y sentido de las manecillas del reloj ya que es en este sentido que se deben ingresar
@@ -574,7 +574,7 @@ namespace TORDAFEN
         }
            
 
-        //Método para eliminar el RomboLimits
+        //Método para eliminar el RegionLimits
         public void Delete()
         {
             // Resets everything to the state of a newly built object, so Completed is false until
