@@ -10,11 +10,11 @@ namespace TORDAFEN.Tests
 {
     // Pictures, views, zoom, mode, language and rotation, run in the one main window.
     [Collection("MainWindow")]
-    public class JobsATests
+    public class PicturesAndViewsTests
     {
         private readonly MainWindowFixture main;
 
-        public JobsATests(MainWindowFixture main)
+        public PicturesAndViewsTests(MainWindowFixture main)
         {
             this.main = main;
         }
@@ -57,7 +57,7 @@ namespace TORDAFEN.Tests
         // A 400 x 300 white picture with a red block from (50, 50) to (150, 150).
         private void OpenPicture()
         {
-            string file = Path.Combine(Path.GetTempPath(), "TORDAFEN-jobs-a.png");
+            string file = Path.Combine(Path.GetTempPath(), "TORDAFEN-red-block.png");
             using (var picture = new Bitmap(400, 300))
             using (Graphics g = Graphics.FromImage(picture))
             {
