@@ -11,17 +11,17 @@ namespace TORDAFEN.Tests
 {
     // Rotation, reference object and reference size, done in the main window as a user would.
     [Collection("MainWindow")]
-    public class JobsBTests
+    public class RotationAndReferenceTests
     {
         private readonly MainWindowFixture main;
 
-        public JobsBTests(MainWindowFixture main)
+        public RotationAndReferenceTests(MainWindowFixture main)
         {
             this.main = main;
         }
 
         // Runs the action in the window and answers the dialogs it opens: the reference size with
-        // width x height, the area result with the name "J19", a message box with the button
+        // width x height, the area result with the name "area", a message box with the button
         // labelled yesOrNo.
         private void Act(Action act, string width = "3", string height = "2", string yesOrNo = "No")
         {
@@ -35,7 +35,7 @@ namespace TORDAFEN.Tests
                 }
                 else if (f is ResultForm)
                 {
-                    MainWindowFixture.Find<TextBox>(f, "areaNameTextBox").Text = "J19";
+                    MainWindowFixture.Find<TextBox>(f, "areaNameTextBox").Text = "area";
                     MainWindowFixture.Find<Button>(f, "addDataButton").PerformClick();
                 }
                 else if (f.GetType().Name.Contains("MessageBox"))
@@ -48,7 +48,7 @@ namespace TORDAFEN.Tests
         // White 1200x900 picture with a 300x200 red rectangle at (100,100).
         private void OpenPicture()
         {
-            string file = Path.Combine(Path.GetTempPath(), "TORDAFEN-jobs-b.png");
+            string file = Path.Combine(Path.GetTempPath(), "TORDAFEN-red-rectangle.png");
             using (var picture = new Bitmap(1200, 900))
             using (Graphics g = Graphics.FromImage(picture))
             {
@@ -177,13 +177,13 @@ namespace TORDAFEN.Tests
                 main.Drag(500, 400, 900, 800);
                 main.Menu("calculateAreaToolStripMenuItem");
             });
-            main.Form.Invoke(new Action(() => Assert.StartsWith("16.00", ResultValue("J19"))));
+            main.Form.Invoke(new Action(() => Assert.StartsWith("16.00", ResultValue("area"))));
 
             Act(() => main.Field<Button>("scaleChange").PerformClick(), "6", "4", "Yes");
             main.Form.Invoke(new Action(() =>
             {
                 Assert.Equal("6", main.Field<TextBox>("textBoxBaseW").Text);
-                Assert.StartsWith("64.00", ResultValue("J19"));
+                Assert.StartsWith("64.00", ResultValue("area"));
             }));
         }
     }
