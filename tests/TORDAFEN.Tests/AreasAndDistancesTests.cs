@@ -13,7 +13,7 @@ namespace TORDAFEN.Tests
     // Areas, removals, regions, distances and their results, measured in the main window as a user
     // would: a 2 m x 1 m reference over 200 x 100 pixels, so 100 pixels are 1 m.
     [Collection("MainWindow")]
-    public class JobsCTests : IDisposable
+    public class AreasAndDistancesTests : IDisposable
     {
         private readonly MainWindowFixture main;
         // How the dialogs are answered: result name and part, removal name, roof view and the
@@ -27,7 +27,7 @@ namespace TORDAFEN.Tests
         private bool warned;
         private readonly List<string> messages = new List<string>();
 
-        public JobsCTests(MainWindowFixture main)
+        public AreasAndDistancesTests(MainWindowFixture main)
         {
             this.main = main;
         }
@@ -145,8 +145,8 @@ namespace TORDAFEN.Tests
         public void WindowsMarkedInsideTheWallAreTakenOffAndRegisteredAsTheirPerimeters()
         {
             OpenWall();
-            resultName = "J23";
-            removalName = "J23w";
+            resultName = "wall";
+            removalName = "window";
             Ui(() =>
             {
                 WallArea();
@@ -159,9 +159,9 @@ namespace TORDAFEN.Tests
             });
             main.Form.Invoke(new Action(() =>
             {
-                Assert.Equal(26.0, Value("J23"), 2);
-                Assert.Equal(6.0, Value("J23w_D0"), 2);
-                Assert.Equal(6.0, Value("J23w_D1"), 2);
+                Assert.Equal(26.0, Value("wall"), 2);
+                Assert.Equal(6.0, Value("window_D0"), 2);
+                Assert.Equal(6.0, Value("window_D1"), 2);
                 // Registering the perimeters leaves the windows' own corners as they were.
                 MeasureRemArea removed = main.Field<List<BuildingPartObject>>("PartList").SelectMany(p => p.removeAreaList).Last();
                 Assert.Equal(new[] { 4, 4 }, removed.AreaList.Select(a => a.Points.Count));
@@ -172,7 +172,7 @@ namespace TORDAFEN.Tests
         public void RegionPickedAfterTheSegmentationInPhotoModeIsTakenOffTheArea()
         {
             OpenWall("changePhotoToolStripMenuItem");
-            resultName = "J24";
+            resultName = "segmented";
             try
             {
                 Ui(() =>
@@ -185,7 +185,7 @@ namespace TORDAFEN.Tests
                     main.Click(550, 500);
                     main.Menu("calculateAreaToolStripMenuItem");
                 });
-                main.Form.Invoke(new Action(() => Assert.InRange(Value("J24"), 27.9, 28.1)));
+                main.Form.Invoke(new Action(() => Assert.InRange(Value("segmented"), 27.9, 28.1)));
             }
             finally
             {
@@ -197,7 +197,7 @@ namespace TORDAFEN.Tests
         public void AreaIsRegisteredUnderTheChosenPartAfterAnEmptyNameIsRefused()
         {
             OpenWall();
-            resultName = "J25";
+            resultName = "chosen-part";
             resultPart = 1;
             Ui(() =>
             {
@@ -206,8 +206,8 @@ namespace TORDAFEN.Tests
             });
             main.Form.Invoke(new Action(() =>
             {
-                Assert.Equal(30.0, Value("J25"), 2);
-                Assert.Equal(main.Field<List<BuildingPartObject>>("PartList").Single(p => p.partName == resultPartName).partID.ToString(), Row("J25").Cells[3].Value.ToString());
+                Assert.Equal(30.0, Value("chosen-part"), 2);
+                Assert.Equal(main.Field<List<BuildingPartObject>>("PartList").Single(p => p.partName == resultPartName).partID.ToString(), Row("chosen-part").Cells[3].Value.ToString());
                 Assert.Contains(main.Field<System.Resources.ResourceManager>("rm").GetString("String097", CultureClass.culture), messages);
             }));
         }
@@ -216,7 +216,7 @@ namespace TORDAFEN.Tests
         public void RoofAreaSeenFromAboveAtFortyFiveDegreesIsTheAreaOverCos45()
         {
             OpenWall();
-            resultName = "J26";
+            resultName = "roof";
             Ui(() =>
             {
                 WallArea();
@@ -224,7 +224,7 @@ namespace TORDAFEN.Tests
             });
             main.Form.Invoke(new Action(() =>
             {
-                Assert.Equal(30.0 / Math.Cos(Math.PI / 4), Value("J26"), 2);
+                Assert.Equal(30.0 / Math.Cos(Math.PI / 4), Value("roof"), 2);
                 // No closed dialog stays owned by the window (Mono would lay the window out from
                 // the finalizer and end the program).
                 Assert.DoesNotContain(main.Form.OwnedForms, f => f is CalcRoofSettingDialog || f is DimensionForm);
@@ -247,7 +247,7 @@ namespace TORDAFEN.Tests
                 ((createNSEWForm)f).NImageChanged = true;
                 MainWindowFixture.Find<Button>(f, "buttonOK").PerformClick();
             });
-            resultName = "J26n";
+            resultName = "north-roof";
             Ui(() =>
             {
                 main.Menu("toolStripButtonN");
@@ -316,7 +316,7 @@ namespace TORDAFEN.Tests
         public void EachLineIsRegisteredWithItsOwnLength()
         {
             OpenWall();
-            resultName = "J28";
+            resultName = "line";
             Ui(() =>
             {
                 Polygon("selectDistanceWithLinesToolStripMenuItem", 400, 300, 1000, 300);
@@ -325,8 +325,8 @@ namespace TORDAFEN.Tests
             });
             main.Form.Invoke(new Action(() =>
             {
-                Assert.Equal(6.0, Value("J28_D0"), 2);
-                Assert.Equal(5.0, Value("J28_D1"), 2);
+                Assert.Equal(6.0, Value("line_D0"), 2);
+                Assert.Equal(5.0, Value("line_D1"), 2);
             }));
         }
 
@@ -334,21 +334,21 @@ namespace TORDAFEN.Tests
         public void RoofDistanceSeenFromTheSideAtFortyFiveDegreesLengthensTheUprightPart()
         {
             OpenWall();
-            resultName = "J29";
+            resultName = "roof-line";
             roofFromSide = true;
             Ui(() =>
             {
                 Polygon("selectDistanceWithPolygonToolStripMenuItem", 400, 300, 1000, 300, 1000, 800);
                 main.Menu("calculateRoofDistanceToolStripMenuItem");
             });
-            main.Form.Invoke(new Action(() => Assert.Equal(6 + 5 * Math.Sqrt(2), Value("J29_D0"), 2)));
+            main.Form.Invoke(new Action(() => Assert.Equal(6 + 5 * Math.Sqrt(2), Value("roof-line_D0"), 2)));
         }
 
         [Fact]
         public void EscapeTakesBackAPointAndADraggedCornerChangesTheArea()
         {
             OpenWall();
-            resultName = "J30";
+            resultName = "triangle";
             Ui(() =>
             {
                 main.Menu("selectMeasuringAreaWithPolygonToolStripMenuItem");
@@ -366,7 +366,7 @@ namespace TORDAFEN.Tests
                 main.Menu("calculateAreaToolStripMenuItem");
             });
             // The triangle (400,300) (900,300) (1000,800): 500 x 500 / 2 pixels.
-            main.Form.Invoke(new Action(() => Assert.Equal(12.5, Value("J30"), 2)));
+            main.Form.Invoke(new Action(() => Assert.Equal(12.5, Value("triangle"), 2)));
         }
     }
 }
