@@ -11,7 +11,7 @@ namespace TORDAFEN.Tests
 {
     // The results table and the building parts, used from the main window as a user would.
     [Collection("MainWindow")]
-    public class JobsDTests : IDisposable
+    public class ResultsAndPartsTests : IDisposable
     {
         private readonly MainWindowFixture main;
         private readonly List<BuildingPartObject> partsBefore;
@@ -21,7 +21,7 @@ namespace TORDAFEN.Tests
         private string reply = "No";
         private readonly List<string> messages = new List<string>();
 
-        public JobsDTests(MainWindowFixture main)
+        public ResultsAndPartsTests(MainWindowFixture main)
         {
             this.main = main;
             partsBefore = main.Field<List<BuildingPartObject>>("PartList").Select(p => new BuildingPartObject
@@ -149,33 +149,33 @@ namespace TORDAFEN.Tests
         }
 
         [Fact]
-        public void J31SelectedResultIsHighlightedAndClickingItAgainClearsTheHighlight()
+        public void SelectedResultIsHighlightedAndClickingItAgainClearsTheHighlight()
         {
-            MeasuredWall("J31");
+            MeasuredWall("highlighted");
             Ui(() =>
             {
                 Color plain = Screen(450, 350);
-                Grid("resultDataGridView", Row("J31"), 0);
+                Grid("resultDataGridView", Row("highlighted"), 0);
                 Assert.NotEqual(plain, Screen(450, 350));
                 Assert.True(main.Field<DataGridView>("partsColorDataGridView1").Rows[1].Selected);
                 Assert.True(main.Field<Button>("changePartButton1").Enabled);
                 Assert.Equal(main.Field<List<BuildingPartObject>>("PartList").Count(p => p.partUsed == 1), main.Field<ComboBox>("changePartComboBox1").Items.Count);
-                Grid("resultDataGridView", Row("J31"), 0);
+                Grid("resultDataGridView", Row("highlighted"), 0);
                 Assert.Equal(plain, Screen(450, 350));
                 Assert.False(main.Field<Button>("changePartButton1").Enabled);
             });
         }
 
         [Fact]
-        public void J32ResultMovedToAnotherPartTakesItsColour()
+        public void ResultMovedToAnotherPartTakesItsColour()
         {
-            MeasuredWall("J32");
+            MeasuredWall("moved");
             Ui(() =>
             {
-                Grid("resultDataGridView", Row("J32"), 0);
+                Grid("resultDataGridView", Row("moved"), 0);
                 main.Field<ComboBox>("changePartComboBox1").SelectedIndex = 1;
                 main.Field<Button>("changePartButton1").PerformClick();
-                DataGridViewRow row = main.Field<DataGridView>("resultDataGridView").Rows[Row("J32")];
+                DataGridViewRow row = main.Field<DataGridView>("resultDataGridView").Rows[Row("moved")];
                 Assert.Empty(Part(1).targetAreaList);
                 Assert.Equal(Part(2).partColor, Assert.Single(Part(2).targetAreaList).AreaColor);
                 Assert.Equal("2", row.Cells[3].Value);
@@ -185,13 +185,13 @@ namespace TORDAFEN.Tests
         }
 
         [Fact]
-        public void J33ResultDeletedAfterOk()
+        public void ResultDeletedAfterOk()
         {
-            MeasuredWall("J33");
+            MeasuredWall("deleted");
             reply = "OK";
             Ui(() =>
             {
-                Grid("resultDataGridView", Row("J33"), 0);
+                Grid("resultDataGridView", Row("deleted"), 0);
                 main.Field<Button>("deleteResultButton").PerformClick();
                 Assert.Equal(new[] { Text("String111") }, messages);
                 Assert.Empty(main.Field<DataGridView>("resultDataGridView").Rows);
@@ -200,32 +200,32 @@ namespace TORDAFEN.Tests
         }
 
         [Fact]
-        public void J34ResultRenamedFromTheContextMenu()
+        public void ResultRenamedFromTheContextMenu()
         {
-            MeasuredWall("J34");
+            MeasuredWall("named");
             // The input box: a plain form with the name in its text box.
             dialog = f =>
             {
-                f.Controls.OfType<TextBox>().Single().Text = "J34b";
+                f.Controls.OfType<TextBox>().Single().Text = "renamed";
                 f.AcceptButton.PerformClick();
             };
             Ui(() =>
             {
-                Grid("resultDataGridView", Row("J34"), 0, MouseButtons.Right);
+                Grid("resultDataGridView", Row("named"), 0, MouseButtons.Right);
                 Assert.True(main.Field<ContextMenuStrip>("modifyContextMenuStrip").Visible);
                 main.Menu("modifyResultName");
-                Assert.Equal("J34b", Part(1).targetAreaList[0].AreaName);
-                Row("J34b");
+                Assert.Equal("renamed", Part(1).targetAreaList[0].AreaName);
+                Row("renamed");
             });
         }
 
         [Fact]
-        public void J35RemeasureShowsTheResultAndStartsANewArea()
+        public void RemeasureShowsTheResultAndStartsANewArea()
         {
-            MeasuredWall("J35");
+            MeasuredWall("remeasured");
             Ui(() =>
             {
-                Grid("resultDataGridView", Row("J35"), 0, MouseButtons.Right);
+                Grid("resultDataGridView", Row("remeasured"), 0, MouseButtons.Right);
                 main.Menu("modifyMeasuredArea");
                 Assert.True(Part(1).targetAreaList[0].isDisplay);
                 Assert.Empty(main.Field<MeasureArea>("FArea").Points);
@@ -237,12 +237,12 @@ namespace TORDAFEN.Tests
         }
 
         [Fact]
-        public void J36PartClickedInTheGridTakesTheResultAndItsTickShowsIt()
+        public void PartClickedInTheGridTakesTheResultAndItsTickShowsIt()
         {
-            MeasuredWall("J36", () => Grid("partsColorDataGridView1", 2, 1));
+            MeasuredWall("ticked", () => Grid("partsColorDataGridView1", 2, 1));
             Ui(() =>
             {
-                Assert.Equal("J36", Assert.Single(Part(2).targetAreaList).AreaName);
+                Assert.Equal("ticked", Assert.Single(Part(2).targetAreaList).AreaName);
                 Color hidden = Screen(450, 350);
                 Grid("partsColorDataGridView1", 2, 0);
                 Assert.True(Part(2).targetAreaList[0].isDisplay);
@@ -254,26 +254,26 @@ namespace TORDAFEN.Tests
         }
 
         [Fact]
-        public void J37NewPartIsAddedToTheGridAndTheList()
+        public void NewPartIsAddedToTheGridAndTheList()
         {
             dialog = f =>
             {
-                MainWindowFixture.Find<TextBox>(f, "nameTextBox").Text = "J37";
+                MainWindowFixture.Find<TextBox>(f, "nameTextBox").Text = "new-part";
                 MainWindowFixture.Find<Button>(f, "okButton").PerformClick();
             };
             Ui(() => main.Field<Button>("addNewPartButton").PerformClick());
             main.Form.Invoke(new Action(() =>
             {
                 List<BuildingPartObject> parts = main.Field<List<BuildingPartObject>>("PartList");
-                Assert.Equal("J37", parts.Last().partName);
+                Assert.Equal("new-part", parts.Last().partName);
                 Assert.Equal(parts.Count - 1, parts.Last().partID);
-                Assert.Equal("J37", main.Field<DataGridView>("partsColorDataGridView1").Rows[parts.Count - 1].Cells[1].Value);
+                Assert.Equal("new-part", main.Field<DataGridView>("partsColorDataGridView1").Rows[parts.Count - 1].Cells[1].Value);
                 Assert.True(main.Field<bool>("NeedSaveInitialPart"));
             }));
         }
 
         [Fact]
-        public void J38SettingsRenameAndUntickAPartAndWriteThePartFile()
+        public void SettingsRenameAndUntickAPartAndWriteThePartFile()
         {
             // The dialog writes the part file next to the program, here the test host.
             string file = Path.Combine(Application.StartupPath, Text("String115"));
@@ -281,7 +281,7 @@ namespace TORDAFEN.Tests
             {
                 var grid = MainWindowFixture.Find<DataGridView>(f, "displayStatusDataGridView");
                 Grid(grid, 1, 3);
-                MainWindowFixture.Find<TextBox>(f, "textBoxPartName").Text = "J38";
+                MainWindowFixture.Find<TextBox>(f, "textBoxPartName").Text = "renamed-part";
                 MainWindowFixture.Find<Button>(f, "buttonAccept").PerformClick();
                 Grid(grid, 2, 0);
                 MainWindowFixture.Find<Button>(f, "buttonOK").Focus();
@@ -293,18 +293,18 @@ namespace TORDAFEN.Tests
                 main.Form.Invoke(new Action(() =>
                 {
                     DataGridView grid = main.Field<DataGridView>("partsColorDataGridView1");
-                    Assert.Equal("J38", grid.Rows[1].Cells[1].Value);
+                    Assert.Equal("renamed-part", grid.Rows[1].Cells[1].Value);
                     Assert.Equal(0, Part(2).partUsed);
                     Assert.False(grid.Rows[2].Visible);
                 }));
                 string[] lines = File.ReadAllLines(file);
-                Assert.Contains("J38,149,38,45,1", lines);
+                Assert.Contains("renamed-part,149,38,45,1", lines);
                 Assert.Contains(partsBefore[2].partName + ",126,31,50,0", lines);
             });
         }
 
         [Fact]
-        public void J39PartListIsSavedAsTheDefaultPartFile()
+        public void PartListIsSavedAsTheDefaultPartFile()
         {
             string file = Path.Combine(Environment.CurrentDirectory, Text("String115"));
             KeepingFile(file, () =>
