@@ -10,12 +10,12 @@ namespace TORDAFEN.Tests
 {
     // Saving, opening, reports, statement, help and exit, run from the main window's menus.
     [Collection("MainWindow")]
-    public class JobsETests : IDisposable
+    public class FilesAndReportsTests : IDisposable
     {
         private readonly MainWindowFixture main;
         private readonly List<BuildingPartObject> partsBefore;
 
-        public JobsETests(MainWindowFixture main)
+        public FilesAndReportsTests(MainWindowFixture main)
         {
             this.main = main;
             partsBefore = new List<BuildingPartObject>((List<BuildingPartObject>)main.Field("PartList"));
@@ -129,7 +129,7 @@ namespace TORDAFEN.Tests
         // One used part holding one area of the given value in the single view.
         private void OnePart(string areaName, double value)
         {
-            var part = new BuildingPartObject { partName = "wallE", partColor = Color.Red, partID = 0, partUsed = 1 };
+            var part = new BuildingPartObject { partName = "wall", partColor = Color.Red, partID = 0, partUsed = 1 };
             MeasureArea area = new MeasureAreaPolygon(Color.Red) { AreaName = areaName, AreaValue = value, View = ViewType.None };
             area.Points.AddRange(new[] { new Point(10, 10), new Point(60, 10), new Point(60, 40) });
             area.Completed = true;
@@ -192,7 +192,7 @@ namespace TORDAFEN.Tests
                 Assert.Equal(Reference().Points, main.Form.FObject.Points);
                 Assert.Equal(2f, main.Form.FObject.Width);
                 Assert.Null(main.Field("FObjectN"));
-                Assert.Equal("wallE", Assert.Single((List<BuildingPartObject>)main.Field("PartList")).partName);
+                Assert.Equal("wall", Assert.Single((List<BuildingPartObject>)main.Field("PartList")).partName);
                 Assert.Equal("壁1", ((DataGridView)main.Field("resultDataGridView")).Rows[0].Cells[0].Value);
                 // The statement read from the project replaces the one held before.
                 Assert.Equal(1500, Assert.Single(main.Form.DeclarationList.Items).PriceXUnit);
@@ -222,7 +222,7 @@ namespace TORDAFEN.Tests
             System.IO.File.Delete(detail);
             System.IO.File.Delete(totals);
 
-            string total = ",,面積,wallE," + 6.0.ToString("F") + ",㎡";
+            string total = ",,面積,wall," + 6.0.ToString("F") + ",㎡";
             Assert.Contains(total, detailLines);
             Assert.Contains(",,面積,壁1," + 6.0.ToString("F") + ",㎡,,単面", detailLines);
             Assert.Contains(total, totalLines);
