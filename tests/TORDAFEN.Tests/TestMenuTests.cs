@@ -9,17 +9,17 @@ using Xunit;
 
 namespace TORDAFEN.Tests
 {
-    // The Test menu (J50-J53): pictures marked with pure green reference corners and pure red
+    // The Test menu: pictures marked with pure green reference corners and pure red
     // area corners, measured as the program measures them.
     [Collection("MainWindow")]
-    public class JobsFTests
+    public class TestMenuTests
     {
         private readonly MainWindowFixture main;
         // What the dimension dialog is answered with, and the last message box text.
         private string referenceWidth = "1";
         private string message;
 
-        public JobsFTests(MainWindowFixture main)
+        public TestMenuTests(MainWindowFixture main)
         {
             this.main = main;
         }
@@ -48,13 +48,13 @@ namespace TORDAFEN.Tests
 
         private static string Folder()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "TORDAFEN-jobsf-" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), "TORDAFEN-test-menu-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
         }
 
         // Clicks the menu item while a timer answers the folder, dimension, message and save
-        // dialogs that the test jobs open: OK, the reference size, "No" (or OK), and Cancel.
+        // dialogs that the Test menu items open: OK, the reference size, "No" (or OK), and Cancel.
         private void ClickAnswering(string item, string folder = null)
         {
             main.Form.Invoke(new Action(() =>
@@ -101,7 +101,7 @@ namespace TORDAFEN.Tests
             return (Form)typeof(CommonDialog).GetField("form", MainWindowFixture.Any).GetValue(dialog);
         }
 
-        // The results the test jobs added since count results were there.
+        // The results the Test menu items added since count results were there.
         private List<MeasureResultClass> ResultsAfter(int count)
         {
             return main.Form.Measurements.ResultList.Skip(count).ToList();
@@ -144,7 +144,7 @@ namespace TORDAFEN.Tests
             Directory.Delete(folder, true);
         }
 
-        // Loads a marked picture and sizes its reference 1 x 1, as the first step of J50 leaves it.
+        // Loads a marked picture and sizes its reference 1 x 1, as the first step of the batch test leaves it.
         private void LoadMarkedPicture(string file)
         {
             MarkedPicture(file, 1, 4, Rectangle6);
