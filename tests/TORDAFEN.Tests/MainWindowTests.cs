@@ -290,7 +290,7 @@ namespace TORDAFEN.Tests
         [Fact]
         public void EveryMenuItemAndButtonIsJoinedToItsHandler()
         {
-            // A handler is named after its control, control_Event; these four pairs differ in name.
+            // A handler is named after its control, control_Event; these five pairs differ in name.
             var pairs = new List<Tuple<string, string>>
             {
                 Tuple.Create("saveResultsToolStripMenuItem", "saveTestResultsToolStripMenuItem_Click"),
