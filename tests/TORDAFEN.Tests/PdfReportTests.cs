@@ -10,13 +10,25 @@ using Xunit;
 namespace TORDAFEN.Tests
 {
     [Collection("MainWindow")]
-    public class PdfReportTests
+    public class PdfReportTests : IDisposable
     {
         private readonly MainWindowFixture main;
+        private readonly List<BuildingPartObject> partsBefore;
 
         public PdfReportTests(MainWindowFixture main)
         {
             this.main = main;
+            partsBefore = new List<BuildingPartObject>(main.Field<List<BuildingPartObject>>("PartList"));
+        }
+
+        // The window gets its parts and grids back, so later tests meet none of these results.
+        public void Dispose()
+        {
+            main.Form.Invoke(new Action(() =>
+            {
+                main.Set("PartList", partsBefore);
+                typeof(StandardForm).GetMethod("UpdatePartList", Any).Invoke(main.Form, null);
+            }));
         }
 
         private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
