@@ -51,9 +51,9 @@ public partial class StandardForm : Form
 	/// there and rebuilds both transform matrices before repainting, because painting uses those
 	/// matrices.
 	/// </summary>
-	private void HandleScroll(object? sender, ScrollEventArgs? se)
+	private void HandleScroll(object sender, ScrollEventArgs se)
 	{
-		Point Position_AfterScroll = Utils.TransformZoomPointToOriginal_BigImage(new Point(hScrollBar1.Value, vScrollBar1.Value), ActualPicture!.Size, ZoomImageSize);
+		Point Position_AfterScroll = Utils.TransformZoomPointToOriginal_BigImage(new Point(hScrollBar1.Value, vScrollBar1.Value), ActualPicture.Size, ZoomImageSize);
 		ZoomRect_OrigImage = new Rectangle(Position_AfterScroll, new Size(ZoomRectSize.Width, ZoomRectSize.Height));
 		// The middle point is kept in original-image coordinates so SetScrollBarValues can centre
 		// on it after a zoom change.
@@ -71,8 +71,8 @@ public partial class StandardForm : Form
 	{
 		try
 		{
-			KSXFileClass.readInitialPart(rm.GetString("String115", CultureClass.culture)!, ref PartList);
-			if (PartList!.Count <= 0)
+			KSXFileClass.readInitialPart(rm.GetString("String115", CultureClass.culture), ref PartList);
+			if (PartList.Count <= 0)
 			{
 				return;
 			}
@@ -142,8 +142,8 @@ public partial class StandardForm : Form
 	{
 		try
 		{
-			KSXFileClass.readInitialPart(rm.GetString("String196", CultureClass.culture)!, ref PartList);
-			if (PartList!.Count <= 0)
+			KSXFileClass.readInitialPart(rm.GetString("String196", CultureClass.culture), ref PartList);
+			if (PartList.Count <= 0)
 			{
 				return;
 			}
@@ -220,11 +220,11 @@ public partial class StandardForm : Form
 		string dialogTitle = "";
 		if (CurrentMenuType == MenuType.Drawing)
 		{
-			dialogTitle = rm.GetString("String114", CultureClass.culture)!;
+			dialogTitle = rm.GetString("String114", CultureClass.culture);
 		}
 		else
 		{
-			dialogTitle = rm.GetString("String016", CultureClass.culture)!;
+			dialogTitle = rm.GetString("String016", CultureClass.culture);
 		}
 		openFileDialog1.Title = dialogTitle;
 		// FilterIndex is 1-based, so 2 preselects JPG.
@@ -238,7 +238,7 @@ public partial class StandardForm : Form
 			{
 				try
 				{
-					OriginalPicture = (Bitmap)Utils.ExtractImage(PictureFileName, rm.GetString("String201", CultureClass.culture)!, rm.GetString("String202", CultureClass.culture)!);
+					OriginalPicture = (Bitmap)Utils.ExtractImage(PictureFileName, rm.GetString("String201", CultureClass.culture), rm.GetString("String202", CultureClass.culture));
 				}
 				catch (FormatException ex)
 				{
@@ -289,7 +289,7 @@ public partial class StandardForm : Form
 			}
 			// Images over 2048 x 1536 are shrunk so later copies (actual, single, zoom) stay
 			// within a manageable size.
-			if (OriginalPicture!.Width > 2048 || OriginalPicture.Height > 1536)
+			if (OriginalPicture.Width > 2048 || OriginalPicture.Height > 1536)
 			{
 				OriginalPicture = Utils.ResizeImage(OriginalPicture, ChangeSize);
 			}
@@ -298,10 +298,10 @@ public partial class StandardForm : Form
 			ActualPicture = new Bitmap(OriginalPicture);
 			SinglePicture?.Dispose();
 			SinglePicture = new Bitmap(ActualPicture);
-			pictureBoxImage!.Image = ActualPicture;
+			pictureBoxImage.Image = ActualPicture;
 			PictureFileNameSingle = PictureFileName;
-			toolStripButtonF!.Enabled = true;
-			showSingleImageToolStripMenuItem!.Enabled = true;
+			toolStripButtonF.Enabled = true;
+			showSingleImageToolStripMenuItem.Enabled = true;
 			FObjectProy?.DeletteAll();
 			if (FObject != null)
 			{
@@ -333,10 +333,10 @@ public partial class StandardForm : Form
 					DataGridViewRow dataGridViewRow = resultDataGridView.Rows[rowIndex];
 					// Cells 3 to 6 hold part ID, kind (6 area, 7 line), measurement ID and view as
 					// strings, as written by UpdatePartList; parsing fails if that layout changes.
-					ViewType viewType = (ViewType)Enum.Parse(typeof(ViewType), (string?)resultDataGridView.Rows[rowIndex].Cells[6].Value, ignoreCase: true);
-					int partID = int.Parse((string?)resultDataGridView.Rows[rowIndex].Cells[3].Value);
-					int resultKind = int.Parse((string?)resultDataGridView.Rows[rowIndex].Cells[4].Value);
-					int measureID = int.Parse((string?)resultDataGridView.Rows[rowIndex].Cells[5].Value);
+					ViewType viewType = (ViewType)Enum.Parse(typeof(ViewType), (string)resultDataGridView.Rows[rowIndex].Cells[6].Value, ignoreCase: true);
+					int partID = int.Parse((string)resultDataGridView.Rows[rowIndex].Cells[3].Value);
+					int resultKind = int.Parse((string)resultDataGridView.Rows[rowIndex].Cells[4].Value);
+					int measureID = int.Parse((string)resultDataGridView.Rows[rowIndex].Cells[5].Value);
 					// Only measurements of the single-image view are dropped, because the new
 					// picture replaces that view; elevation measurements stay.
 					if (viewType == ViewType.None)
@@ -368,8 +368,8 @@ public partial class StandardForm : Form
 			// -2 marks that no measurement is selected.
 			selectedMeasureIndex = -2;
 			setTabButtonMenuEnabled(false);
-			selectCutToolStripButton!.Enabled = true;
-			selectCutToolStripMenuItem!.Enabled = true;
+			selectCutToolStripButton.Enabled = true;
+			selectCutToolStripMenuItem.Enabled = true;
 			// The rotation reference is reset to the zoom box centre, with the second point 20
 			// pixels to the right to give a horizontal starting direction.
 			RefPointToRotate = new Point(pictureBoxZoom.Width / 2, pictureBoxZoom.Height / 2);
@@ -469,7 +469,7 @@ public partial class StandardForm : Form
 			FillTextBoxWithResults(textBoxResults, rm.GetString("String060", CultureClass.culture), rm.GetString("String067", CultureClass.culture));
 			writeLog("-- File Name:" + openFileDialog1.FileName);
 			saveResultsToolStripMenuItem.Enabled = true;
-			saveKSXToolStripButton!.Enabled = true;
+			saveKSXToolStripButton.Enabled = true;
 		}
 		else
 		{
@@ -532,12 +532,12 @@ public partial class StandardForm : Form
 			}
 			string unit = " ㎡ ";
 			int resultRow = resultDataGridView.Rows.Count;
-			for (int i = 0; i < part.targetAreaList!.Count; i++)
+			for (int i = 0; i < part.targetAreaList.Count; i++)
 			{
 				resultDataGridView.Rows.Add(part.targetAreaList[i].AreaName);
 				// An area is shown net: the target area minus that entry's removed areas, which
 				// rely on the same index.
-				resultDataGridView.Rows[resultRow].Cells[1].Value = (part.targetAreaList[i].AreaValue - part.removeAreaList![i].TotalAreaValue).ToString("F") + unit;
+				resultDataGridView.Rows[resultRow].Cells[1].Value = (part.targetAreaList[i].AreaValue - part.removeAreaList[i].TotalAreaValue).ToString("F") + unit;
 				resultDataGridView.Rows[resultRow].Cells[2].Style.BackColor = part.targetAreaList[i].AreaColor;
 				resultDataGridView.Rows[resultRow].Cells[0].Style.SelectionBackColor = part.targetAreaList[i].AreaColor;
 				resultDataGridView.Rows[resultRow].Cells[1].Style.SelectionBackColor = part.targetAreaList[i].AreaColor;
@@ -561,12 +561,12 @@ public partial class StandardForm : Form
 			}
 			unit = " m ";
 			resultRow = resultDataGridView.Rows.Count;
-			foreach (MeasureLine distance in part.distanceList!)
+			foreach (MeasureLine distance in part.distanceList)
 			{
 				resultDataGridView.Rows.Add(distance.LineName);
 				// Only the last distance in a line's list is shown, so each list must hold at
 				// least one value.
-				resultDataGridView.Rows[resultRow].Cells[1].Value = distance.DistanceList![distance.DistanceList.Count - 1].ToString("F") + unit;
+				resultDataGridView.Rows[resultRow].Cells[1].Value = distance.DistanceList[distance.DistanceList.Count - 1].ToString("F") + unit;
 				resultDataGridView.Rows[resultRow].Cells[2].Style.BackColor = distance.LineColor;
 				resultDataGridView.Rows[resultRow].Cells[0].Style.SelectionBackColor = distance.LineColor;
 				resultDataGridView.Rows[resultRow].Cells[1].Style.SelectionBackColor = distance.LineColor;
@@ -589,8 +589,8 @@ public partial class StandardForm : Form
 		openPartData_MenuOptionsStatus();
 		if (resultDataGridView.Rows.Count > 0)
 		{
-			declarationToolStripMenuItem!.Enabled = true;
-			saveDetailToolStripMenuItem!.Enabled = true;
+			declarationToolStripMenuItem.Enabled = true;
+			saveDetailToolStripMenuItem.Enabled = true;
 		}
 		// The grids now match PartList, so there is nothing unsaved.
 		NeedSaveResults = false;
@@ -604,7 +604,7 @@ public partial class StandardForm : Form
 		if (openFileDialog2.ShowDialog() == DialogResult.OK)
 		{
 			OpenKSX(openFileDialog2.FileName);
-			mruMenu!.AddFile(openFileDialog2.FileName);
+			mruMenu.AddFile(openFileDialog2.FileName);
 			UpdateView(sender, e);
 		}
 	}
@@ -644,7 +644,7 @@ public partial class StandardForm : Form
 
 	private void OpenKSX(string fileName)
 	{
-		List<Image>? images = null;
+		List<Image> images = null;
 		MeasureResultFile measureResultFile = new MeasureResultFile();
 		// The headers are filled only when no quote exists yet, so LoadKSX gets defaults to use
 		// while a loaded quote keeps its own headers.
@@ -670,25 +670,25 @@ public partial class StandardForm : Form
 		// Every view is cleared before the loop, so a view missing from the file ends up with no
 		// picture and a disabled button rather than keeping data from the previous project.
 		ClearData(ref SinglePicture, ref FObjectProy, ref FObject, ref PerspPicture, ref FArea, ref PRegions, ref FAreaRem, ref FLineList);
-		toolStripButtonF!.Checked = false;
+		toolStripButtonF.Checked = false;
 		toolStripButtonF.Enabled = false;
-		showSingleImageToolStripMenuItem!.Enabled = false;
+		showSingleImageToolStripMenuItem.Enabled = false;
 		ClearData(ref NorthPicture, ref FObjectProyN, ref FObjectN, ref PerspPicture, ref FAreaN, ref PRegions, ref FAreaRemN, ref FLineListN);
-		toolStripButtonN!.Checked = false;
+		toolStripButtonN.Checked = false;
 		toolStripButtonN.Enabled = false;
-		northElevationToolStripMenuItem!.Enabled = false;
+		northElevationToolStripMenuItem.Enabled = false;
 		ClearData(ref SouthPicture, ref FObjectProyS, ref FObjectS, ref PerspPicture, ref FAreaS, ref PRegions, ref FAreaRemS, ref FLineListS);
-		toolStripButtonS!.Checked = false;
+		toolStripButtonS.Checked = false;
 		toolStripButtonS.Enabled = false;
-		southElevationToolStripMenuItem!.Enabled = false;
+		southElevationToolStripMenuItem.Enabled = false;
 		ClearData(ref EastPicture, ref FObjectProyE, ref FObjectE, ref PerspPicture, ref FAreaE, ref PRegions, ref FAreaRemE, ref FLineListE);
-		toolStripButtonE!.Checked = false;
+		toolStripButtonE.Checked = false;
 		toolStripButtonE.Enabled = false;
-		eastElevationToolStripMenuItem!.Enabled = false;
+		eastElevationToolStripMenuItem.Enabled = false;
 		ClearData(ref WestPicture, ref FObjectProyW, ref FObjectW, ref PerspPicture, ref FAreaW, ref PRegions, ref FAreaRemW, ref FLineListW);
-		toolStripButtonW!.Checked = false;
+		toolStripButtonW.Checked = false;
 		toolStripButtonW.Enabled = false;
-		westElevationToolStripMenuItem!.Enabled = false;
+		westElevationToolStripMenuItem.Enabled = false;
 		if (panelPerspective.Visible)
 		{
 			HidePerspectivePictureBox();
@@ -705,7 +705,7 @@ public partial class StandardForm : Form
 				if (SinglePicture != null)
 				{
 					toolStripButtonF.Enabled = true;
-					showSingleImageToolStripMenuItem!.Enabled = true;
+					showSingleImageToolStripMenuItem.Enabled = true;
 				}
 				// Fewer than 11 lines means the image was saved without its object data, so the
 				// view's object stays cleared.
@@ -720,7 +720,7 @@ public partial class StandardForm : Form
 				if (NorthPicture != null)
 				{
 					toolStripButtonN.Enabled = true;
-					northElevationToolStripMenuItem!.Enabled = true;
+					northElevationToolStripMenuItem.Enabled = true;
 				}
 				if (imageInfo.Length >= 11)
 				{
@@ -733,7 +733,7 @@ public partial class StandardForm : Form
 				if (SouthPicture != null)
 				{
 					toolStripButtonS.Enabled = true;
-					southElevationToolStripMenuItem!.Enabled = true;
+					southElevationToolStripMenuItem.Enabled = true;
 				}
 				if (imageInfo.Length >= 11)
 				{
@@ -746,7 +746,7 @@ public partial class StandardForm : Form
 				if (EastPicture != null)
 				{
 					toolStripButtonE.Enabled = true;
-					eastElevationToolStripMenuItem!.Enabled = true;
+					eastElevationToolStripMenuItem.Enabled = true;
 				}
 				if (imageInfo.Length >= 11)
 				{
@@ -759,7 +759,7 @@ public partial class StandardForm : Form
 				if (WestPicture != null)
 				{
 					toolStripButtonW.Enabled = true;
-					westElevationToolStripMenuItem!.Enabled = true;
+					westElevationToolStripMenuItem.Enabled = true;
 				}
 				if (imageInfo.Length >= 11)
 				{
