@@ -151,7 +151,7 @@ namespace TORDAFEN
         // The view tag (EXIF 40091) that names each picture's view. Mono's GDI+ keeps no property
         // items on in-memory bitmaps and neither writes nor reads EXIF in JPEG files, so the tag
         // is written and read here as a one-entry EXIF segment when GDI+ has not done it.
-        const int ViewTagId = 40091;
+        internal const int ViewTagId = 40091;
 
         /// <summary>
         /// Returns a copy of the image that can hold property items (one backed by a PNG stream).

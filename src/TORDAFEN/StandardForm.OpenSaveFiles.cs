@@ -697,7 +697,7 @@ public partial class StandardForm : Form
 		{
 			// Each loaded image carries its role and optional object data in EXIF tag 40091 as
 			// ASCII lines; the first line names the view and decides which slot the bitmap fills.
-			string[] imageInfo = System.Text.Encoding.ASCII.GetString(images[i].GetPropertyItem(40091).Value).Split(new char[1] { '\n' });
+			string[] imageInfo = System.Text.Encoding.ASCII.GetString(images[i].GetPropertyItem(KSXFileClass.ViewTagId).Value).Split('\n');
 			switch (imageInfo[0])
 			{
 			case "SinglePicture":

@@ -138,7 +138,7 @@ namespace TORDAFEN {
                     // the loader looks for, because the first line of the text names the view the
                     // image belongs to.
                     PropertyItem myPropertyItem = (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
-                    myPropertyItem.Id = 40091;
+                    myPropertyItem.Id = KSXFileClass.ViewTagId;
                     myPropertyItem.Type = 2;
                     string strData = "SinglePicture\n";
 
@@ -170,7 +170,7 @@ namespace TORDAFEN {
                     // "NorthPicture". Each view tags its own bitmap, so the tag travels with the
                     // image into the project file.
                     PropertyItem myPropertyItem = (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
-                    myPropertyItem.Id = 40091;
+                    myPropertyItem.Id = KSXFileClass.ViewTagId;
                     myPropertyItem.Type = 2;
                     string strData = "NorthPicture\n";
 
@@ -193,7 +193,7 @@ namespace TORDAFEN {
                     imageFiles.Add(KSXFileClass.TaggableImage(this.SouthPicture));
 
                     PropertyItem myPropertyItem = (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
-                    myPropertyItem.Id = 40091;
+                    myPropertyItem.Id = KSXFileClass.ViewTagId;
                     myPropertyItem.Type = 2;
                     // imageLastIndex is taken right after the Add, so it always points at the
                     // picture just added, whatever views came before it.
@@ -217,7 +217,7 @@ namespace TORDAFEN {
                     imageFiles.Add(KSXFileClass.TaggableImage(this.EastPicture));
 
                     PropertyItem myPropertyItem = (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
-                    myPropertyItem.Id = 40091;
+                    myPropertyItem.Id = KSXFileClass.ViewTagId;
                     myPropertyItem.Type = 2;
                     int imageLastIndex = imageFiles.Count - 1;
                     string strData = "EastPicture\n";
@@ -239,7 +239,7 @@ namespace TORDAFEN {
                     imageFiles.Add(KSXFileClass.TaggableImage(this.WestPicture));
 
                     PropertyItem myPropertyItem = (PropertyItem)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PropertyItem));
-                    myPropertyItem.Id = 40091;
+                    myPropertyItem.Id = KSXFileClass.ViewTagId;
                     myPropertyItem.Type = 2;
                     int imageLastIndex = imageFiles.Count - 1;
                     string strData = "WestPicture\n";
