@@ -26,8 +26,7 @@ namespace TORDAFEN.Tests
         {
             main.Form.Invoke(new Action(() =>
             {
-                main.Set("PartList", partsBefore);
-                typeof(StandardForm).GetMethod("UpdatePartList", MainWindowFixture.Any).Invoke(main.Form, null);
+                main.PutPartsBack(partsBefore);
             }));
         }
 

@@ -74,6 +74,13 @@ namespace TORDAFEN.Tests
             typeof(StandardForm).GetField(name, Any).SetValue(Form, value);
         }
 
+        // Gives the window this part list and rebuilds its grids from it; call on the window's thread.
+        internal void PutPartsBack(List<BuildingPartObject> parts)
+        {
+            Set("PartList", parts);
+            typeof(StandardForm).GetMethod("UpdatePartList", Any).Invoke(Form, null);
+        }
+
         // A timer on the window's thread that hands each dialog open to answer, a message box first.
         public System.Windows.Forms.Timer Answering(Action<Form> answer)
         {

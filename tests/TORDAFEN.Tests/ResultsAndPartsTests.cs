@@ -38,8 +38,7 @@ namespace TORDAFEN.Tests
             Ui(() => typeof(StandardForm).GetMethod("requestUserAttentionForSaving", MainWindowFixture.Any).Invoke(main.Form, new object[] { null, null }));
             main.Form.Invoke(new Action(() =>
             {
-                main.Set("PartList", partsBefore);
-                typeof(StandardForm).GetMethod("UpdatePartList", MainWindowFixture.Any).Invoke(main.Form, null);
+                main.PutPartsBack(partsBefore);
                 main.Set("NeedSaveResults", false);
                 main.Set("NeedSaveInitialPart", false);
             }));
